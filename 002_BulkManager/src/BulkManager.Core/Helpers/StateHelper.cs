@@ -1,0 +1,226 @@
+namespace BulkManager.Core.Helpers
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+
+    using BulkManager.Core.BaseTypes;
+    using BulkManager.Core.DAL;
+    using BulkManager.Core.Extensions;
+    using BulkManager.Core.Models;
+    using BulkManager.Extensions.Extensions;
+
+    using Newtonsoft.Json;
+
+    /// <summary>
+    /// The state helper class.
+    /// </summary>
+    public class StateHelper
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StateHelper"/> class.
+        /// </summary>
+        public StateHelper()
+        {
+        }
+
+        /// <summary>
+        /// The persist state.
+        /// </summary>
+        /// <param name="stateOptions">
+        /// The state options.
+        /// </param>
+        public static void PersistState(StateModel stateOptions)
+        {
+            var settings = SerializeBase64(JsonConvert.SerializeObject(stateOptions));
+
+            var query = Exists(stateOptions)
+                            ? "Update BulkManagerState Set BindDataOnLoad = @bindDataOnLoad, UserId = @userId, State = @state WHERE Id = @id"
+                            : "INSERT INTO BulkManagerState(Id, Name, ProviderId, BindDataOnLoad, UserId, State) VALUES(@id, @name, @providerId, @bindDataOnLoad, @userId, @state)";
+
+            var parameters = new List<DbParameter>
+                                 {
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("Id", stateOptions.Id),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("Name", stateOptions.Name),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("ProviderId", stateOptions.ProviderId),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("BindDataOnLoad", stateOptions.BindDataOnLoad),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("UserId", stateOptions.UserId),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("State", settings)
+                                 };
+
+            SingleTon<DBProviderFactory>.Instance.ExecuteNonQuery(query, parameters);
+        }
+
+        /// <summary>
+        /// The get state items.
+        /// </summary>
+        /// <param name="id">
+        /// The id.
+        /// </param>
+        /// <returns>
+        /// The <see cref="StateModel"/>.
+        /// </returns>
+        public static StateModel InitializeState(Guid id)
+        {
+            var query = "SELECT * FROM BulkManagerState WHERE Id = @id";
+
+            using (IDataReader reader = SingleTon<DBProviderFactory>.Instance.GetData(query, SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", id)))
+            {
+                if (reader.Read())
+                {
+                    return
+                        JsonConvert.DeserializeObject<StateModel>(DeserializeBase64(reader.GetString("State")).AsString());
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// The delete.
+        /// </summary>
+        /// <param name="id">
+        /// The id.
+        /// </param>
+        public static void Delete(Guid id)
+        {
+            var query = "DELETE FROM BulkManagerState WHERE Id = @id";
+
+            var parameters = new List<DbParameter>
+                                 {
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("Id", id)
+                                 };
+            SingleTon<DBProviderFactory>.Instance.ExecuteNonQuery(query, parameters);
+        }
+
+        /// <summary>
+        /// The get state items.
+        /// </summary>
+        /// <param name="providerId">
+        /// The provider id.
+        /// </param>
+        /// <returns>
+        /// The <see cref="StateModel"/>.
+        /// </returns>
+        public static bool HasStateItems(string providerId, int userId)
+        {
+            return GetStateItems(providerId, userId).Count > 0;
+        }
+
+        /// <summary>
+        /// The get state items.
+        /// </summary>
+        /// <param name="providerId">
+        /// The provider id.
+        /// </param>
+        /// <returns>
+        /// The <see cref="StateModel"/>.
+        /// </returns>
+        public static List<StateModel> GetStateItems(string providerId, int userId)
+        {
+            var states = new List<StateModel>();
+
+            var query = "SELECT * FROM BulkManagerState Where ProviderId = @providerId";
+
+            var parameters = new List<DbParameter>
+                                 {
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter(
+                                         "ProviderId", 
+                                         providerId),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("UserId", userId),
+                                 };
+
+            using (IDataReader reader = SingleTon<DBProviderFactory>.Instance.GetData(query, parameters))
+            {
+                while (reader.Read())
+                {
+                    var state =
+                        JsonConvert.DeserializeObject<StateModel>(DeserializeBase64(reader.GetString("State")).AsString());
+
+                    state.Id = reader.GetGuid("Id");
+                    state.Name = reader.GetString("Name");
+                    state.ProviderId = reader.GetString("ProviderId");
+                    state.BindDataOnLoad = reader.GetBoolean("BindDataOnLoad");
+                    state.UserId = reader.GetInt("UserId");
+
+                    states.Add(state);
+                }
+            }
+
+            return states;
+        }
+
+        /// <summary>
+        /// The exists.
+        /// </summary>
+        /// <param name="o">
+        /// The o.
+        /// </param>
+        /// <returns>
+        /// The <see cref="bool"/>.
+        /// </returns>
+        private static bool Exists(StateModel o)
+        {
+            var query = "SELECT COUNT(*) FROM BulkManagerState Where Id = @id";
+
+            var parameters = new List<DbParameter> { SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", o.Id) };
+
+            return SingleTon<DBProviderFactory>.Instance.ExecuteScalar<int>(query, parameters) > 0;
+        }
+
+        /// <summary>
+        /// The serialize base 64.
+        /// </summary>
+        /// <param name="o">
+        /// The o.
+        /// </param>
+        /// <returns>
+        /// The <see cref="string"/>.
+        /// </returns>
+        public static string SerializeBase64(object o)
+        {
+            var memoryStream = new System.IO.MemoryStream();
+            var binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            binaryFormatter.Serialize(memoryStream, o);
+            var length = memoryStream.Length;
+            var buffer = memoryStream.GetBuffer();
+            return buffer.Length + ":" + Convert.ToBase64String(buffer, 0, buffer.Length, System.Base64FormattingOptions.None);
+        }
+
+        /// <summary>
+        /// The deserialize base 64.
+        /// </summary>
+        /// <param name="s">
+        /// The s.
+        /// </param>
+        /// <returns>
+        /// The <see cref="object"/>.
+        /// </returns>
+        public static object DeserializeBase64(string s)
+        {
+            var num1 = s.IndexOf(':');
+            var num2 = Convert.ToInt32(s.Substring(0, num1));
+            var memoryStream = new System.IO.MemoryStream(Convert.FromBase64String(s.Substring(num1 + 1)), 0, num2);
+            var binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            binaryFormatter.Binder = new StringOnlyBinder();
+            return binaryFormatter.Deserialize(memoryStream);
+        }
+
+        /// <summary>
+        /// Only allows the stored string payloads to be deserialized.
+        /// </summary>
+        private sealed class StringOnlyBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(string).FullName)
+                {
+                    return typeof(string);
+                }
+
+                throw new System.Runtime.Serialization.SerializationException(
+                    string.Format("Type '{0}' is not allowed.", typeName));
+            }
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using BulkManager.Core.BaseTypes;
+using BulkManager.Core.Models;
+using BulkManager.Extensions.Helpers;
+using BulkManager.Extensions.Providers.BulkAction;
+using System.Collections.Generic;
+
+namespace BulkManager.Core.Repositories.BulkActionQueue
+{
+    public class BulkActionQueueRepository : SingleTon<BulkActionQueueRepository>, IBulkActionQueue
+    {
+        private readonly Dictionary<string, BulkActionItem> _bulkActionQueueRepository = new Dictionary<string, BulkActionItem>();
+        private readonly object syncObject = new object();
+        public BulkActionQueueRepository()
+        { }
+
+        public BulkActionItem Start(string id, BulkActionProvider bulkAction, List<string> selected, int userId) 
+        {
+            var item = new BulkActionItem(id, bulkAction, selected, userId);
+            item.StatusMessage = TranslationHelper.Localize("bulkManager.startedStatus");
+
+            lock (syncObject)
+            {
+                if (!this.Queue.ContainsKey(id))
+                {
+                    this.Queue.Add(id, item);
+                }
+            }
+
+            StartAction(id);
+            return item;
+        }
+
+        public void RemoveItemFromQueue(string id)
+        {
+            lock (syncObject)
+            {
+                try
+                {
+                    if (this.Queue.ContainsKey(id))
+                    {
+                        this.Queue.Remove(id);
+                    }
+                    return;
+                }
+                catch { return; }
+            }
+        }
+
+        private void StartAction(string id)
+        {
+            var item = this.Queue[id];
+            item.Provider.Execute(item.Selected, item, item.UserId);
+            item.Finished = true;
+            item.StatusMessage = "bulkManager.finished";
+        }
+
+        public BulkActionStatus GetProgress(string id)
+        {
+            return new BulkActionStatus(this.Queue[id]);
+        }
+
+        public void Error(string id, string message)
+        {
+            var action = this.Queue[id];
+            if (action != null)
+            {
+                action.StatusMessage = message;
+                action.Finished = true;
+            }
+        }
+
+        Dictionary<string, BulkActionItem> Queue { get { return this._bulkActionQueueRepository; } }
+    }
+}

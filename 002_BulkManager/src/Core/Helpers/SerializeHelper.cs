@@ -1,0 +1,53 @@
+namespace BulkManager.Core.Helpers
+{
+    using System;
+    using System.IO;
+    using System.Runtime.Serialization.Formatters.Binary;
+
+    /// <summary>
+    /// The serialize helper class.
+    /// </summary>
+    public class SerializeHelper
+    {
+        public SerializeHelper()
+        {
+        }
+
+        /// <summary>
+        /// The serialize base 64.
+        /// </summary>
+        /// <param name="o">
+        /// </param>
+        /// <returns>
+        /// The <see cref="string"/>.
+        /// </returns>
+        public static string SerializeBase64(object o)
+        {
+            var memoryStream = new MemoryStream();
+            var binaryFormatter = new BinaryFormatter();
+            binaryFormatter.Serialize(memoryStream, o);
+            var length = memoryStream.Length;
+            var buffer = memoryStream.GetBuffer();
+            return buffer.Length + ":" + Convert.ToBase64String(buffer, 0, buffer.Length, Base64FormattingOptions.None);
+        }
+
+        /// <summary>
+        /// The deserialize base 64.
+        /// </summary>
+        /// <param name="s">
+        /// The s.
+        /// </param>
+        /// <returns>
+        /// The <see cref="object"/>.
+        /// </returns>
+        public static T DeserializeBase64<T>(string s)
+            where T : class
+        {
+            var num1 = s.IndexOf(':');
+            var num2 = Convert.ToInt32(s.Substring(0, num1));
+            var memoryStream = new MemoryStream(Convert.FromBase64String(s.Substring(num1 + 1)), 0, num2);
+            var binaryFormatter = new BinaryFormatter();
+            return binaryFormatter.Deserialize(memoryStream) as T;
+        }
+    }
+}

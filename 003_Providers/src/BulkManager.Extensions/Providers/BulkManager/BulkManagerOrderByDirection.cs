@@ -1,0 +1,8 @@
+namespace BulkManager.Extensions.Providers.BulkManager
+{
+    public enum OrderByDirection
+    {
+        Asc,
+        Desc,
+    }
+}

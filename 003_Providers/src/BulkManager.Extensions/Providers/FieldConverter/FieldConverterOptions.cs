@@ -1,0 +1,7 @@
+namespace BulkManager.Extensions.Providers.FieldConverter
+{
+    public class FieldConverterOptions
+    {
+        public bool Break { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BulkManager.Extensions.Providers.FieldProvider
+{
+    public enum RenderType
+    {
+        Page,
+        Export        
+    }
+}

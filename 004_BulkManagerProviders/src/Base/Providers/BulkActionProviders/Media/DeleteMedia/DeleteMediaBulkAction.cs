@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using BulkManager.Core;
+using BulkManager.Extensions.Extensions;
+using BulkManager.Extensions.Helpers;
+using BulkManager.Extensions.Providers.Attributes;
+using BulkManager.Extensions.Providers.BulkAction;
+
+namespace BulkManager.Providers.BulkActionProviders.Media.DeleteMedia
+{
+    [BulkActionProvider(
+        BulkManagerProviderId = "BulkManagerMediaProvider",
+
+        IntroKey = "bulkManagerActionDelete_intro",
+        Id = "Media.Delete",
+        Icon = "icon-delete",
+        NameKey = "bulkManagerActionDelete_name",
+        ControllerRoute = "BulkManagerMediaDeleteActionsDialogApi",
+        UseMenuSeparator = true,
+        SortOrder = 80
+        )]
+    public class DeleteMediaBulkAction : BulkActionProvider
+    {
+        public DeleteMediaBulkAction()
+        {
+        }
+
+        public override void Execute(List<string> selected, BulkActionItem item, int userId)
+        {
+            foreach (string s in selected)
+            {
+                try
+                {
+                    var xmlNode = ContextHelper.Services.MediaService.GetById(s.ToInt());
+
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerDeleteWord"), xmlNode.Name);
+                    if (this.PermanentDelete)
+                    {
+                        ContextHelper.Services.MediaService.Delete(xmlNode, userId);
+                    }
+                    else
+                    {
+                        ContextHelper.Services.MediaService.MoveToRecycleBin(xmlNode, userId);
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        public bool PermanentDelete
+        {
+            get
+            {
+                return permanentDelete;
+            }
+            set
+            {
+                permanentDelete = value;
+            }
+        }
+
+        public override bool IsSupported
+        {
+            get
+            {
+                return !ProductLicense.Instance.IsTrial();
+            }
+        }
+
+
+        private bool permanentDelete;
+    }
+}

@@ -1,0 +1,88 @@
+using BulkManager.Extensions.Helpers;
+using System;
+using System.Collections.Generic;
+using BulkManager.UI.Model;
+using BulkManager.Extensions.Providers.Attributes;
+using BulkManager.Extensions.Extensions;
+using BulkManager.UI.Model.Fields;
+using BulkManager.Core.BaseTypes;
+using BulkManager.Core.Service;
+using BulkManager.Core.Models.QueueItems;
+using System.Web;
+using BulkManager.Extensions.Providers.BulkAction;
+using BulkManager.UI.Attributes;
+using BulkManager.UI.Controller;
+using BulkManager.Extensions.Providers.BulkManagerPackageProvider;
+using System.Linq.Expressions;
+using Umbraco.Core;
+using Umbraco.Core.Logging;
+using Umbraco.Core.Models;
+using Umbraco.Core.Services;
+using Umbraco.Core.Dictionary;
+using Umbraco.Core.Manifest;
+using Umbraco.Core.Models.Membership;
+using Umbraco.Web;
+using Umbraco.Web.Editors;
+using Umbraco.Web.Mvc;
+using Umbraco.Web.Routing;
+using BulkManager.Core.Models;
+using BulkManager.Core.Repositories.BulkActionQueue;
+using BulkManager.Core.Repositories.BulkActionQueue.Model;
+using BulkManager.Core.SQL;
+using BulkManager.UI.Model.Plugin;
+using BulkManager.UI.Attributes.TreeCollection;
+using BulkManager.UI.Attributes.TreeCollection.Mvc;
+using BulkManager.Extensions.Providers.BulkActionProvider;
+using BulkManager.Extensions.Providers.ListViewAction;
+using BulkManager.Extensions.Interfaces;
+using BulkManager.Core.Logging;
+using BulkManager.Core.Repositories.Log;
+using Umbraco.Core.Xml;
+using Newtonsoft.Json;
+using BulkManager.Extensions.Providers.Filter;
+using BulkManager.Providers.BulkmanagerFilterProviders.Models;
+
+namespace BulkManager.Providers.BulkActionProviders.Member.Approve
+{
+    [BulkActionProviderAttribute(BulkManagerProviderId = "BulkManagerMemberProvider", IntroKey = "bulkManagerActionMemberApprove_intro", Id = "Member.Approve", Icon = "icon-checkbox", NameKey = "bulkManagerActionMemberApprove_name", ControllerRoute = "BulkManagerMemberApproveActionsDialogApi", UseMenuSeparator = true, SortOrder = 30)]
+    public class ApproveMemberBulkAction : BulkActionProvider
+    {
+        public ApproveMemberBulkAction()
+        {
+
+        }
+
+        public override void Execute(List<string> selected, BulkActionItem item, int userId)
+        {
+            foreach (var v in selected)
+            {
+                try
+                {
+                    var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberApprove_successlog"), node.Name);
+                    var property = node.Properties["isApproved"];
+                    if (property != null)
+                    {
+                        property.Value = 1;
+                        ContextHelper.Services.MemberService.Save(node, true);
+                    }
+                }
+                catch (InvalidOperationException op)
+                {
+                    
+                }
+            }
+        }
+
+        public override bool IsSupported
+        {
+            get
+            {
+                if (Core.ProductLicense.Instance.IsTrial())
+                    return false;
+
+                return true;
+            }
+        }
+    }
+}

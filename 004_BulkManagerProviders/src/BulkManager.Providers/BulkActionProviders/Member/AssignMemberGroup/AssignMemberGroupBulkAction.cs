@@ -1,0 +1,100 @@
+using BulkManager.Extensions.Helpers;
+using System;
+using System.Collections.Generic;
+using BulkManager.UI.Model;
+using BulkManager.Extensions.Providers.Attributes;
+using BulkManager.Extensions.Extensions;
+using BulkManager.UI.Model.Fields;
+using BulkManager.Core.BaseTypes;
+using BulkManager.Core.Service;
+using BulkManager.Core.Models.QueueItems;
+using System.Linq;
+using System.Web;
+using BulkManager.Extensions.Providers.BulkAction;
+using BulkManager.UI.Attributes;
+using BulkManager.UI.Controller;
+using BulkManager.Extensions.Providers.BulkManagerPackageProvider;
+using System.Linq.Expressions;
+using Umbraco.Core;
+using Umbraco.Core.Logging;
+using Umbraco.Core.Models;
+using Umbraco.Core.Services;
+using Umbraco.Core.Dictionary;
+using Umbraco.Core.Manifest;
+using Umbraco.Core.Models.Membership;
+using Umbraco.Web;
+using Umbraco.Web.Editors;
+using Umbraco.Web.Mvc;
+using Umbraco.Web.Routing;
+using BulkManager.Core.Models;
+using BulkManager.Core.Repositories.BulkActionQueue;
+using BulkManager.Core.Repositories.BulkActionQueue.Model;
+using BulkManager.Core.SQL;
+using BulkManager.UI.Model.Plugin;
+using BulkManager.UI.Attributes.TreeCollection;
+using BulkManager.UI.Attributes.TreeCollection.Mvc;
+using BulkManager.Extensions.Providers.BulkActionProvider;
+using BulkManager.Extensions.Providers.ListViewAction;
+using BulkManager.Extensions.Interfaces;
+using BulkManager.Core.Logging;
+using BulkManager.Core.Repositories.Log;
+using Umbraco.Core.Xml;
+using Newtonsoft.Json;
+
+namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
+{
+    [BulkActionProviderAttribute(BulkManagerProviderId = "BulkManagerMemberProvider", IntroKey = "bulkManagerActionMemberAssignGroup_description", Id = "Member.AssignGroups", Icon = "icon-users", NameKey = "bulkManagerActionMemberAssignGroup_name", ControllerRoute = "BulkManagerAssignMemberGroupActionsDialogApi", SortOrder = 20)]
+    public class AssignMemberGroupBulkAction : BulkActionProvider
+    {
+        private List<string> _groupsToAssign;
+        private bool _deleteoldgroupsfirst;
+
+        public AssignMemberGroupBulkAction()
+        {
+
+        }
+
+        public override void Execute(List<string> selected, BulkActionItem item, int userId)
+        {
+            foreach (var v in selected)
+            {
+                try
+                {
+                    var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_successlog"), node.Name);
+
+                    if(DeleteOldGroupsFirst)
+                    {
+                        String[] currentRoles = System.Web.Security.Roles.GetRolesForUser(node.Username);
+
+                        ContextHelper.Services.MemberService.DissociateRoles(new int[]
+                        {
+                            node.Id
+                        }, currentRoles);
+                    }
+
+                    ContextHelper.Services.MemberService.AssignRoles(new int[]
+                    {
+                        node.Id
+                    }, this.GroupsToAssign.ToArray());
+                }
+                catch (InvalidOperationException op)
+                {
+                    
+                }
+            }
+        }
+
+        public List<string> GroupsToAssign
+        {
+            get { return _groupsToAssign; }
+            set { _groupsToAssign = value; }
+        }
+
+        public bool DeleteOldGroupsFirst
+        {
+            get { return _deleteoldgroupsfirst; }
+            set { _deleteoldgroupsfirst = value; }
+        }
+    }
+}

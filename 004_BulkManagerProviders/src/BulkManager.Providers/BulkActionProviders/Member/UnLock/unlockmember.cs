@@ -1,0 +1,70 @@
+using BulkManager.Extensions.Attributes;
+using BulkManager.Extensions.Helpers;
+using BulkManager.Extensions.Providers.BulkAction;
+using BulkManager.UI.Attributes;
+using BulkManager.UI.Model;
+using BulkManager.UI.Model.Fields;
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using Umbraco.Core;
+using Umbraco.Core.Logging;
+using Umbraco.Core.Models;
+using Umbraco.Core.Services;
+using Umbraco.Core.Dictionary;
+using Umbraco.Core.Manifest;
+using Umbraco.Core.Models.Membership;
+using Umbraco.Web;
+using Umbraco.Web.Editors;
+using Umbraco.Web.Mvc;
+using Umbraco.Web.Routing;
+using BulkManager.Core.Models;
+using BulkManager.Core.Repositories.BulkActionQueue;
+using BulkManager.Core.Repositories.BulkActionQueue.Model;
+using BulkManager.Core.SQL;
+using BulkManager.UI.Model.Plugin;
+using BulkManager.UI.Attributes.TreeCollection;
+using BulkManager.UI.Attributes.TreeCollection.Mvc;
+using BulkManager.Extensions.Providers.BulkActionProvider;
+using BulkManager.Extensions.Providers.ListViewAction;
+using BulkManager.Extensions.Interfaces;
+using BulkManager.Core.Logging;
+using BulkManager.Core.Repositories.Log;
+using Umbraco.Core.Xml;
+using Newtonsoft.Json;
+using BulkManager.Extensions.Extensions;
+using BulkManager.Extensions.Providers.Attributes;
+
+namespace BulkManager.Providers.BulkActionProviders.Member.UnLock
+{
+    [BulkActionProvider(BulkManagerProviderId = "BulkManagerMemberProvider", IntroKey = "bulkManagerActionMemberUnLock_intro", Id = "Member.UnLock", Icon = "icon-unlocked", NameKey = "bulkManagerActionMemberUnLock_name", ControllerRoute = "BulkManagerMemberUnLockActionsDialogApi", SortOrder = 50)]
+    public class UnLockMemberBulkAction : BulkActionProvider
+    {
+        public UnLockMemberBulkAction()
+        {
+
+        }
+
+        public override void Execute(List<string> selected, BulkActionItem item, int userId)
+        {
+            foreach (var v in selected)
+            {
+                try
+                {
+                    var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnlock_successlog"), node.Name);
+                    var property = node.Properties["isLockedOut"];
+                    if (property != null)
+                    {
+                        property.Value = 0;
+                        ContextHelper.Services.MemberService.Save(node, true);
+                    }
+                }
+                catch (InvalidOperationException op)
+                {
+
+                }
+            }
+        }
+    }
+}

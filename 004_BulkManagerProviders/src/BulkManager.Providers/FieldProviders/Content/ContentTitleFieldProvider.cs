@@ -1,0 +1,29 @@
+using System.Web;
+using BulkManager.Extensions.Extensions;
+using BulkManager.Extensions.Providers.FieldProvider;
+using BulkManager.Providers.FieldProviders.Models;
+using Newtonsoft.Json;
+
+namespace BulkManager.Providers.FieldProviders.Content
+{
+    [FieldProvider(PropertyEditorAlias = "__BulkManager.NodeName", Priority = FieldProviderPrio.Low)]
+    public class ContentTitleFieldProvider : IFieldProvider
+    {
+        public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
+        {
+            if (fieldProviderOptions.RenderType == RenderType.RawValue)
+            {
+                return value;
+            }
+            string url = VirtualPathUtility.ToAbsolute(string.Format("UNREADABLE_CONTENT_URL_FORMAT", id));
+            string title = string.Format("UNREADABLE_CONTENT_TITLE_FORMAT", id, umbraco.library.NiceUrl(id));
+            return JsonConvert.SerializeObject(new DisplayUrl
+            {
+                Id = id,
+                Title = title,
+                Url = url,
+                Caption = value.AsString("UNREADABLE_CAPTION")
+            });
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace BulkManager.UI.Model.Fields
+{
+    public class BooleanCheckBoxModel
+    {
+        [JsonProperty("value")]
+        public bool Value { get; set; }
+    }
+}
