@@ -54,6 +54,11 @@ namespace BulkManager.Core
             public const string UnPublished = "unpublished";
             public PublishStates() { }
         }
+        public class Settings
+        {
+            public const string StatusMessageTemplate = "{0}: {1}";
+            public Settings() { }
+        }
         public class Tree
         {
             public const string NodeType = "BulkManager";

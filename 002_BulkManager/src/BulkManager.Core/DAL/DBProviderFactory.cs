@@ -5,7 +5,7 @@ namespace BulkManager.Core.DAL
     using System.Data.SqlServerCe;
     using Umbraco.Core.Persistence;
     using BulkManager.Core.BaseTypes;
-    using Extensions.Helpers;
+    using global::BulkManager.Extensions.Helpers;
 
     /// <summary>
     /// Factory that gets the correct database provider.

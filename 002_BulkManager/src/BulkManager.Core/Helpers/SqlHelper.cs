@@ -113,6 +113,16 @@ namespace BulkManager.Core.Helpers
                         compareCharacter = "<";
                         break;
                     }
+                case "GreaterOrEqual":
+                    {
+                        compareCharacter = ">=";
+                        break;
+                    }
+                case "LessOrEqual":
+                    {
+                        compareCharacter = "<=";
+                        break;
+                    }
             }
             parameters.Add(SingleTon<DAL.DBProviderFactory>.Instance.CreateParameter(parameterName, formattedValue));
 

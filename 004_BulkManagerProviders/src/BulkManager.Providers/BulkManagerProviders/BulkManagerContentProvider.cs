@@ -17,7 +17,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using BulkManager.Providers.BulkmanagerFilterProviders.Models.FilterJsonModels.Content;
 using BulkManager.Core.Models;
-using BulkManager.Core.Constants;
 using BulkManager.Providers.Extensions;
 using BulkManager.Providers.BulkmanagerFilterProviders.Models.FilterJsonModels.General;
 using BulkManager.Providers.BulkManagerFilterOptionProviders.Content;

@@ -16,6 +16,8 @@ using BulkManager.UI.Attributes;
 using BulkManager.UI.TypeExtensions;
 using Bulkmanager.Extensions;
 using Bulkmanager.Model;
+using Bulkmanager.Model.Dashboard;
+using Dashboard = Bulkmanager.Model.Dashboard;
 using System.Collections.Generic;
 using System.IO;
 using BulkManager.Core;

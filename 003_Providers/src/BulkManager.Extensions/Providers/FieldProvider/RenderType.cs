@@ -3,6 +3,8 @@ namespace BulkManager.Extensions.Providers.FieldProvider
     public enum RenderType
     {
         Page,
-        Export        
+        Export,
+        RawValue,
+        ExcelSheet
     }
 }

@@ -1,9 +1,6 @@
-using BulkManager.Core.SQL.Filter;
 using BulkManager.Extensions.Helpers;
 using Umbraco.Web;
 using BulkManager.Extensions.Providers.Attributes;
-using BulkManager.Extensions.Providers.ListViewAction;
-using BulkManager.Extensions.SQL;
 using Umbraco.Core.Models;
 using BulkManager.UI.Model.Fields;
 using BulkManager.Extensions.Providers.Filter;
@@ -13,7 +10,6 @@ using System;
 using Umbraco.Core;
 using Umbraco.Core.Services;
 using Umbraco.Core.Models.EntityBase;
-using BulkManager.UI.Model.Fields.DataTypes;
 
 namespace BulkManager.Providers.BulkManagerFilterOptionProviders.Content
 {    

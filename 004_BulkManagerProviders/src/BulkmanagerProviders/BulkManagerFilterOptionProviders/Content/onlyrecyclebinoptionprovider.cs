@@ -5,7 +5,6 @@ using BulkManager.Extensions.Helpers;
 using BulkManager.UI.Model.Fields;
 using Umbraco.Core.Models;
 using BulkManager.Extensions.Providers.Attributes;
-using BulkManager.Extensions.SQL;
 using Umbraco.Web;
 using BulkManager.Extensions.Model;
 using BulkManager.Providers.BulkmanagerFilterProviders.Models.FilterJsonModels.General;

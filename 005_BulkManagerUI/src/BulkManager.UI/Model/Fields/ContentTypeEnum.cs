@@ -8,6 +8,8 @@ namespace BulkManager.UI.Model.Fields
         Content = 0,
         Dictionary = 1,
         Media = 2,
-        Other = 3
+        Other = 3,
+        Image = 4,
+        Folder = 8
     }
 }

@@ -8,6 +8,7 @@ using BulkManager.Core.BaseTypes;
 using BulkManager.UI.Attributes;
 using BulkManager.Extensions.Extensions;
 using BulkManager.UI.Definition;
+using BulkManager.UI.Definition.Form;
 using BulkManager.UI.Exceptions;
 using BulkManager.UI.TypeExtensions;
 using BulkManager.UI.Model;

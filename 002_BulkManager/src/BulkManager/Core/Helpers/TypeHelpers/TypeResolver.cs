@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using BulkManager.Core.BaseTypes;
-using BulkManager.Core.Config;
 using umbraco;
 using Umbraco.Core;
 
@@ -39,7 +38,7 @@ namespace BulkManager.Core.Helpers.TypeHelpers
         public static string[] GetAssignablesFromType<T>(string[] files)
         {
             AppDomain appDomain = AppDomain.CurrentDomain;
-            if (!SingleTon<Configuration>.Instance.UseMediumTrust && (int)GlobalSettings.ApplicationTrustLevel > 400)
+            if ((int)GlobalSettings.ApplicationTrustLevel > 400)
             {
                 AppDomainSetup appDomainSetup = new AppDomainSetup()
                 {
@@ -67,7 +66,7 @@ namespace BulkManager.Core.Helpers.TypeHelpers
             { }
             finally
             {
-                if (!SingleTon<Configuration>.Instance.UseMediumTrust && (int)GlobalSettings.ApplicationTrustLevel > 400)
+                if ((int)GlobalSettings.ApplicationTrustLevel > 400)
                 {
                     AppDomain.Unload(appDomain);
                 }

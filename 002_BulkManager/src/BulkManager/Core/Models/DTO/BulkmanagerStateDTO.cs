@@ -3,17 +3,14 @@ using Umbraco.Core.Persistence.DatabaseAnnotations;
 
 namespace BulkManager.Core.Models.DTO
 {
-    [TableName("BulkmanagerState")]
+    [TableName("BulkManagerState")]
     [PrimaryKey("Id")]
     [ExplicitColumns]
     public class BulkmanagerStateDTO
     {
         [Column("Id")]
-        [PrimaryKeyColumn]
-        public int NotFoundId { get; set; }
-
-        [Column("StateId")]
-        public System.Guid StateId { get; set; }
+        [PrimaryKeyColumn(AutoIncrement = false)]
+        public System.Guid NotFoundId { get; set; }
 
         [Column("Name")]
         [Length(150)]
@@ -22,14 +19,14 @@ namespace BulkManager.Core.Models.DTO
         [Column("ProviderId")]
         public string ProviderId { get; set; }
 
-        [Column("BindOnLoad")]
+        [Column("BindDataOnLoad")]
         public bool BindOnLoad { get; set; }
 
         [Column("UserId")]
         public int UserId { get; set; }
 
-        [Column("state")]
+        [Column("State")]
         [SpecialDbType(SpecialDbTypes.NTEXT)]
-        public int State { get; set; }
+        public string State { get; set; }
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using BulkManager.Extensions.Providers.BulkAction;
 using BulkManager.Core.Models;
 
-internal interface IBulkActionService
+internal interface IBulkActionQueue
 {
     /// <summary> Starts the specified bulk action item id. </summary>
     /// <param name="bulkActionItemId"> The bulk action item id. </param>

@@ -16,7 +16,7 @@ namespace BulkManager.Core.DAL
 
         public IDataReader GetData(string sql, IEnumerable<DbParameter> parameters)
         {
-            SqlCeConnection conn = new SqlCeConnection(ConfigurationManager.ConnectionStrings[StringDecoder.DecodeString(-1856427807)].ConnectionString);
+            SqlCeConnection conn = new SqlCeConnection(ConfigurationManager.ConnectionStrings["umbracoDbDSN"].ConnectionString);
 
             conn.Open();
 

@@ -15,16 +15,10 @@ using Umbraco.Web.Mvc;
 using Umbraco.Web.Routing;
 using BulkManager.Core.Models;
 using BulkManager.Core.Repositories.BulkActionQueue;
-using BulkManager.Core.Repositories.BulkActionQueue.Model;
-using BulkManager.Core.SQL;
-using BulkManager.Core.Logging;
-using BulkManager.Core.Repositories.Log;
 using Umbraco.Core.Xml;
 using BulkManager.Extensions.Extensions;
 using Newtonsoft.Json;
 using BulkManager.UI.Model.Fields;
-using BulkManager.UI.Model.Fields.DataTypes;
-using BulkManager.UI.Model.Fields.Attributes;
 
 namespace BulkManager.Providers.BulkActionProviders.Member.Approve
 {

@@ -1,11 +1,8 @@
 using BulkManager.Core.BaseTypes;
 using BulkManager.Core.Models;
-using BulkManager.Core.Models.QueueItems;
 using BulkManager.Core.Repositories.BulkActionQueue;
-using BulkManager.Core.Service;
 using BulkManager.Extensions.Helpers;
 using BulkManager.Extensions.Providers.BulkAction;
-using BulkManager.Extensions.Providers.BulkManagerPackageProvider;
 using BulkManager.UI.Attributes;
 using BulkManager.UI.Controller;
 using BulkManager.UI.Model;

@@ -1,7 +1,6 @@
 using System.Text;
 using System.Web;
 using BulkManager.Core.BaseTypes;
-using BulkManager.Core.Constants;
 using BulkManager.Core.Helpers;
 using BulkManager.Core.Repositories.Nodes;
 using umbraco;

@@ -47,7 +47,7 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 							Value = item.Name		// what is shown in lists / labels
                         });
                     }
-					option.SelectedItem = option.DropDownItems.FirstOrDefault(a => a.Bag != null && a.Bag["Editor"] == f.Editor)?.Name;
+					option.SelectedItem = option.DropDownItems.FirstOrDefault(a => a.Bag != null && a.Bag["Editor"] == f.PropertyEditorAlias)?.Name;
 
                     model.FieldMapping.Items.Add(new FieldMappingItem {
                         SourcePropertyAlias = f.Alias,

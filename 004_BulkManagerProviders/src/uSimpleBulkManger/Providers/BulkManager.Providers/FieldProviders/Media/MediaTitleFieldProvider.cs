@@ -1,6 +1,4 @@
 using System.Web;
-using BulkManager.Core.Constants;
-using BulkManager.Core.Repositories.Umbraco.Media;
 using BulkManager.Providers.FieldProviders.Models;
 using Newtonsoft.Json;
 

@@ -1,5 +1,4 @@
 using BulkManager.Core.BaseTypes;
-using BulkManager.Core.Constants;
 using BulkManager.Core.Repositories.Nodes;
 
 using BulkManager.Extensions.Extensions;

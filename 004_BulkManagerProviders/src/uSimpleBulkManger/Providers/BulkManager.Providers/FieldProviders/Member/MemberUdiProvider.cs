@@ -1,7 +1,5 @@
 using System;
 using BulkManager.Core.BaseTypes;
-using BulkManager.Core.Constants;
-using BulkManager.Core.Repositories.Umbraco.Member;
 using BulkManager.Providers.FieldProviders.Models;
 using Newtonsoft.Json;
 using Umbraco.Core;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Contexts;
 using BulkManager.Core.BaseTypes;
-using BulkManager.Core.Events;
 using BulkManager.Core.Helpers;
 using BulkManager.Core.Helpers.TypeHelpers;
 using BulkManager.Core.Repositories.BulkActionQueue;
@@ -27,12 +26,12 @@ namespace BulkManager.Core.Repositories.BulkActions
         /// <returns>Provider instance of type BulkActionProvider.</returns>
         public BulkActionProvider Single(string bulkActionId)
         {
-            return GetAvailableProviders().FirstOrDefault(o => o.BulkActionId == bulkActionId);
+            return GetAvailableProviders().FirstOrDefault(o => o.ProviderId == bulkActionId);
         }
 
         public List<BulkActionProvider> GetAll(string bulkManagerId)
         {
-            return GetAvailableProviders().Where(o => o.BulkManagerIds.Contains(bulkManagerId)).OrderBy(o => o.SortOrder).ToList();
+            return GetAvailableProviders().Where(o => o.BulkManagerProviderId == bulkManagerId).OrderBy(o => o.SortOrder).ToList();
         }
 
         public void Execute(BulkActionProvider bulkAction, string id, List<string> selected, int userId)

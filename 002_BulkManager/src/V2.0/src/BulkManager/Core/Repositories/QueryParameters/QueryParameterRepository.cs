@@ -1,6 +1,5 @@
 using BulkManager.Core.BaseTypes;
 using BulkManager.Core.Extensions;
-using BulkManager.Extensions.Models;
 using Newtonsoft.Json;
 using PackageGarden.Licensing;
 using Umbraco.Core;

@@ -4,9 +4,9 @@ namespace BulkManager.Core.Repositories.Umbraco.DocumentType
     using System.Collections.Generic;
     using System.Linq;
 
-    using BulkManager.Core.BaseTypes;
-    using BulkManager.Extensions.Extensions;
-    using BulkManager.Extensions.Providers.FieldConverter;
+    using global::BulkManager.Core.BaseTypes;
+    using global::BulkManager.Extensions.Extensions;
+    using global::BulkManager.Extensions.Providers.FieldConverter;
     using Core.Extensions;
 
     using global::Umbraco.Core.Models;

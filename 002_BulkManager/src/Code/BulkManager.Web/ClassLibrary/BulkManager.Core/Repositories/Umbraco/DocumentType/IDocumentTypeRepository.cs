@@ -1,7 +1,7 @@
 namespace BulkManager.Core.Repositories.Umbraco.DocumentType
 {
     using System.Collections.Generic;
-    using BulkManager.Extensions.Providers.FieldConverter;
+    using global::BulkManager.Extensions.Providers.FieldConverter;
     using global::Umbraco.Core.Models;
 
     public interface IDocumentTypeRepository

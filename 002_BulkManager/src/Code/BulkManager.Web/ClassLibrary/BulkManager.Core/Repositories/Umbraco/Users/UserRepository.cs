@@ -1,8 +1,8 @@
 namespace BulkManager.Core.Repositories.Umbraco.Users
 {
-    using BulkManager.Core.BaseTypes;
-    using BulkManager.Core.Helpers;
-    using BulkManager.Extensions.Helpers;
+    using global::BulkManager.Core.BaseTypes;
+    using global::BulkManager.Core.Helpers;
+    using global::BulkManager.Extensions.Helpers;
 
     public class UserRepository : SingleTon<UserRepository>, IUserRepository
     {

@@ -1,0 +1,7 @@
+namespace BulkManager.Core.Repositories.QueryParameters
+{
+    /// <summary> The QueryParameterRepository interface. </summary>
+    public interface IQueryParameterRepository
+    {
+    }
+}

@@ -1,0 +1,92 @@
+// Stand-in for DTG.Spreadsheet (commercial Excel library, not served): a workbook of worksheets and cells
+// with a string format per cell. SetLicenseCode checks nothing of its own.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace DTG.Spreadsheet
+{
+    public class ExcelWorkbook
+    {
+        public ExcelWorkbook()
+        {
+            Worksheets = new ExcelWorksheetCollection();
+        }
+
+        public ExcelWorksheetCollection Worksheets { get; }
+
+        public static void SetLicenseCode(string licenseCode)
+        {
+        }
+
+        public MemoryStream WriteXLSX()
+        {
+            throw new NotImplementedException("The .xlsx writer comes with the export issue.");
+        }
+    }
+
+    public class ExcelWorksheetCollection : List<ExcelWorksheet>
+    {
+        public ExcelWorksheet Add(string name)
+        {
+            var worksheet = new ExcelWorksheet(name);
+            Add(worksheet);
+            return worksheet;
+        }
+    }
+
+    public class ExcelWorksheet
+    {
+        public ExcelWorksheet(string name)
+        {
+            Name = name;
+            Cells = new ExcelCellCollection();
+        }
+
+        public string Name { get; }
+
+        public ExcelCellCollection Cells { get; }
+    }
+
+    public class ExcelCellCollection
+    {
+        private readonly Dictionary<Tuple<int, int>, ExcelCell> cells = new Dictionary<Tuple<int, int>, ExcelCell>();
+
+        public ExcelCell this[int row, int column]
+        {
+            get
+            {
+                var key = Tuple.Create(row, column);
+                ExcelCell cell;
+                if (!cells.TryGetValue(key, out cell))
+                {
+                    cell = new ExcelCell(row, column);
+                    cells[key] = cell;
+                }
+                return cell;
+            }
+        }
+
+        public IEnumerable<ExcelCell> All => cells.Values;
+    }
+
+    public class ExcelCell
+    {
+        public ExcelCell(int row, int column)
+        {
+            Row = row;
+            Column = column;
+            Style = new ExcelCellStyle();
+        }
+
+        public int Row { get; }
+        public int Column { get; }
+        public object Value { get; set; }
+        public ExcelCellStyle Style { get; }
+    }
+
+    public class ExcelCellStyle
+    {
+        public string StringFormat { get; set; }
+    }
+}
