@@ -23,34 +23,35 @@ namespace BulkManager.Providers.Extensions
 
             switch (vm.Alias)
             {
-                case "byVariantCultureAlias":
+                case "stringPredicate":
                     return vm.Value.ToFilterItem<TextFilterModel>();
-                case "UNREADABLE_ALIAS_02":
-                case "UNREADABLE_ALIAS_10":
+                case "BulkManagerContentPicker":
+                case "pickerPredValues":
                     return vm.Value.ToFilterItem<PickerFilterModel>();
-                case "UNREADABLE_ALIAS_03":
+                case "publish":
                     return vm.Value.ToFilterItem<PublishStateFilterModel>();
-                case "UNREADABLE_ALIAS_04":
-                case "UNREADABLE_ALIAS_13":
-                case "UNREADABLE_ALIAS_14":
+                case "DocumentType":
+                case "mediaType":
+                case "memberTypeAlias":
+                case "memberGroup":
                     return vm.Value.ToFilterItem<ContentTypeFilterModel>();
-                case "UNREADABLE_ALIAS_05":
+                case "aliasTemplate":
                     return vm.Value.ToFilterItem<TemplateFilterModel>();
-                case "UNREADABLE_ALIAS_06":
+                case "creatorName":
                     return vm.Value.ToFilterItem<CreatedByFilterModel>();
-                case "UNREADABLE_ALIAS_07":
-                case "UNREADABLE_ALIAS_11":
-                case "UNREADABLE_ALIAS_12":
+                case "OnlyRecycleBin":
+                case "isApproved":
+                case "isLockedOut":
                     return vm.Value.ToFilterItem<BooleanFilterModel>();
-                case "UNREADABLE_ALIAS_08":
+                case "createDate":
                     return vm.Value.ToFilterItem<CreateDateFilterModel>();
-                case "UNREADABLE_ALIAS_09":
+                case "updateDate":
                     return vm.Value.ToFilterItem<UpdateDateFilterModel>();
-                case "UNREADABLE_ALIAS_15":
-                case "UNREADABLE_ALIAS_16":
+                case "id":
+                case "level":
                     return vm.Value.ToFilterItem<NumericFilterModel>();
                 default:
-                    throw new ArgumentException(string.Format("UNREADABLE_MESSAGE {0}", vm.Alias));
+                    throw new ArgumentException(string.Format("No filter model for the filter alias {0}", vm.Alias));
             }
         }
 

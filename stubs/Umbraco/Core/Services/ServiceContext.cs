@@ -1,6 +1,5 @@
 // Stand-in for Umbraco 7's ServiceContext (Umbraco.Core.Services): the services the plug-in calls, each
 // keeping its data in Umbraco's tables of the database behind umbracoDbDSN.
-using System;
 using Umbraco.Core.Persistence;
 
 namespace Umbraco.Core.Services
@@ -40,7 +39,7 @@ namespace Umbraco.Core.Services
         public ILocalizedTextService TextService { get; }
     }
 
-    /// <summary>Shared by the stand-in services: the database and Umbraco's object type ids as stored.</summary>
+    /// <summary>Shared by the stand-in services: the database.</summary>
     public abstract class RepositoryService
     {
         protected RepositoryService(UmbracoDatabase database)
@@ -49,11 +48,5 @@ namespace Umbraco.Core.Services
         }
 
         protected UmbracoDatabase Database { get; }
-
-        /// <summary>A Guid as the stand-in stores it in uniqueidentifier columns.</summary>
-        protected static string Key(Guid id)
-        {
-            return id.ToString().ToUpperInvariant();
-        }
     }
 }

@@ -4,7 +4,7 @@ namespace BulkManager.Extensions.Providers.FieldProvider
     {
         Page,
         Export,
-        RawValue,
-        ExcelSheet
+        RawValue = Export,
+        ExcelSheet = Export
     }
 }

@@ -47,7 +47,7 @@ namespace BulkManager.Core.Repositories.FieldConverters
             {
                 _fieldConverters = new List<FieldConverterInfo>();
 
-                IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<IFieldConverter>().ToList();
+                IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<IFieldConverter>(false).ToList();
 
                 foreach (Type type in typeList)
                 {

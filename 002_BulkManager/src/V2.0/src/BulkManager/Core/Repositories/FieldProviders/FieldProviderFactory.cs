@@ -47,7 +47,7 @@ namespace BulkManager.Core.Repositories.FieldProviders
             {
                 _fieldProviders = new List<FieldProviderInfo>();
 
-                IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<IFieldProvider>().ToList();
+                IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<IFieldProvider>(false).ToList();
 
                 foreach (Type type in typeList)
                 {
