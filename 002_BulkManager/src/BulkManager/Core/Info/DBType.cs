@@ -6,7 +6,7 @@ namespace BulkManager.Core.Info
     {
         public static string Parse(string value)
         {
-            if (value == "DateTime")
+            if (value == "Date")
             {
                 return DataDate;
             }
@@ -18,7 +18,7 @@ namespace BulkManager.Core.Info
             {
                 return DataBool;
             }
-            if (value == "Textbox multiple")
+            if (value == "Ntext")
             {
                 return DataNtext;
             }
@@ -26,19 +26,19 @@ namespace BulkManager.Core.Info
             {
                 return DataDecimal;
             }
-            if (value == "Textstring")
+            if (value == "Nvarchar")
             {
                 return DataNvarchar;
             }
             return string.Empty;
         }
 
-        public static string DataDate { get { return "DateTime"; } }
-        public static string DataInt { get { return "Integer"; } }
-        public static string DataBool { get { return "TrueFalse"; } }
-        public static string DataDecimal { get { return "Decimal"; } }
-        public static string DataNtext { get { return "Textbox multiple"; } }
-        public static string DataNvarchar { get { return "Textstring"; } }
+        public static string DataDate { get { return "dataDate"; } }
+        public static string DataInt { get { return "dataInt"; } }
+        public static string DataBool { get { return "dataInt"; } }
+        public static string DataDecimal { get { return "dataDecimal"; } }
+        public static string DataNtext { get { return "dataNtext"; } }
+        public static string DataNvarchar { get { return "dataNvarchar"; } }
 
     }
 }
