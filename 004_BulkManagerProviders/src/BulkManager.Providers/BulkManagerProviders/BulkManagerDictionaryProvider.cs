@@ -112,13 +112,13 @@ namespace BulkManager.Providers.BulkManagerProviders
                                 selectedTextFilter.SelectedOperator, selectedTextFilter.Value.Text, parameters)));
 
                     // Search in translation
-                    if (selectedTextFilter.Value.SearchText && selectedTextFilter.Value.SearchText)
+                    if (selectedTextFilter.Value.SearchText)
                     {
                         foreach (var language in languages)
                         {
-                            queryfilter.Append(SqlParser.ParseTextCriteria(
+                            queryfilter.Append(string.Format(Constants.WhereQueryPropKeyOr, SqlParser.ParseTextCriteria(
                                 string.Format(Constants.DictionaryTranslationTextField, language.Id),
-                                selectedTextFilter.SelectedOperator, selectedTextFilter.Value.Text, parameters));
+                                selectedTextFilter.SelectedOperator, selectedTextFilter.Value.Text, parameters)));
                         }
                     }
                 }
@@ -146,9 +146,9 @@ namespace BulkManager.Providers.BulkManagerProviders
 
                 if (pickerFilter.Value.IncludeSelf)
                 {
-                    queryfilter.Append(SqlParser.ParseTextCriteria(
+                    queryfilter.Append(string.Format(Constants.WhereQueryOr, SqlParser.ParseTextCriteria(
                      Constants.DictionaryKeyParentUniqueIdField,
-                     pickerFilter.SelectedOperator, dictionaryUniqueId, parameters));
+                     pickerFilter.SelectedOperator, dictionaryUniqueId, parameters)));
                 }
 
                 queryfilter.Append(Constants.WhereQueryPickerEnd);
@@ -158,13 +158,13 @@ namespace BulkManager.Providers.BulkManagerProviders
 
         private void AddNumberQueryFilters(IEnumerable<BulkManagerFilterItem> queryFilters, StringBuilder queryfilter, List<DbParameter> parameters)
         {
-            var filters = queryFilters.Where(x => x.Alias.Equals("intGeneralFilter")).GetSelectedItems<NumericFilterModel>();
+            var filters = queryFilters.Where(x => x.Alias.Equals(Constants.FilterProviders.AliasId)).GetSelectedItems<NumericFilterModel>();
 
             foreach (var pickerFilter in filters)
             {
                 if (pickerFilter.Value.IncludeInQuery)
                 {
-                    queryfilter.Append(string.Format(Constants.WhereQueryPropKeyOr,
+                    queryfilter.Append(string.Format(Constants.WhereQueryAnd,
                         SqlParser.ParseIntCriteria(Constants.DictionaryKeyId,
                         pickerFilter.SelectedOperator, pickerFilter.Value.NumberSearch, parameters)));
                 }

@@ -2,6 +2,7 @@
 // languages in umbracoLanguage.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Umbraco.Core.Models;
 using Umbraco.Core.Persistence;
 
@@ -22,10 +23,31 @@ namespace Umbraco.Core.Services
         {
         }
 
-        public IDictionaryItem GetDictionaryItemById(int id) { throw new NotImplementedException(); }
-        public IEnumerable<IDictionaryItem> GetDictionaryItemChildren(Guid parentId) { throw new NotImplementedException(); }
-        public void Delete(IDictionaryItem dictionaryItem, int userId) { throw new NotImplementedException(); }
-        public void Save(IDictionaryItem dictionaryItem) { throw new NotImplementedException(); }
+        private const string SelectItems = "SELECT pk AS Id, id AS [Key], [key] AS ItemKey, parent AS ParentId FROM cmsDictionary";
+
+        public IDictionaryItem GetDictionaryItemById(int id)
+        {
+            return Database.Fetch<DictionaryItem>(SelectItems + " WHERE pk = @0", id).FirstOrDefault();
+        }
+
+        public IEnumerable<IDictionaryItem> GetDictionaryItemChildren(Guid parentId)
+        {
+            return Database.Fetch<DictionaryItem>(SelectItems + " WHERE parent = @0 ORDER BY [key]", NodeStore.Key(parentId));
+        }
+
+        /// <summary>Deletes the item and its translations (not its children).</summary>
+        public void Delete(IDictionaryItem dictionaryItem, int userId)
+        {
+            Database.Execute("DELETE FROM cmsLanguageText WHERE UniqueId = @0", NodeStore.Key(dictionaryItem.Key));
+            Database.Execute("DELETE FROM cmsDictionary WHERE pk = @0", dictionaryItem.Id);
+        }
+
+        /// <summary>Saves the key and the parent of an existing item.</summary>
+        public void Save(IDictionaryItem dictionaryItem)
+        {
+            Database.Execute("UPDATE cmsDictionary SET [key] = @0, parent = @1 WHERE pk = @2",
+                dictionaryItem.ItemKey, dictionaryItem.ParentId.HasValue ? NodeStore.Key(dictionaryItem.ParentId.Value) : null, dictionaryItem.Id);
+        }
 
         public IEnumerable<ILanguage> GetAllLanguages()
         {

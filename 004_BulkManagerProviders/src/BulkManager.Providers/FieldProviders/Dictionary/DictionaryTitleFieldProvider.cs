@@ -15,14 +15,14 @@ namespace BulkManager.Providers.FieldProviders.Dictionary
             {
                 return value;
             }
-            string url = VirtualPathUtility.ToAbsolute(string.Format("UNREADABLE_DICTIONARY_URL_FORMAT", id));
-            string title = string.Format("UNREADABLE_DICTIONARY_TITLE_FORMAT", id);
+            string url = VirtualPathUtility.ToAbsolute(string.Format("/umbraco#/settings/dictionary/edit/{0}", id));
+            string title = string.Format("ID: {0}", id);
             return JsonConvert.SerializeObject(new DisplayUrl
             {
                 Id = id,
                 Title = title,
                 Url = url,
-                Caption = value.AsString("UNREADABLE_CAPTION")
+                Caption = value.AsString(string.Empty)
             });
         }
     }
