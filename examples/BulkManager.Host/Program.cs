@@ -4,8 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Web;
+using System.Web.Hosting;
 using System.Web.Http;
+using System.Web.Http.Controllers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Umbraco.Core;
@@ -19,13 +23,20 @@ namespace BulkManager.Host
     /// </summary>
     public static class Program
     {
-        private const string Usage = "usage: BulkManager.Host.exe [-data DIR] [-root DIR] GET|POST <area/controller/action?query> [@file.json | json]";
+        private const string Usage = "usage: BulkManager.Host.exe [-data DIR] [-root DIR] GET|POST <area/controller/action?query> [@file.json | json | -file PATH [-form name=value]...]";
 
         public static int Main(string[] args)
         {
             var arguments = args.ToList();
             var dataDirectory = TakeOption(arguments, "-data") ?? Directory.GetCurrentDirectory();
             var root = TakeOption(arguments, "-root");
+            var file = TakeOption(arguments, "-file");
+            var form = new System.Collections.Generic.List<string>();
+            for (var field = TakeOption(arguments, "-form"); field != null; field = TakeOption(arguments, "-form"))
+            {
+                form.Add(field);
+            }
+
             if (arguments.Count < 2)
             {
                 Console.Error.WriteLine(Usage);
@@ -39,7 +50,8 @@ namespace BulkManager.Host
                 body = File.ReadAllText(body.Substring(1));
             }
 
-            using (var response = Send(arguments[0], arguments[1], body).Result)
+            var content = file != null ? Multipart(file, form) : body != null ? Json(body) : null;
+            using (var response = Send(arguments[0], arguments[1], content).Result)
             {
                 Console.WriteLine("HTTP {0} {1}", (int)response.StatusCode, response.ReasonPhrase);
                 Console.WriteLine(Format(response.Content != null ? response.Content.ReadAsStringAsync().Result : string.Empty));
@@ -54,10 +66,12 @@ namespace BulkManager.Host
         {
             AppDomain.CurrentDomain.SetData("DataDirectory", Path.GetFullPath(dataDirectory) + Path.DirectorySeparatorChar);
             KeepConfiguration();
-            if (root != null)
-            {
-                Umbraco.Core.IO.IOHelper.Root = Path.GetFullPath(root);
-            }
+            root = Path.GetFullPath(root ?? AppDomain.CurrentDomain.BaseDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            Umbraco.Core.IO.IOHelper.Root = root;
+
+            // ASP.NET's path data of the site (HttpRuntime.AppDomainAppPath, the ~/ of Server.MapPath and VirtualPathUtility)
+            AppDomain.CurrentDomain.SetData(".appPath", root);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
 
             // Umbraco loads the plug-ins of its bin folder before it starts them
             AppDomain.CurrentDomain.Load("BulkManager");
@@ -65,23 +79,33 @@ namespace BulkManager.Host
         }
 
         /// <summary>
-        /// Sends a back-office request (route umbraco/backoffice/{area}/{controller}/{action}) through the Web API pipeline in memory.
+        /// Sends a back-office request with a JSON body (or none).
         /// </summary>
-        public static async Task<HttpResponseMessage> Send(string method, string path, string json)
+        public static Task<HttpResponseMessage> Send(string method, string path, string json)
+        {
+            return Send(method, path, json != null ? Json(json) : null);
+        }
+
+        /// <summary>
+        /// Sends a back-office request (route umbraco/backoffice/{area}/{controller}/{action}) through the Web API pipeline in memory.
+        /// Its action runs with an HttpContext of the same request (Request.Form/Files, Server.MapPath on the site's root);
+        /// what the action flushes from HttpContext.Current.Response goes to output.
+        /// </summary>
+        public static async Task<HttpResponseMessage> Send(string method, string path, HttpContent content, Stream output = null)
         {
             var configuration = new HttpConfiguration();
             configuration.Routes.MapHttpRoute("BackOffice", "umbraco/backoffice/{area}/{controller}/{action}/{id}", new { id = RouteParameter.Optional });
             configuration.Formatters.Remove(configuration.Formatters.XmlFormatter);
             configuration.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
+            configuration.Services.Replace(typeof(IHttpActionInvoker), new ContextActionInvoker());
 
             using (var server = new HttpServer(configuration))
             using (var client = new HttpClient(server))
             {
                 var request = new HttpRequestMessage(new HttpMethod(method.ToUpperInvariant()), "http://localhost/umbraco/backoffice/" + path.TrimStart('/'));
-                if (json != null)
-                {
-                    request.Content = new StringContent(json, Encoding.UTF8, "application/json");
-                }
+                request.Content = content;
+                var body = content != null ? await content.ReadAsByteArrayAsync() : new byte[0];
+                request.Properties[typeof(HttpContext).FullName] = new HttpContext(new HostWorkerRequest(request, body, output ?? Stream.Null));
 
                 var response = await client.SendAsync(request);
                 if (response.Content != null)
@@ -91,6 +115,26 @@ namespace BulkManager.Host
 
                 return response;
             }
+        }
+
+        /// <summary>A JSON body.</summary>
+        public static HttpContent Json(string json)
+        {
+            return new StringContent(json, Encoding.UTF8, "application/json");
+        }
+
+        /// <summary>A multipart form body with one file and the form's fields (name=value).</summary>
+        public static HttpContent Multipart(string file, System.Collections.Generic.IEnumerable<string> form)
+        {
+            var content = new MultipartFormDataContent();
+            foreach (var field in form)
+            {
+                var parts = field.Split(new[] { '=' }, 2);
+                content.Add(new StringContent(parts.Length > 1 ? parts[1] : string.Empty), parts[0]);
+            }
+
+            content.Add(new ByteArrayContent(File.ReadAllBytes(file)), "file", Path.GetFileName(file));
+            return content;
         }
 
         /// <summary>
@@ -132,6 +176,78 @@ namespace BulkManager.Host
             var value = arguments[index + 1];
             arguments.RemoveRange(index, 2);
             return value;
+        }
+
+        /// <summary>
+        /// Runs each action with its request's HttpContext as HttpContext.Current. HttpContext.Current does not follow
+        /// async continuations (Mono keeps it in the thread's call context), so it is set on the thread that runs the action,
+        /// for as long as the action runs there.
+        /// </summary>
+        private class ContextActionInvoker : ApiControllerActionInvoker
+        {
+            public override Task<HttpResponseMessage> InvokeActionAsync(HttpActionContext actionContext, CancellationToken cancellationToken)
+            {
+                var previous = HttpContext.Current;
+                HttpContext.Current = (HttpContext)actionContext.Request.Properties[typeof(HttpContext).FullName];
+                try
+                {
+                    return base.InvokeActionAsync(actionContext, cancellationToken);
+                }
+                finally
+                {
+                    HttpContext.Current = previous;
+                }
+            }
+        }
+
+        /// <summary>
+        /// ASP.NET's view of an in-memory request: method, URL, content type and body of the HttpRequestMessage, paths mapped
+        /// under the site's root (.appPath). The response that the action flushes goes to output; Response.End() only ends
+        /// the request (no ThreadAbort outside ASP.NET's own request processing).
+        /// </summary>
+        private class HostWorkerRequest : SimpleWorkerRequest
+        {
+            private readonly HttpRequestMessage request;
+            private readonly byte[] body;
+            private readonly Stream output;
+
+            public HostWorkerRequest(HttpRequestMessage request, byte[] body, Stream output)
+                : base(request.RequestUri.AbsolutePath.TrimStart('/'), request.RequestUri.Query.TrimStart('?'), TextWriter.Null)
+            {
+                this.request = request;
+                this.body = body;
+                this.output = output;
+            }
+
+            public override string GetHttpVerbName()
+            {
+                return request.Method.Method;
+            }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderContentType && request.Content != null && request.Content.Headers.ContentType != null)
+                {
+                    return request.Content.Headers.ContentType.ToString();
+                }
+
+                return index == HeaderContentLength ? body.Length.ToString() : null;
+            }
+
+            public override byte[] GetPreloadedEntityBody()
+            {
+                return body;
+            }
+
+            public override bool IsEntireEntityBodyIsPreloaded()
+            {
+                return true;
+            }
+
+            public override void SendResponseFromMemory(byte[] data, int length)
+            {
+                output.Write(data, 0, length);
+            }
         }
     }
 }

@@ -185,7 +185,7 @@ namespace Bulkmanager.Controller
             var returnModel = new DashboardModel
             {
                 ShowLicenseDashboard = ProductLicense.Instance.IsTrial(),
-                PageName = TranslationHelper.Localize("bulkManagerGeneral_title"),
+                PageName = TranslationHelper.Localize("bulkManagerGeneral/title"),
                 Path = new[] { "-1", "bulkmanager", "bulkmanager" }
             };
 
