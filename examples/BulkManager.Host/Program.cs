@@ -60,7 +60,7 @@ namespace BulkManager.Host
         }
 
         /// <summary>
-        /// Starts Umbraco on the SQLite database in the data folder, with the site's root (~/) in root, and signs in the back-office user.
+        /// Starts Umbraco on the SQLite database in the data folder, with the site's root (~/) in root (default: the host's folder), and signs in the back-office user.
         /// </summary>
         public static ApplicationContext Boot(string dataDirectory, string root = null)
         {
