@@ -1,8 +1,10 @@
 // Stand-in for DTG.Spreadsheet (commercial Excel library, not served): a workbook of worksheets and cells
-// with a string format per cell. SetLicenseCode checks nothing of its own.
+// with a string format per cell (zero-based rows and columns), written as .xlsx by handing on to ClosedXML.
+// SetLicenseCode checks nothing of its own.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ClosedXML.Excel;
 
 namespace DTG.Spreadsheet
 {
@@ -21,7 +23,27 @@ namespace DTG.Spreadsheet
 
         public MemoryStream WriteXLSX()
         {
-            throw new NotImplementedException("The .xlsx writer comes with the export issue.");
+            using (var workbook = new XLWorkbook())
+            {
+                foreach (var worksheet in Worksheets)
+                {
+                    var sheet = workbook.Worksheets.Add(worksheet.Name);
+                    foreach (var cell in worksheet.Cells.All)
+                    {
+                        var target = sheet.Cell(cell.Row + 1, cell.Column + 1);
+                        target.Value = cell.Value is DBNull ? null : cell.Value;
+                        if (!string.IsNullOrEmpty(cell.Style.StringFormat))
+                        {
+                            // .NET's AM/PM designator is Excel's AM/PM
+                            target.Style.NumberFormat.Format = cell.Style.StringFormat.Replace("tt", "AM/PM");
+                        }
+                    }
+                }
+
+                var stream = new MemoryStream();
+                workbook.SaveAs(stream);
+                return stream;
+            }
         }
     }
 
