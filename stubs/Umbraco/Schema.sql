@@ -28,3 +28,4 @@ INSERT INTO umbracoNode (id, trashed, parentID, nodeUser, level, path, sortOrder
 INSERT INTO umbracoNode (id, trashed, parentID, nodeUser, level, path, sortOrder, uniqueID, text, nodeObjectType, createDate) VALUES (-21, 0, -1, 0, 0, '-1,-21', 0, 'BF7C7CBC-952F-4518-97A2-69E9C7B33842', 'Recycle Bin', 'CF3D8E34-1C1C-41E9-AE56-878B57B32113', '2026-01-01 00:00:00');
 INSERT INTO umbracoUser (id, userName, userLogin, userEmail, createDate, updateDate) VALUES (0, 'Administrator', 'admin', 'admin@example.org', '2026-01-01 00:00:00', '2026-01-01 00:00:00');
 INSERT INTO umbracoLanguage (id, languageISOCode, languageCultureName) VALUES (1, 'en-US', 'English (United States)');
+INSERT INTO umbracoRelationType (typeUniqueId, dual, parentObjectType, childObjectType, name, alias) VALUES ('4CD3AB0F-7C1A-4B52-B1A8-2E4A9F5C6D01', 1, 'C66BA18E-EAF3-4CFF-8A22-41B16D66A972', 'C66BA18E-EAF3-4CFF-8A22-41B16D66A972', 'Relate Document On Copy', 'relateDocumentOnCopy');

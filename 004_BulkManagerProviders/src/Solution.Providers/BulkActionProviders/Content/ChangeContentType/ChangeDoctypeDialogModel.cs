@@ -70,7 +70,7 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType
                 return false;
 
             //if doctype is not yet selected, only show options control
-            if (string.IsNullOrWhiteSpace(TargetDoctype.SelectedItem) && !alias.Equals("targetDoctype2Source")) 
+            if (string.IsNullOrWhiteSpace(TargetDoctype.SelectedItem) && !alias.Equals("documentType")) 
                 return false;
 
             return true;

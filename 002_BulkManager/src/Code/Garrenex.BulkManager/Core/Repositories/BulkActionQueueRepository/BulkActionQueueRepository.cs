@@ -51,18 +51,25 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
             var item = this.Queue[id];
             item.Provider.Execute(item.Selected, item, item.UserId);
             item.Finished = true;
-            item.StatusMessage = "bulkManager.finished";
+            item.StatusMessage = TranslationHelper.Localize("bulkManager.finished");
         }
 
         public BulkActionStatus GetProgress(string id)
         {
-            return new BulkActionStatus(this.Queue[id]);
+            BulkActionItem item;
+            if (!this.Queue.TryGetValue(id, out item))
+            {
+                // no longer in the queue (canceled, or started before a restart): nothing runs under this id
+                item = new BulkActionItem(id, null, null, 0) { Finished = true, StatusMessage = TranslationHelper.Localize("bulkManager.finished") };
+            }
+
+            return new BulkActionStatus(item);
         }
 
         public void Error(string id, string message)
         {
-            var action = this.Queue[id];
-            if (action != null)
+            BulkActionItem action;
+            if (this.Queue.TryGetValue(id, out action))
             {
                 action.StatusMessage = message;
                 action.Finished = true;

@@ -44,10 +44,11 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 					foreach (var item in f.AllowedTargetProperties) {
 						option.DropDownItems.Add(new NameValue {
 							Name = item.Alias,	// the mapping
-							Value = item.Name		// what is shown in lists / labels
+							Value = item.Name,		// what is shown in lists / labels
+							Bag = new Dictionary<string, object> { { "Editor", item.PropertyEditorAlias } }
                         });
                     }
-					option.SelectedItem = option.DropDownItems.FirstOrDefault(a => a.Bag != null && a.Bag["Editor"] == f.PropertyEditorAlias)?.Name;
+					option.SelectedItem = option.DropDownItems.FirstOrDefault(a => a.Bag != null && Equals(a.Bag["Editor"], f.PropertyEditorAlias))?.Name;
 
                     model.FieldMapping.Items.Add(new FieldMappingItem {
                         SourcePropertyAlias = f.Alias,

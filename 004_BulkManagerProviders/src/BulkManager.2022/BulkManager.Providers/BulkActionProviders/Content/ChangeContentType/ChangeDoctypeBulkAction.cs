@@ -19,14 +19,14 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 			foreach (var s in selected) {
 				try {
 					var document = ContextHelper.Services.ContentService.GetById(s.ToInt());
-					ConvertDocument(document, Mapping, TargetDocTypeAlias, TemplateAlias);
-                    item.StatusMessage = string.Format("bulkManager_ActionStatus_ChangeDoctype", TranslationHelper.Localize("bulkManager_ChangeDoctypeDialog_Name"), document.Name);
+					ConvertDocument(document, Mapping, TargetDocTypeAlias, TemplateAlias, userId);
+                    item.StatusMessage = string.Format(TranslationHelper.Localize("bulkManager_ActionStatus_ChangeDoctype"), TranslationHelper.Localize("bulkManager_ChangeDoctypeDialog_Name"), document.Name);
                 } catch (InvalidOperationException) {
 				}
 			}
 		}
 
-		public static void ConvertDocument(IContent document, List<PropertyMapping> mapping, String newDocumentTypeAlias, string template) {
+		public static void ConvertDocument(IContent document, List<PropertyMapping> mapping, String newDocumentTypeAlias, string template, int userId) {
 			Dictionary<string, object> properties = new Dictionary<string, object>();
 			bool publishedState = document.Published;
 			var newContentType = ContextHelper.Services.ContentTypeService.GetContentType(newDocumentTypeAlias);
@@ -47,9 +47,9 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 				document.SetValue(keyValuePair.Key, keyValuePair.Value);
 			}
 			if (publishedState) {
-                ApplicationContext.Current.Services.ContentService.SaveAndPublishWithStatus(document, 0, true);
+                ApplicationContext.Current.Services.ContentService.SaveAndPublishWithStatus(document, userId, true);
             } else {
-                ApplicationContext.Current.Services.ContentService.Save(document, 0, true);
+                ApplicationContext.Current.Services.ContentService.Save(document, userId, true);
             }
         }
 

@@ -23,6 +23,11 @@ namespace BulkManager.Providers.BulkActionProviders.Content.CopyContent
         /// <returns>The <see cref="CopyContentDialogModel"/>.</returns>
         public override CopyContentDialogModel Execute(CopyContentDialogModel model)
         {
+            if (Validate(model).IsInValid)
+            {
+                return model;
+            }
+
             model.UpdateUI = true;
 
             var bulkAction = new CopyContentBulkAction

@@ -24,6 +24,11 @@ namespace BulkManager.Providers.BulkActionProviders.Content.MoveContent
         /// <returns>The <see cref="MoveDialogModel"/>.</returns>
         public override MoveDialogModel Execute(MoveDialogModel model)
         {
+            if (Validate(model).IsInValid)
+            {
+                return model;
+            }
+
             model.UpdateUI = true;
 
             var bulkAction = new MoveContentBulkAction

@@ -36,7 +36,7 @@ namespace BulkManager.Core.Repositories.Umbraco.DocumentType
         {
             var result = new List<PropertyInfo>();
 
-            foreach (var documentType in ApplicationContext.Current.DatabaseContext.Database.Fetch<int>("SELECT  DISTINCT contentType FROM umbracoContent WHERE nodeId IN (SELECT * from dbo.splitListToTable(@0, ','))", selectedDocuments.ToIntegerList())
+            foreach (var documentType in ApplicationContext.Current.DatabaseContext.Database.Fetch<int>("SELECT  DISTINCT contentType FROM cmsContent WHERE nodeId IN (@0)", selectedDocuments.ToIntegerList())
                      .Select(i => ApplicationContext.Current.Services.ContentTypeService.GetContentType(i)))
             {
                 result.AddUnique(documentType.CompositionPropertyTypes.ToUmbracoPropertyInfo(newDocumentTypeAlias));
@@ -47,7 +47,7 @@ namespace BulkManager.Core.Repositories.Umbraco.DocumentType
 
         public bool SelectionHasMultipleDocTypes(string selectedDocuments)
         {
-            return ApplicationContext.Current.DatabaseContext.Database.ExecuteScalar<int>("SELECT  COUNT(DISTINCT contentType) FROM umbracoContent WHERE nodeId IN (SELECT * from dbo.splitListToTable(@0, ','))", selectedDocuments.ToIntegerList()) > 1;
+            return ApplicationContext.Current.DatabaseContext.Database.ExecuteScalar<int>("SELECT  COUNT(DISTINCT contentType) FROM cmsContent WHERE nodeId IN (@0)", selectedDocuments.ToIntegerList()) > 1;
         }
     }
 }
