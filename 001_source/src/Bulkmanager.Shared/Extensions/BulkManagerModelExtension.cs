@@ -39,6 +39,11 @@ namespace Bulkmanager.Extensions
             if (stateId == Guid.Empty) return model;
 
             var state = StateHelper.InitializeState(stateId);
+            if (state == null)
+            {
+                model.ValidationMessages.Add(TranslationHelper.Localize("bulkManagerGeneral/unknownSavedSearch"));
+                return model;
+            }
 
             model.Id = state.Id;
             model.ShowDataDirectly = state.BindDataOnLoad;

@@ -32,8 +32,8 @@ namespace BulkManager.Providers.Extensions
                     }
                     items.Add(item);
                 }
+                currentFilter.FilterItems = currentFilter.FilterItemToVM(items);
             }
-            currentFilter.FilterItems = currentFilter.FilterItemToVM(items);
             currentFilter = provider.EnsureOptions(currentFilter);
             return currentFilter;
         }

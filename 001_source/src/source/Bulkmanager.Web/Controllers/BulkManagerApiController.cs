@@ -37,7 +37,7 @@ namespace Bulkmanager.Controller
         [HttpGet]
         public BulkManagerModel Initialize(string id)
         {
-            var arr = id.Split(new[] { '_', '_' }, StringSplitOptions.RemoveEmptyEntries);
+            var arr = id.Split(new[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
             var providerId = arr[0];
             var stateId = arr.Length > 1 ? arr[1].ToGuid() : Guid.Empty;
 
@@ -52,6 +52,11 @@ namespace Bulkmanager.Controller
             {
                 // find by id
                 var bulkManagerProvider = SingleTon<BulkManagerRepository>.Instance.Single(providerId);
+                if (bulkManagerProvider == null)
+                {
+                    returnModel.ValidationMessages.Add(TranslationHelper.Localize("bulkManagerGeneral/unknownProvider"));
+                    return returnModel;
+                }
                 returnModel.Path = new[] { "-1", "bulkmanager", string.Format("bulkmanagerprovider-{0}", bulkManagerProvider.Id) };
                 returnModel.Columns = bulkManagerProvider.GetColumns();
                 returnModel.Filter = bulkManagerProvider.EnsureFilter(returnModel.Filter);

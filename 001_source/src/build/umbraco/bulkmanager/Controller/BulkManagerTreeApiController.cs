@@ -80,7 +80,7 @@ namespace Bulkmanager.Controller
                 {
                     nodes.Add(CreateTreeNode(
                         $"bulkmanagersaveditem-{stateItem.Id}",
-                        $"bulkmanager-{provider.Id}",
+                        $"bulkmanagerprovider-{provider.Id}",
                         queryStrings,
                         stateItem.Name,
                         provider.Icon,
