@@ -36,10 +36,14 @@ namespace BulkManager.Providers.BulkManagerProviders
         {
             var returnColumns = new List<ColumnInfo>();
             var sqlStatement = new StringBuilder(@"SELECT DISTINCT 
-                                                    PropertyTypes.Alias as PropertyTypeAlias, 
-                                                    PropertyTypes.PropertyEditorAlias as PropertyEditor, 
-                                                    PropertyTypes.Name
-                                                    FROM PropertyTypes
+                                                    cmsPropertyType.Alias as PropertyTypeAlias, 
+                                                    cmsDataType.propertyEditorAlias as PropertyEditor, 
+                                                    cmsDataType.dbType as DbType, 
+                                                    cmsPropertyType.Name
+                                                    FROM cmsPropertyType
+                                                    INNER JOIN cmsDataType ON cmsDataType.nodeId = cmsPropertyType.dataTypeId
+                                                    INNER JOIN umbracoNode ON umbracoNode.id = cmsPropertyType.contentTypeId
+                                                    WHERE umbracoNode.nodeObjectType = 'A2CB7800-F571-4787-9638-BC48539A0EFB'
                                                     ORDER BY PropertyTypeAlias");
 
             using (var reader = SingleTon<DBProviderFactory>.Instance.GetData(sqlStatement.ToString()))
@@ -49,10 +53,10 @@ namespace BulkManager.Providers.BulkManagerProviders
                     returnColumns.Add(new ColumnInfo()
                     {
                         Alias = reader.GetString("PropertyTypeAlias"),
-                        Name = reader.GetString("PropertyTypeAlias"),
+                        Name = reader.GetString("Name"),
                         PropertyTypeAlias = reader.GetString("PropertyEditor"),
                         DisplayType = GetPropertyRenderType(reader.GetString("PropertyEditor")),
-                        DBType = DBType.Parse(reader.GetString("PropertyEditor")),
+                        DBType = DBType.Parse(reader.GetString("DbType")),
                         Selected = false,
                         DynamicType = true
                     });
@@ -143,16 +147,15 @@ namespace BulkManager.Providers.BulkManagerProviders
         // two or more can be selected for these
         private void AppendContentTypeQuery(IEnumerable<BulkManagerFilterItem> bulkManagerFilterItems, StringBuilder queryString, List<DbParameter> parameters)
         {
-            var stringBuilder = new StringBuilder();
             foreach (var contentTypeFilter in bulkManagerFilterItems.GetSelectedItems<ContentTypeFilterModel>())
             {
+                var stringBuilder = new StringBuilder();
                 queryString.Append(SearchStatements.OpenParanthese);
 
                 foreach (var value in contentTypeFilter.Value.SelectedIds)
                 {
-                    stringBuilder.AppendWithPrefix(string.Format(SearchStatements.QueryFormat,
-                                SqlParser.ParseIntCriteria(SearchStatements.ContentTypeFilterModelColumnName, contentTypeFilter.SelectedOperator, value, parameters)),
-                                SearchStatements.QueryOrSeparator, false);
+                    stringBuilder.AppendWithPrefix(SqlParser.ParseIntCriteria(SearchStatements.ContentTypeFilterModelColumnName, contentTypeFilter.SelectedOperator, value, parameters),
+                                contentTypeFilter.SelectedOperator == SearchStatements.NotEqualsOperator ? SearchStatements.QueryAndSeparator : SearchStatements.QueryOrSeparator, false);
                 }
                 queryString.Append(stringBuilder);
                 queryString.Append(SearchStatements.CloseParanthese);
@@ -164,11 +167,9 @@ namespace BulkManager.Providers.BulkManagerProviders
             var nameFilters = filters.GetSelectedItems<TextFilterModel>().Where(x => x.Value.SearchText);
             if (nameFilters.Any())
             {
-                queryString.Append(SearchStatements.OpenParantheseWithAnd);
                 foreach (var nameFilter in nameFilters)
                 {
-                    var parameterAppender = nameFilter.Value.Text;
-                    parameters.Add(SingleTon<DBProviderFactory>.Instance.CreateParameter("@NameQuery", parameterAppender));
+                    queryString.Append(SearchStatements.OpenParantheseWithAnd);
                     queryString.Append(string.Format(SearchStatements.QueryAppenderNodeName,
                                         SqlParser.ParseTextCriteria(SearchStatements.NameFilterModelColumnName,
                                         nameFilter.SelectedOperator,
@@ -186,6 +187,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                                         nameFilter.SelectedOperator,
                                         nameFilter.Value.Text,
                                         parameters)));
+                    queryString.Append(SearchStatements.CloseParanthese);
                 }
             }
         }
@@ -220,17 +222,16 @@ namespace BulkManager.Providers.BulkManagerProviders
                 if (filter.Value.IncludeGrandChildren)
                 {
                     queryString.Append(SearchStatements.IncludeGrandChildren);
-                    queryString.Append(string.Format(SearchStatements.QueryFormat,
-                                SqlParser.ParseTextCriteria(SearchStatements.NodePathFilterModelColumnName,
-                                SearchStatements.LikeOperator, SingleTon<NodeRepository>.Instance.GetPathByNodeId(filter.Value.Id.GetValueOrDefault(0)),
-                                parameters)));
-                    if (!filter.Value.IncludeSelf)
-                    { // edge case, exclude id
-                        queryString.Append(string.Format(SearchStatements.QueryFormat,
-                                    SqlParser.ParseIntCriteria(SearchStatements.NodeIdColumnName,
-                                    SearchStatements.NotEqualsOperator,
+                    queryString.Append(SqlParser.ParseTextCriteria(SearchStatements.NodePathFilterModelColumnName,
+                                SearchStatements.LikeOperator, SingleTon<NodeRepository>.Instance.GetPathByNodeId(filter.Value.Id.GetValueOrDefault(0)) + ",",
+                                parameters));
+                    if (filter.Value.IncludeSelf)
+                    { // edge case, include id
+                        queryString.Append(SearchStatements.QueryOrSeparator);
+                        queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodeIdColumnName,
+                                    SearchStatements.EqualsOperator,
                                     (int)filter.Value.Id.GetValueOrDefault(0),
-                                    parameters)));
+                                    parameters));
                     }
                     queryString.Append(SearchStatements.CloseParanthese);
                 }
@@ -239,18 +240,16 @@ namespace BulkManager.Providers.BulkManagerProviders
                     queryString.Append(SearchStatements.OpenParantheseWithAnd);
                     if (filter.Value.IncludeSelf)
                     {
-                        queryString.Append(string.Format(SearchStatements.QueryFormat,
-                                    SqlParser.ParseIntCriteria(SearchStatements.NodePathToIDFilterModelColumnName,
+                        queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodePathToIDFilterModelColumnName,
                                     SearchStatements.EqualsOperator,
                                     (int)filter.Value.Id.GetValueOrDefault(0),
-                                    parameters)));
+                                    parameters));
                         queryString.Append(SearchStatements.QueryOrSeparator);
                     }
-                    queryString.Append(string.Format(SearchStatements.QueryFormat,
-                                SqlParser.ParseIntCriteria(SearchStatements.NodeParentIdFilterModelColumnName,
+                    queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodeParentIdFilterModelColumnName,
                                 SearchStatements.EqualsOperator,
                                 (int)filter.Value.Id.GetValueOrDefault(0),
-                                parameters)));
+                                parameters));
                     queryString.Append(SearchStatements.CloseParanthese);
 
                 }
@@ -331,13 +330,8 @@ namespace BulkManager.Providers.BulkManagerProviders
 
         private void AppendRecycleBinQuery(IEnumerable<BulkManagerFilterItem> filters, StringBuilder queryString, List<DbParameter> parameters)
         {
-            foreach (var onlyRecyleBinSelected in filters.GetSelectedItems<BooleanFilterModel>())
-            {
-                if (onlyRecyleBinSelected.Value.IncludeInQuery)
-                {
-                    queryString.Append(SearchStatements.NodeIsRecycleBin);
-                }
-            }
+            var onlyRecycleBin = filters.GetSelectedItems<BooleanFilterModel>().Any(x => x.Value.BooleanSearch);
+            queryString.Append(onlyRecycleBin ? SearchStatements.NodeIsRecycleBin : SearchStatements.NodeIsNotRecycleBin);
         }
 
         private void AppendIdQuery(IEnumerable<BulkManagerFilterItem> bulkManagerFilterItems, StringBuilder queryString, List<DbParameter> parameters)
@@ -400,9 +394,9 @@ namespace BulkManager.Providers.BulkManagerProviders
             AppendUpdateDateQuery(queryFilters, queryBuilder, parameters);
             AppendCreatedByQuery(queryFilters, queryBuilder, parameters);
             AppendRecycleBinQuery(queryFilters, queryBuilder, parameters);
-            AppendOrderBy(queryBuilder, orderByColumn, orderByDirection);
             AppendLevelQuery(queryFilters, queryBuilder, parameters);
             AppendIdQuery(queryFilters, queryBuilder, parameters);
+            AppendOrderBy(queryBuilder, orderByColumn, orderByDirection);
             return SingleTon<SearchRepository>.Instance.Search(queryBuilder, parameters, columns);
         }
 
@@ -411,8 +405,8 @@ namespace BulkManager.Providers.BulkManagerProviders
             var columns = new List<ColumnInfo>()
             {
                 new ColumnInfo(){Alias = SearchStatements.NodeId, Name = "Id", PropertyTypeAlias = "int", DBType = DBType.DataInt, Selected=false, IsPrimaryKey = true },
-                new ColumnInfo(){Alias = SearchStatements.NodeGuid, Name = SearchStatements.NodeGuid, PropertyTypeAlias = SearchStatements.NodeGuid, DBType = DBType.DataNvarchar, Selected=false, IsPrimaryKey = false  },
-                new ColumnInfo(){Alias = SearchStatements.NodeName, Name = "Name", PropertyTypeAlias = "nvarchar", DBType = DBType.DataNvarchar, Selected=true, DisplayType = Constants.DataTypes.Textbox },
+                new ColumnInfo(){Alias = SearchStatements.NodeGuid, Name = SearchStatements.NodeGuid, PropertyTypeAlias = "__BulkManager.ContentUdi", DBType = DBType.DataNvarchar, Selected=false, IsPrimaryKey = false  },
+                new ColumnInfo(){Alias = SearchStatements.NodeName, Name = "Name", PropertyTypeAlias = "__BulkManager.NodeName", DBType = DBType.DataNvarchar, Selected=true, DisplayType = Constants.DataTypes.Textbox },
                 new ColumnInfo(){Alias = SearchStatements.NodeLevel, Name = SearchStatements.NodeLevel, PropertyTypeAlias = "int", DBType = DBType.DataInt, Selected=true  },
                 new ColumnInfo(){Alias = SearchStatements.NodePath, Name = SearchStatements.NodePath, PropertyTypeAlias = SearchStatements.NodePath, DBType = DBType.DataNvarchar, Selected=true },
                 new ColumnInfo(){Alias = SearchStatements.ContentVersionsNewName, Name = SearchStatements.ContentVersionsNewName, PropertyTypeAlias = "int", DBType = DBType.DataInt, Selected=false },

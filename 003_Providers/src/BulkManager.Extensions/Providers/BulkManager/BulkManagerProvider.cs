@@ -55,7 +55,7 @@ namespace BulkManager.Extensions.Providers.BulkManager
         {
             if (!String.IsNullOrWhiteSpace(orderByField))
             {
-                sb.Append(string.Format("ORDER BY [{0}] {1}", orderByField.Replace("]", "]]"), orderByDirection));
+                sb.Append(string.Format(" ORDER BY [{0}] {1}", orderByField.Replace("]", "]]"), orderByDirection));
             }
         }
 

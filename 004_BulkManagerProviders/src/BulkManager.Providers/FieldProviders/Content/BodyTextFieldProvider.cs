@@ -14,7 +14,7 @@ namespace BulkManager.Providers.FieldProviders.Content
             string text = value.AsString();
             if (!string.IsNullOrWhiteSpace(text) && fieldProviderOptions.RenderType != RenderType.RawValue)
             {
-                text = umbraco.library.StripHtml(WordBreakAfterChars(RemoveCRLF(text), 200, "[..]"));
+                text = WordBreakAfterChars(umbraco.library.StripHtml(RemoveCRLF(text)), 200, "[..]");
                 return text;
             }
             return value;
@@ -39,7 +39,7 @@ namespace BulkManager.Providers.FieldProviders.Content
         {
             if (!string.IsNullOrWhiteSpace(s))
             {
-                s = s.Replace("UNREADABLE_LINE_BREAK", string.Empty);
+                s = s.Replace("\r", string.Empty);
                 s = s.Replace('\n', ' ');
             }
             return s;

@@ -19,7 +19,7 @@ namespace BulkManager.Providers.FieldProviders.Content
                 {
                     if (builder.Length > 0)
                     {
-                        builder.Append("UNREADABLE_SEPARATOR");
+                        builder.Append(", ");
                     }
                     builder.Append(FieldRenderHelper.RenderContentLinkHtml(contentId));
                 }

@@ -15,14 +15,14 @@ namespace BulkManager.Providers.FieldProviders.Content
             {
                 return value;
             }
-            string url = VirtualPathUtility.ToAbsolute(string.Format("UNREADABLE_CONTENT_URL_FORMAT", id));
-            string title = string.Format("UNREADABLE_CONTENT_TITLE_FORMAT", id, umbraco.library.NiceUrl(id));
+            string url = VirtualPathUtility.ToAbsolute(string.Format("/umbraco#/content/content/edit/{0}", id));
+            string title = string.Format("{0}: {1}", id, umbraco.library.NiceUrl(id));
             return JsonConvert.SerializeObject(new DisplayUrl
             {
                 Id = id,
                 Title = title,
                 Url = url,
-                Caption = value.AsString("UNREADABLE_CAPTION")
+                Caption = value.AsString(string.Empty)
             });
         }
     }

@@ -9,7 +9,7 @@ namespace BulkManager.Providers.FieldProviders.General
     {
         public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
         {
-            if (!value.AsString().Equals("UNREADABLE_TRUE_VALUE"))
+            if (!value.AsString().Equals("1"))
             {
                 return TranslationHelper.Localize("bulkManager.checkbox.false");
             }

@@ -37,10 +37,10 @@ namespace BulkManager.Providers.BulkmanagerFilterProviders.Models.FilterJsonMode
 
         public bool IncludeInQuery => this.ListItems.Any(o => o.Selected);
 
-        public bool IncludePublished => this.ListItems.Any(o => o.Name == "all" && o.Selected);
+        public bool IncludePublished => this.ListItems.Any(o => (o.Name == "published" || o.Name == "all") && o.Selected);
 
-        public bool IncludePending => this.ListItems.Any(o => o.Name == "unpublish" && o.Selected);
+        public bool IncludePending => this.ListItems.Any(o => (o.Name == "published" || o.Name == "all") && o.Selected);
 
-        public bool IncludeUnPublished => this.ListItems.Any(o => o.Name == "published" && o.Selected);
+        public bool IncludeUnPublished => this.ListItems.Any(o => (o.Name == "unpublish" || o.Name == "all") && o.Selected);
     }
 }
