@@ -40,9 +40,9 @@ namespace BulkManager.Providers.BulkManagerProviders
             StringBuilder sql = new StringBuilder();
             List<DbParameter> parameters = new List<DbParameter>();
             AppendSelectedColumns(sql, columns, parameters);
-            AppendTextSearchFilters(queryFilters, sql, parameters);
 
             AppendBaseWhereClause(sql, parameters);
+            AppendTextSearchFilters(queryFilters, sql, parameters);
             AppendTextFilters(queryFilters, sql, parameters);
             AppendPickerFilters(queryFilters, sql, parameters);
             AppendContentTypeFilters(queryFilters, sql, parameters);
@@ -52,6 +52,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             AppendLevelFilters(queryFilters, sql, parameters);
             AppendNumericFilters(queryFilters, sql, parameters);
 
+            sql.AppendLine();
             AppendOrderBy(sql, orderByColumn, orderByDirection);
             return SingleTon<SearchRepository>.Instance.Search(sql, parameters, columns);
         }
@@ -64,17 +65,20 @@ namespace BulkManager.Providers.BulkManagerProviders
             AppendLocateMediaIds(columnsSb, appendWhereSb, columns, parameters);
             sb.AppendFormat(@"WITH mediaItems AS
                             (
-                                SELECT n.id as Id 
+                                SELECT n.id as Id, n.nodeObjectType as objectType, cct.alias as MediaType, n.text as Text, c.contentType as contentType, n.createDate as CreateDate,
+                                n.nodeUser as nodeUser, n.uniqueID as nodeKey, n.parentID as parentID, n.level as level, n.path as path, n.trashed as trashed
                             {0}
                                 FROM umbracoNode n", columnsSb);
             sb.Append(@"
                                 INNER JOIN cmsContent c ON n.id = c.nodeId");
             sb.Append(@"
-                                INNER JOIN cmsContentType cct ON cct.nodeId = c.contentType");
-            sb.Append(@"
-WHERE n.id IN");
-            sb.Append(@"(SELECT MAX(c.nodeId) FROM {databasePrefix}cmsContent c GROUP BY c.nodeId))");
+                                INNER JOIN cmsContentType cct ON cct.nodeId = c.contentType
+                                INNER JOIN cmsContentVersion v ON v.ContentId = n.id");
             sb.Append(appendWhereSb);
+            sb.Append(@"
+WHERE v.id IN");
+            sb.Append(@"(SELECT MAX(cv.id) FROM {databasePrefix}cmsContentVersion cv GROUP BY cv.ContentId))
+SELECT * FROM mediaItems");
         }
 
         private void AppendLocateMediaIds(StringBuilder columnsSb, StringBuilder appendWhereSb, List<ColumnInfo> columns,
@@ -82,22 +86,22 @@ WHERE n.id IN");
         {
             foreach (var column in columns.Where(x => x.DynamicType && x.Selected))
             {
-                if (!Regex.IsMatch(column.Alias ?? string.Empty, "^[A-Za-z0-9_]+$"))
+                if (!Regex.IsMatch(column.Alias ?? string.Empty, "^[A-Za-z0-9_]+$") || !Regex.IsMatch(column.DBType ?? string.Empty, "^data[A-Za-z]+$"))
                 {
                     continue;
                 }
 
                 if (column.DBType == DBType.DataNtext)
                 {
-                    columnsSb.AppendFormat(@"CONVERT(NVARCHAR(MAX), cast(ISNULL(preND_{0}.{1}, 0) as varchar)) as {0},", column.Alias, column.DBType, column.Alias,
-                        CompatibilityHelper.NVarcharMaxForDataLayer);
+                    columnsSb.AppendFormat(@", CAST(preND_{0}.{1} AS nvarchar(4000)) AS {0}", column.Alias, column.DBType);
                 }
                 else
                 {
-                    columnsSb.AppendFormat(@"CAST(ISNULL(preND_{0}.{1}, 0) AS {1}) AS {0} ,", column.Alias, column.DBType, column.Alias);
+                    columnsSb.AppendFormat(@", preND_{0}.{1} AS {0}", column.Alias, column.DBType);
                 }
 
-                appendWhereSb.AppendFormat(" (n.id = preND_{0}.id) AND", column.Alias,
+                appendWhereSb.AppendFormat(@"
+                                LEFT JOIN {{databasePrefix}}cmsPropertyData preND_{0} ON n.id = preND_{0}.contentNodeId AND v.VersionId = preND_{0}.versionId AND {1}", column.Alias,
                     AppendLocateMediaIdsSubQuery(column.Alias, parameters));
             }
         }
@@ -105,32 +109,17 @@ WHERE n.id IN");
         private StringBuilder AppendLocateMediaIdsSubQuery(string alias, List<DbParameter> parameters)
         {
             var sub = new StringBuilder();
-            using (var reader = SingleTon<DBProviderFactory>.Instance.GetData(@"SELECT d.id FROM {databasePrefix}cmsPropertyType AS t
-                        INNER JOIN {databasePrefix}cmsPropertyData AS d ON d.propertytypeid = t.id
-                        WHERE Alias = @Alias",
-                SingleTon<DBProviderFactory>.Instance.CreateParameter("@Alias", alias)))
-            {
-                while (reader.Read())
-                {
-                    if (sub.Length > 0)
-                    {
-                        sub.Append(" OR ");
-                    }
-                    var parmName = parameters.EnsureUniqueDBParameterName();
-                    parameters.Add(SingleTon<DBProviderFactory>.Instance.CreateParameter(parmName, reader.GetInt("id")));
-                    sub.AppendFormat(@"[d].[id] = {1}", alias, parmName);
-                }
-            }
+            var parmName = parameters.EnsureUniqueDBParameterName();
+            parameters.Add(SingleTon<DBProviderFactory>.Instance.CreateParameter(parmName, alias));
+            sub.AppendFormat(@"preND_{0}.propertytypeid IN (SELECT t.id FROM {{databasePrefix}}cmsPropertyType AS t WHERE t.Alias = {1})", alias, parmName);
 
             return sub;
         }
 
         public void AppendBaseWhereClause(StringBuilder sb, List<DbParameter> parameters)
         {
-            sb.Append(@" WHERE mediaItems.Id IN (
-                SELECT Id FROM cmsMedia JOIN cmsContentType ContentType ON cmsMedia.Id = ContentType.NodeId
-                WHERE ");
-            sb.Append(SqlParser.ParseTextCriteria("@letFilter", "=", "Media", parameters));
+            sb.Append(@" WHERE ");
+            sb.Append(SqlParser.ParseTextCriteria("mediaItems.objectType", "Equals", "B796F64C-1F99-4FFB-B886-4BF4BC011A9C", parameters));
         }
 
         private void AppendNumericFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
@@ -142,20 +131,20 @@ WHERE n.id IN");
                     continue;
                 }
 
-                sb.Append(string.Format(" AND {0}", SqlParser.ParseIntCriteria("umbracoNode.id", item.SelectedOperator, item.Value.NumberSearch.ToInt(), parameters)));
+                sb.Append(string.Format(" AND {0}", SqlParser.ParseIntCriteria("mediaItems.Id", item.SelectedOperator, item.Value.NumberSearch.ToInt(), parameters)));
             }
         }
 
         private void AppendLevelFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
         {
-            foreach (var item in items.Where(i => i.Alias.Equals("dalias")).GetSelectedItems<NumericFilterModel>())
+            foreach (var item in items.Where(i => i.Alias.Equals("level")).GetSelectedItems<NumericFilterModel>())
             {
                 if (!item.Value.IncludeInQuery)
                 {
                     continue;
                 }
 
-                sb.Append(string.Format(" AND {0}", SqlParser.ParseIntCriteria("ct.nodeId", item.SelectedOperator, item.Value.NumberSearch.ToInt(), parameters)));
+                sb.Append(string.Format(" AND {0}", SqlParser.ParseIntCriteria("mediaItems.level", item.SelectedOperator, item.Value.NumberSearch.ToInt(), parameters)));
             }
         }
 
@@ -177,10 +166,10 @@ WHERE n.id IN");
                 new ColumnInfo() { Alias = "Id",Name="Id",PropertyTypeAlias = "umbracoNode",DBType=DBType.DataInt,Selected=false,IsPrimaryKey=true},
                 new ColumnInfo() { Alias = "objectType",Name="ObjectType",PropertyTypeAlias = "ObjectType",DBType=DBType.DataNvarchar,Selected=false,IsPrimaryKey=false},
                 new ColumnInfo() { Alias = "MediaType",Name="MediaType",PropertyTypeAlias = "cmsContentType",DBType=DBType.DataNvarchar,Selected=true,DisplayType = "MediaType"},
-                new ColumnInfo() { Alias="Text",Name="Name",PropertyTypeAlias="umbracoNode",DBType=DBType.DataNvarchar,Selected=true},
+                new ColumnInfo() { Alias="Text",Name="Name",PropertyTypeAlias="__BulkManager.MediaNodeName",DBType=DBType.DataNvarchar,Selected=true},
                 new ColumnInfo() { Alias ="contentType",Name="contentType",PropertyTypeAlias="umbracoNode",DBType=DBType.DataInt,Selected=false},
                 new ColumnInfo() { Alias ="CreateDate",Name="createDate",PropertyTypeAlias="umbracoNode",DBType=DBType.DataDate,Selected=true},
-                new ColumnInfo() { Alias ="nodeUser",Name="createBy",PropertyTypeAlias="umbracoTable",DBType=DBType.DataNvarchar,Selected=false}
+                new ColumnInfo() { Alias ="nodeUser",Name="createBy",PropertyTypeAlias="__BulkManager.UserName",DBType=DBType.DataNvarchar,Selected=false}
             };
 
             result.AddRange(GetDynamicPropertyColumns().OrderBy(o => o.Name));
@@ -190,15 +179,10 @@ WHERE n.id IN");
         private List<ColumnInfo> GetDynamicPropertyColumns()
         {
             List<ColumnInfo> resultset = new List<ColumnInfo>();
-            StringBuilder sb = new StringBuilder(@"Select distinct preValue as Alias, coalesce(nullif(typeEx.propertyEditorAlias, ''), type.propertyEditorAlias) as PropertyTypeAlias, CASE
- WHEN sysColumns.is_nullable = '1' and prop.mandatory = '0' and coalesce(nullif(convert(nvarchar(MAX), prop.defaultValue), ''), null) is null THEN 0
- ELSE 1 END AS IsRequired FROM {databasePrefix}cmsPropertyType AS prop
-JOIN sys.columns as sysColumns
-	ON sysColumns.Name COLLATE DATABASE_DEFAULT = prop.Alias COLLATE DATABASE_DEFAULT
-JOIN sys.types as systypes
-	ON systypes.system_type_id = sysColumns.system_type_id and systypes.system_type_id = sysColumns.user_type_id AND systypes.is_user_defined = '0'
+            StringBuilder sb = new StringBuilder(@"Select distinct prop.Alias as Alias, type.propertyEditorAlias as PropertyTypeAlias, type.dbType as DbType FROM {databasePrefix}cmsPropertyType AS prop
 				                INNER JOIN {databasePrefix}cmsDataType AS type ON type.nodeId = prop.dataTypeId
-				                INNER JOIN {databasePrefix}umbracoNode AS memberType ON prop.contentTypeId = memberType.id");
+				                INNER JOIN {databasePrefix}umbracoNode AS mediaType ON prop.contentTypeId = mediaType.id
+				                WHERE mediaType.nodeObjectType = '4EA4382B-2F5A-4C2B-9587-AE9B3CF3602E'");
 
             var readerColumn = SingleTon<DBProviderFactory>.Instance.GetData(sb.ToString());
             try
@@ -212,7 +196,7 @@ JOIN sys.types as systypes
                             Alias = readerColumn.GetString("Alias"),
                             Name = readerColumn.GetString("Alias"),
                             PropertyTypeAlias = readerColumn.GetString("PropertyTypeAlias"),
-                            DBType = DBType.Parse(readerColumn.GetString("IsRequired")),
+                            DBType = DBType.Parse(readerColumn.GetString("DbType")),
                             DisplayType = GetPropertyRenderType(readerColumn.GetString("PropertyTypeAlias")),
                             Selected = false,
                             DynamicType = true
@@ -231,17 +215,13 @@ JOIN sys.types as systypes
         {
             var textFilters = items.GetSelectedItems<TextFilterModel>()
                 .Where(x => x.Value.SearchText).ToArray();
-            if (textFilters.Any())
+            foreach (var item in textFilters)
             {
-                sb.Append(" AND (");
-                foreach (var item in textFilters)
-                {
-                    var letFilter = item.Value.Text;
-                    parameters.Add(SingleTon<DBProviderFactory>.Instance.CreateParameter("@letFilter", letFilter));
-                    sb.Append($@"{SqlParser.ParseTextCriteria("umbracoNode.text", item.SelectedOperator, item.Value.Text, parameters)}");
-                    sb.Append($@"OR {SqlParser.ParseTextCriteria("nodeKey", item.SelectedOperator, item.Value.Text, parameters)}");
-                    sb.Append($@"OR {SqlParser.ParseTextCriteria("nodeUser", item.SelectedOperator, item.Value.Text, parameters)}");
-                }
+                // the text is in none of the fields when it is not equal to them
+                var or = item.SelectedOperator == Operator.DisplayName.StringUnequal ? " AND " : " OR ";
+                sb.Append($@" AND ({SqlParser.ParseTextCriteria("mediaItems.Text", item.SelectedOperator, item.Value.Text, parameters)}");
+                sb.Append($@"{or}{SqlParser.ParseTextCriteria("mediaItems.nodeKey", item.SelectedOperator, item.Value.Text, parameters)}");
+                sb.Append($@"{or}mediaItems.nodeUser IN (SELECT id FROM {{databasePrefix}}umbracoUser WHERE {SqlParser.ParseTextCriteria("userName", item.SelectedOperator, item.Value.Text, parameters)}))");
             }
         }
 
@@ -249,7 +229,7 @@ JOIN sys.types as systypes
         {
             foreach (var item in items.GetSelectedItems<TextFilterModel>().Where(x => !x.Value.SearchText))
             {
-                sb.Append(string.Format(" AND {0}", SqlParser.ParseTextCriteria("umbracoNode.text", item.SelectedOperator, item.Value.Text, parameters)));
+                sb.Append(string.Format(" AND {0}", SqlParser.ParseTextCriteria("mediaItems.Text", item.SelectedOperator, item.Value.Text, parameters)));
             }
         }
 
@@ -260,10 +240,10 @@ JOIN sys.types as systypes
                 if (item.Value.IncludeGrandChildren)
                 {
                     sb.Append(" AND (");
-                    sb.Append(string.Format("{0}", SqlParser.ParseTextCriteria("(path", "like", SingleTon<NodeRepository>.Instance.GetPathByNodeId(item.Value.Id.GetValueOrDefault()), parameters)));
-                    if (!item.Value.IncludeSelf)
+                    sb.Append(string.Format("{0}", SqlParser.ParseTextCriteria("mediaItems.path", "StartsWith", SingleTon<NodeRepository>.Instance.GetPathByNodeId(item.Value.Id.GetValueOrDefault()) + ",", parameters)));
+                    if (item.Value.IncludeSelf)
                     {
-                        sb.Append(string.Format("AND {0}", SqlParser.ParseIntCriteria("umbracoNode.id", "<>", item.Value.Id.GetValueOrDefault(), parameters)));
+                        sb.Append(string.Format(" OR {0}", SqlParser.ParseIntCriteria("mediaItems.Id", "Equals", item.Value.Id.GetValueOrDefault(), parameters)));
                     }
 
                     sb.Append(")");
@@ -273,25 +253,25 @@ JOIN sys.types as systypes
                     sb.Append(" AND (");
                     if (item.Value.IncludeSelf)
                     {
-                        sb.Append(string.Format("{0}", SqlParser.ParseIntCriteria("umbracoNode.id", "=", item.Value.Id.GetValueOrDefault(), parameters)));
+                        sb.Append(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.Id", "Equals", item.Value.Id.GetValueOrDefault(), parameters)));
                         sb.Append(" OR ");
                     }
-                    sb.Append(string.Format("{0}", SqlParser.ParseIntCriteria("umbracoNode.parentID", "=", item.Value.Id.GetValueOrDefault(), parameters)));
+                    sb.Append(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.parentID", "Equals", item.Value.Id.GetValueOrDefault(), parameters)));
                     sb.Append(")");
                 }
             }
         }
         private void AppendContentTypeFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
         {
-            StringBuilder sqlParser = new StringBuilder();
-
             foreach (var item in items.GetSelectedItems<ContentTypeFilterModel>())
             {
+                StringBuilder sqlParser = new StringBuilder();
                 sb.Append(" AND (");
 
                 foreach (int id in item.Value.SelectedIds)
                 {
-                    sqlParser.AppendWithPrefix(string.Format("{0}", SqlParser.ParseIntCriteria("ct.nodeId", item.SelectedOperator, id, parameters)), " OR ", false);
+                    // of one of the types, or of none of them
+                    sqlParser.AppendWithPrefix(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.contentType", item.SelectedOperator, id, parameters)), item.SelectedOperator == Operator.DisplayName.Notequal ? " AND " : " OR ", false);
                 }
 
                 sb.Append(sqlParser);
@@ -300,14 +280,9 @@ JOIN sys.types as systypes
         }
         private void AppendBooleanFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
         {
-            foreach (var item in items.GetSelectedItems<BooleanFilterModel>())
-            {
-                if (item.Value.IncludeInQuery)
-                {
-                    sb.Append(@" AND ( (cmpt.alias = 'Umbraco.RecycleBin' " +
-                              @"Or cmpt.alias Is Null)) ");
-                }
-            }
+            // only the recycle bin when the row is ticked, else no trashed media
+            var onlyRecycleBin = items.GetSelectedItems<BooleanFilterModel>().Any(item => item.Value.BooleanSearch);
+            sb.Append(string.Format(" AND mediaItems.trashed = {0}", onlyRecycleBin ? 1 : 0));
         }
 
         private void AppendCreatedByFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb,
@@ -315,7 +290,7 @@ JOIN sys.types as systypes
         {
             foreach (var item in items.GetSelectedItems<CreatedByFilterModel>())
             {
-                sb.Append(string.Format("AND {0}", SqlParser.ParseIntCriteria("umbracoNode.nodeUser", item.SelectedOperator, item.Value.SelectedItem.ToInt(), parameters)));
+                sb.Append(string.Format(" AND {0}", SqlParser.ParseIntCriteria("mediaItems.nodeUser", item.SelectedOperator, item.Value.SelectedItem.ToInt(), parameters)));
             }
         }
 
@@ -323,7 +298,7 @@ JOIN sys.types as systypes
         {
             foreach (var item in items.GetSelectedItems<CreateDateFilterModel>())
             {
-                sb.Append(string.Format("AND {0}", SqlParser.ParseDateCriteria("umbracoNode.createDate", item.SelectedOperator, item.Value.DateValue, parameters)));
+                sb.Append(string.Format(" AND {0}", SqlParser.ParseDateCriteria("mediaItems.CreateDate", item.SelectedOperator, item.Value.DateValue, parameters)));
             }
         }
 

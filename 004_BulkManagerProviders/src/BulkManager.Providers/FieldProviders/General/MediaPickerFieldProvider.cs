@@ -16,7 +16,7 @@ namespace BulkManager.Providers.FieldProviders.General
                 string fileName = MediaHelper.GetUmbracoMediaFileName(UdiHelper.GetGUIDFromUDI(value.AsString()));
                 if (JSONHelper.IsJSON(fileName))
                 {
-                    fileName = JSONHelper.GetValue(fileName, "UNREADABLE_JSON_KEY");
+                    fileName = JSONHelper.GetValue(fileName, "src");
                 }
                 if (fieldProviderOptions.RenderType == RenderType.RawValue)
                 {
@@ -29,8 +29,8 @@ namespace BulkManager.Providers.FieldProviders.General
                         Id = id,
                         Title = value.AsString(),
                         Url = fileName,
-                        Caption = value.AsString("UNREADABLE_CAPTION"),
-                        Type = MediaHelper.IsImage(fileName) ? "UNREADABLE_IMAGE_TYPE" : "UNREADABLE_FILE_TYPE"
+                        Caption = value.AsString("src"),
+                        Type = MediaHelper.IsImage(fileName) ? "image" : "file"
                     });
                 }
             }
