@@ -23,6 +23,25 @@ namespace BulkManager.Tests
         }
 
         public Dictionary<string, int> Ids { get; }
+
+        /// <summary>
+        /// The media found by one filter row (none when alias is null), sorted by name, with the file column selected;
+        /// {name} in the value stands for the id of that seeded item.
+        /// </summary>
+        public List<DataRow> Search(string alias, string selectedOperator = null, string value = null)
+        {
+            var filters = new List<BulkmanagerFilterItemVm>();
+            if (alias != null)
+            {
+                value = Regex.Replace(value, @"\{([\w.]+)\}", m => Ids[m.Groups[1].Value].ToString()).Replace('\'', '"');
+                filters.Add(new BulkmanagerFilterItemVm { Alias = alias, Operators = new DropDownSelectorModel { SelectedItem = selectedOperator }, Value = value });
+            }
+
+            var provider = new BulkManagerMediaProvider();
+            var columns = provider.GetColumns();
+            columns.Single(c => c.Alias == "umbracoFile").Selected = true;
+            return provider.Search(filters.ToFilterItems(), columns, "Text", OrderByDirection.Asc).Rows.Cast<DataRow>().ToList();
+        }
     }
 
     /// <summary>The media manager is hidden in trial: its search runs behind the licence check, on the provider.</summary>
@@ -79,18 +98,7 @@ namespace BulkManager.Tests
         [InlineData("id", "Equals", "{'numberSearch':{cat.png}}", "cat.png")]
         public void Each_filter_narrows_the_media(string alias, string selectedOperator, string value, string expected)
         {
-            Assert.Equal(expected, string.Join(",", Search(new BulkmanagerFilterItemVm { Alias = alias, Operators = new DropDownSelectorModel { SelectedItem = selectedOperator }, Value = value })));
-        }
-
-        /// <summary>The names found (by name), with the file column selected; {name} in a value stands for the id of that seeded item.</summary>
-        private IEnumerable<string> Search(BulkmanagerFilterItemVm filter)
-        {
-            filter.Value = Regex.Replace(filter.Value, @"\{([\w.]+)\}", m => site.Ids[m.Groups[1].Value].ToString()).Replace('\'', '"');
-            var provider = new BulkManagerMediaProvider();
-            var columns = provider.GetColumns();
-            columns.Single(c => c.Alias == "umbracoFile").Selected = true;
-            return provider.Search(new List<BulkmanagerFilterItemVm> { filter }.ToFilterItems(), columns, "Text", OrderByDirection.Asc)
-                .Rows.Cast<DataRow>().Select(r => (string)r["Text"]);
+            Assert.Equal(expected, string.Join(",", site.Search(alias, selectedOperator, value).Select(r => r["Text"])));
         }
     }
 }

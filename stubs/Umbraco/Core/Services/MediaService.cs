@@ -1,6 +1,7 @@
 // Stand-in for Umbraco 7's IMediaService: media in umbracoNode, cmsContent, cmsContentVersion, cmsMedia
 // and cmsPropertyData.
 using System;
+using System.Linq;
 using Umbraco.Core.Models;
 using Umbraco.Core.Persistence;
 
@@ -23,12 +24,105 @@ namespace Umbraco.Core.Services
         {
         }
 
-        public IMedia GetById(int id) { throw new NotImplementedException(); }
-        public IMedia GetById(Guid key) { throw new NotImplementedException(); }
-        public void Move(IMedia media, int parentId, int userId) { throw new NotImplementedException(); }
-        public void MoveToRecycleBin(IMedia media, int userId) { throw new NotImplementedException(); }
-        public void Delete(IMedia media, int userId) { throw new NotImplementedException(); }
-        public IMedia CreateMedia(string name, int parentId, string mediaTypeAlias, int userId) { throw new NotImplementedException(); }
-        public void Save(IMedia media, int userId) { throw new NotImplementedException(); }
+        /// <summary>The media item with the values of its newest version, or null.</summary>
+        public IMedia GetById(int id)
+        {
+            var row = Database.Fetch<MediaRow>(
+                @"SELECT n.id AS Id, n.uniqueID AS [Key], n.text AS Name, n.parentID AS ParentId, n.level AS Level, n.path AS Path, n.sortOrder AS SortOrder,
+                         n.nodeUser AS CreatorId, n.createDate AS CreateDate, n.trashed AS Trashed, c.contentType AS ContentTypeId, v.VersionId AS Version, v.VersionDate AS UpdateDate
+                  FROM umbracoNode n INNER JOIN cmsContent c ON c.nodeId = n.id INNER JOIN cmsContentVersion v ON v.ContentId = n.id
+                  WHERE n.id = @0 AND n.nodeObjectType = @1 ORDER BY v.id DESC", id, Constants.ObjectTypes.Media).FirstOrDefault();
+            if (row == null) return null;
+            var media = new Media(new ContentTypeService(Database).GetAllMediaTypes(row.ContentTypeId).Single())
+            {
+                Id = row.Id, Key = row.Key, Name = row.Name, ParentId = row.ParentId, Level = row.Level, Path = row.Path, SortOrder = row.SortOrder,
+                CreatorId = row.CreatorId, CreateDate = row.CreateDate, UpdateDate = row.UpdateDate, Trashed = row.Trashed, Version = row.Version
+            };
+            PropertyStore.Load(Database, media, media.Version);
+            return media;
+        }
+
+        public IMedia GetById(Guid key)
+        {
+            var id = Database.ExecuteScalar<int>("SELECT id FROM umbracoNode WHERE uniqueID = @0 AND nodeObjectType = @1", NodeStore.Key(key), Constants.ObjectTypes.Media);
+            return id == 0 ? null : GetById(id);
+        }
+
+        /// <summary>Moves the item under the parent; its descendants follow.</summary>
+        public void Move(IMedia media, int parentId, int userId)
+        {
+            NodeStore.Move(Database, media.Id, parentId);
+        }
+
+        public void MoveToRecycleBin(IMedia media, int userId)
+        {
+            Move(media, NodeStore.RecycleBinMedia, userId);
+        }
+
+        /// <summary>Deletes the item and its descendants permanently, with their versions, values and relations.</summary>
+        public void Delete(IMedia media, int userId)
+        {
+            foreach (var id in NodeStore.WithDescendants(Database, media.Id))
+            {
+                Database.Execute("DELETE FROM cmsPropertyData WHERE contentNodeId = @0", id);
+                Database.Execute("DELETE FROM cmsMedia WHERE nodeId = @0", id);
+                Database.Execute("DELETE FROM cmsContentVersion WHERE ContentId = @0", id);
+                Database.Execute("DELETE FROM cmsContent WHERE nodeId = @0", id);
+                Database.Execute("DELETE FROM umbracoRelation WHERE parentId = @0 OR childId = @0", id);
+                Database.Execute("DELETE FROM umbracoNode WHERE id = @0", id);
+            }
+        }
+
+        /// <summary>A new, not yet saved, media item of the type.</summary>
+        public IMedia CreateMedia(string name, int parentId, string mediaTypeAlias, int userId)
+        {
+            var mediaType = new ContentTypeService(Database).GetAllMediaTypes().FirstOrDefault(t => string.Equals(t.Alias, mediaTypeAlias, StringComparison.InvariantCultureIgnoreCase));
+            if (mediaType == null)
+            {
+                throw new Exception(string.Format("No MediaType matching the passed in Alias: '{0}' was found", mediaTypeAlias));
+            }
+
+            return new Media(mediaType) { Name = name, ParentId = parentId, CreatorId = userId, Key = Guid.NewGuid() };
+        }
+
+        /// <summary>Inserts a new item (node, content, version, media row) or updates the name; stores the values of its version.</summary>
+        public void Save(IMedia media, int userId)
+        {
+            var item = (Media)media;
+            var now = DateTime.Now;
+            if (item.Id == 0)
+            {
+                item.Id = NodeStore.Insert(Database, Constants.ObjectTypes.Media, item.ParentId, item.Name, userId, item.Key, now);
+                item.Version = Guid.NewGuid();
+                Database.Execute("INSERT INTO cmsContent (nodeId, contentType) VALUES (@0, @1)", item.Id, item.ContentTypeId);
+                Database.Execute("INSERT INTO cmsContentVersion (ContentId, VersionId, VersionDate) VALUES (@0, @1, @2)", item.Id, NodeStore.Key(item.Version), now);
+                Database.Execute("INSERT INTO cmsMedia (nodeId, versionId, mediaPath) VALUES (@0, @1, @2)", item.Id, NodeStore.Key(item.Version), item.GetValue("umbracoFile"));
+            }
+            else
+            {
+                Database.Execute("UPDATE umbracoNode SET text = @0 WHERE id = @1", item.Name, item.Id);
+                Database.Execute("UPDATE cmsContentVersion SET VersionDate = @0 WHERE VersionId = @1", now, NodeStore.Key(item.Version));
+                Database.Execute("UPDATE cmsMedia SET mediaPath = @0 WHERE versionId = @1", item.GetValue("umbracoFile"), NodeStore.Key(item.Version));
+            }
+
+            PropertyStore.Save(Database, item, item.Version);
+        }
+
+        private class MediaRow
+        {
+            public int Id { get; set; }
+            public Guid Key { get; set; }
+            public string Name { get; set; }
+            public int ParentId { get; set; }
+            public int Level { get; set; }
+            public string Path { get; set; }
+            public int SortOrder { get; set; }
+            public int CreatorId { get; set; }
+            public DateTime CreateDate { get; set; }
+            public DateTime UpdateDate { get; set; }
+            public bool Trashed { get; set; }
+            public int ContentTypeId { get; set; }
+            public Guid Version { get; set; }
+        }
     }
 }

@@ -23,9 +23,9 @@ namespace BulkManager.Core.Helpers.UmbracoHelpers
 
         private static void AddRelationTypeToDatabase(string relationTypeAlias)
         {
-            var id = Guid.NewGuid().ToString();
-            string commandText = @"INSERT INTO umbracoRelationType VALUES(@0, 0, 1,  @0, @1)";
-            ContextHelper.DataBase.Execute(commandText, id, relationTypeAlias);
+            var id = Guid.NewGuid().ToString().ToUpperInvariant();
+            string commandText = @"INSERT INTO umbracoRelationType (typeUniqueId, dual, parentObjectType, childObjectType, name, alias) VALUES(@0, 0, @1, @1, @2, @2)";
+            ContextHelper.DataBase.Execute(commandText, id, "B796F64C-1F99-4FFB-B886-4BF4BC011A9C", relationTypeAlias);
         }
     }
 }
