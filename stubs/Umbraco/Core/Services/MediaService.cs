@@ -48,9 +48,15 @@ namespace Umbraco.Core.Services
             return id == 0 ? null : GetById(id);
         }
 
-        /// <summary>Moves the item under the parent; its descendants follow.</summary>
+        /// <summary>Moves the item under the parent (the root, the recycle bin or a media item not trashed); its descendants follow.</summary>
         public void Move(IMedia media, int parentId, int userId)
         {
+            var parent = parentId == -1 || parentId == NodeStore.RecycleBinMedia ? null : GetById(parentId);
+            if (parentId != -1 && parentId != NodeStore.RecycleBinMedia && (parent == null || parent.Trashed))
+            {
+                throw new InvalidOperationException("Parent does not exist or is trashed.");
+            }
+
             NodeStore.Move(Database, media.Id, parentId);
         }
 
