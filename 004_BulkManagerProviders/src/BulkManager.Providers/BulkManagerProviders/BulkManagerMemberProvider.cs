@@ -35,18 +35,17 @@ namespace BulkManager.Providers.BulkManagerProviders
             var queryParams = new List<DbParameter>();
 
             AppendColumnList(query, columns);
-            AppendJoins(queryParameters, query, queryParams);
-            AppendApprovedFilter(queryParameters, query, queryParams);
-            AppendLockedFilter(queryParameters, query, queryParams);
             AppendBaseWhereClause(query);
+            AppendTextSearchFilter(queryParameters, query, queryParams);
             AppendMemberNameFilter(queryParameters, query, queryParams);
-            AppendUsernameFilter(queryParameters, query, queryParams);
-            AppendEmailFilter(queryParameters, query, queryParams);
+            AppendMemberTypeFilter(queryParameters, query, queryParams);
+            AppendMemberGroupFilter(queryParameters, query, queryParams);
             AppendApprovedCriteria(queryParameters, query, queryParams);
             AppendLockedCriteria(queryParameters, query, queryParams);
             AppendCreatedDateFilter(queryParameters, query, queryParams);
             AppendCreatedByFilter(queryParameters, query, queryParams);
             AppendIdFilter(queryParameters, query, queryParams);
+            query.AppendLine();
             AppendOrderBy(query, orderByColumn, orderByDirection);
 
             return SingleTon<SearchRepository>.Instance.Search(query, queryParams, columns);
@@ -61,112 +60,80 @@ namespace BulkManager.Providers.BulkManagerProviders
 
             GenerateDynamicNtextQuery(columnNames, dynamicNtextQuery, columns);
 
-            sb.AppendFormat(@"SELECT Members.NodeId{0},", columnNames);
+            sb.AppendFormat(@"SELECT Members.NodeId AS umbracoMemberId{0},", columnNames);
 
-            sb.Append(@"Members.mId,Members.LoginName,Members.Email,Members.memberUserName,Members.MemberPassword,Members.isLockedOut,Members.UmbracoMemberApproved,Members.LastLogin,Members.LastPasswordChangeDate,Members.LastLockoutDate,
-                                    Members.FailedPasswordAttempts,Members.MemberTypeAlias,Members.MemberTypeName,Members.UmbracoMemberLockedOut,Members.UmbracoMemberComments,Members.UmbracoMemberPasswordRetrievalQuestion,Members.UmbracoMemberPasswordRetrievalAnswer,Members.MemberNodeName, Members.PropertyEditorAlias,
-                                    Members.CreatorId,Members.CreateDate,Members.CreatorName,
-                                    Members.MemberPropertyEditorAlias,Members.OwnerUserId,Members.OwnerUserName,Members.SortOrder, Members.JournalLogs");
-            sb.Append(@"
-                    FROM Members");
+            sb.Append(@"Members.MemberNodeName AS umbracoMemberFriendlyName, Members.LoginName AS umbracoMemberUsername, Members.Email AS umbracoMemberFriendlyEmail,
+                                    Members.MemberPassword AS umbracoMemberFriendlypassword, Members.CreateDate AS umbracoMemberCreateDate, Members.MemberTypeAlias AS umbracoMemberMemberTypeAlias,
+                                    Members.CreatorId AS umbracoMemberCreator, Members.NodeKey AS umbracoMemberKey");
+
+            // Members: one row per member with its type and its approved and locked-out values (Umbraco's defaults where a member has none)
+            sb.AppendFormat(@"
+                    FROM (SELECT umbracoNode.id AS NodeId, umbracoNode.uniqueID AS NodeKey, umbracoNode.nodeObjectType AS NodeObjectType, umbracoNode.text AS MemberNodeName,
+                                 umbracoNode.createDate AS CreateDate, umbracoNode.nodeUser AS CreatorId, cmsMember.LoginName, cmsMember.Email, cmsMember.Password AS MemberPassword,
+                                 cmsContentType.nodeId AS MemberTypeId, cmsContentType.alias AS MemberTypeAlias,
+                                 COALESCE(approved.dataInt, 1) AS Approved, COALESCE(lockedOut.dataInt, 0) AS LockedOut
+                          FROM umbracoNode
+                          INNER JOIN cmsMember ON cmsMember.nodeId = umbracoNode.id
+                          INNER JOIN cmsContent ON cmsContent.nodeId = umbracoNode.id
+                          INNER JOIN cmsContentType ON cmsContentType.nodeId = cmsContent.contentType
+                          LEFT JOIN cmsPropertyType AS approvedType ON approvedType.contentTypeId = cmsContentType.nodeId AND approvedType.Alias = '{0}'
+                          LEFT JOIN cmsPropertyData AS approved ON approved.contentNodeId = umbracoNode.id AND approved.propertytypeid = approvedType.id
+                          LEFT JOIN cmsPropertyType AS lockedOutType ON lockedOutType.contentTypeId = cmsContentType.nodeId AND lockedOutType.Alias = '{1}'
+                          LEFT JOIN cmsPropertyData AS lockedOut ON lockedOut.contentNodeId = umbracoNode.id AND lockedOut.propertytypeid = lockedOutType.id) AS Members",
+                Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias, Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias);
 
             sb.Append(dynamicNtextQuery);
         }
 
-        private void AppendJoins(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> parameters)
+        private void AppendTextSearchFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> parameters)
         {
-            var memNamesStr = queryParams.GetSelectedItems<TextFilterModel>()
-                .Where(item => item.Value.SearchText);
-
-            if (memNamesStr.Any())
+            // Search text: name, login or e-mail
+            foreach (var item in queryParams.GetSelectedItems<TextFilterModel>().Where(item => item.Value.SearchText))
             {
-                query.Append(@" INNER JOIN ");
-                foreach (var item in memNamesStr)
-                {
-                    var memNameStr = item.Value.Text;
-
-                    parameters.Add(SingleTon<DBProviderFactory>.Instance.CreateParameter("memNameStr", memNameStr));
-
-                    query.Append(string.Format(@"
-                    ({0}
-                    UNION
-                    ", SqlParser.ParseTextCriteria("Members.LoginName", item.SelectedOperator, item.Value.Text, parameters)));
-                    query.Append(string.Format(@"
-                    {0}
-                    UNION
-                    ", SqlParser.ParseTextCriteria("Members.Email", item.SelectedOperator, item.Value.Text, parameters)));
-                    query.Append(string.Format(@"
-                    {0}
-                    UNION
-                    ", SqlParser.ParseTextCriteria("Members.memberUserName", item.SelectedOperator, item.Value.Text, parameters)));
-                    query.Append(string.Format(@"
-                    {0}
-                    UNION
-                    ", SqlParser.ParseTextCriteria("Members.UmbracoMemberComments", item.SelectedOperator, item.Value.Text, parameters)));
-                    query.Append(string.Format(@"
-                    {0}) AS Members ON
-                    ", SqlParser.ParseTextCriteria("Members.memberNodeName", item.SelectedOperator, item.Value.Text, parameters)));
-
-                }
+                query.Append(string.Format(@" 
+            AND {0}", ParseTextCriteria(item.SelectedOperator, item.Value.Text, parameters, "Members.MemberNodeName", "Members.LoginName", "Members.Email")));
             }
         }
 
-        private void AppendApprovedFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
-        {
-            var semanticFilter =
-                queryParams.Where(p => p.Alias.Equals("umbracoMemberApproved"))
-                    .GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
-            if (semanticFilter != null)
-            {
-                query.Append(@" 
-            AND Members.UmbracoMemberApproved = 1");
-            }
-        }
-        private void AppendLockedFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
-        {
-            var semanticFilter =
-                queryParams.Where(p => p.Alias.Equals("umbracoMemberIsLockedOut")).GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
-            if (semanticFilter != null)
-            {
-                query.Append(@" 
-            AND Members.UmbracoMemberLockedOut = 0");
-            }
-        }
         public void AppendBaseWhereClause(StringBuilder sb, List<DbParameter> parameters)
         {
-            sb.Append(@" 
-            WHERE Members.PropertyEditorAlias = 'Umbraco.Member'");
+            AppendBaseWhereClause(sb);
         }
 
         public void AppendBaseWhereClause(StringBuilder sb)
         {
-            sb.Append(@" 
-            WHERE Members.PropertyEditorAlias = 'Umbraco.Member'");
+            sb.AppendFormat(@" 
+            WHERE Members.NodeObjectType = '{0}'", global::Umbraco.Core.Constants.ObjectTypes.Member);
         }
 
         private void AppendMemberNameFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> parameters)
         {
-            // Append Member Name filter
+            // Append Member Name filter: name or login
             foreach (var item in queryParams.GetSelectedItems<TextFilterModel>().Where(item => !item.Value.SearchText))
             {
-                query.Append(@" 
-            AND (1 = 1");
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseTextCriteria("#Members.MemberNodeName", item.SelectedOperator, item.Value.Text, parameters)));
-                query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseTextCriteria("#Members.MemberUserName", item.SelectedOperator, item.Value.Text, parameters)));
-                query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseTextCriteria("#Members.LoginName", item.SelectedOperator, item.Value.Text, parameters)));
-                query.Append(@"
-            )");
+            AND {0}", ParseTextCriteria(item.SelectedOperator, item.Value.Text, parameters, "Members.MemberNodeName", "Members.LoginName")));
             }
         }
 
-        private void AppendUsernameFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
+        /// <summary>
+        /// The criteria on several fields: one of them matches, or with "not equals" none of them is the value.
+        /// </summary>
+        private static string ParseTextCriteria(string condition, string value, List<DbParameter> parameters, params string[] fields)
+        {
+            return string.Format("({0})", string.Join(OrSeparator(condition), fields.Select(field => SqlParser.ParseTextCriteria(field, condition, value, parameters))));
+        }
+
+        private static string OrSeparator(string condition)
+        {
+            return condition == FilterOperators.Not ? " AND " : " OR ";
+        }
+
+        private void AppendMemberTypeFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
         {
             var criteria = new StringBuilder();
             var memberTypeFilter = queryParams.Where(p =>
-                p.Alias.Equals("umbracoMemberMemberTypeAlias"))
+                p.Alias.Equals("memberTypeAlias"))
                 .GetSelectedItems<ContentTypeFilterModel>().SingleOrDefault();
             if (memberTypeFilter != null)
             {
@@ -174,8 +141,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             AND (");
                 foreach (var id in memberTypeFilter.Value.SelectedIds)
                 {
-                    criteria.AppendWithPrefix(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("#Members.MemberTypeAlias", memberTypeFilter.SelectedOperator, id, queryParameters)), " OR ", false);
+                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("Members.MemberTypeId", memberTypeFilter.SelectedOperator, id, queryParameters), OrSeparator(memberTypeFilter.SelectedOperator), false);
                 }
                 query.Append(criteria);
                 query.Append(@"
@@ -183,20 +149,19 @@ namespace BulkManager.Providers.BulkManagerProviders
             }
         }
 
-        private void AppendEmailFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
+        private void AppendMemberGroupFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
         {
             var criteria = new StringBuilder();
-            var memberTypeFilter = queryParams.Where(p =>
-                p.Alias.Equals("umbracoMemberMemberTypeId"))
+            var memberGroupFilter = queryParams.Where(p =>
+                p.Alias.Equals("memberGroup"))
                 .GetSelectedItems<ContentTypeFilterModel>().SingleOrDefault();
-            if (memberTypeFilter != null)
+            if (memberGroupFilter != null)
             {
                 query.Append(@" 
-            AND (");
-                foreach (var id in memberTypeFilter.Value.SelectedIds)
+            AND Members.NodeId IN (SELECT Member FROM cmsMember2MemberGroup WHERE ");
+                foreach (var id in memberGroupFilter.Value.SelectedIds)
                 {
-                    criteria.AppendWithPrefix(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("#Members.MemberTypeId", memberTypeFilter.SelectedOperator, id, queryParameters)), " OR ", false);
+                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("MemberGroup", memberGroupFilter.SelectedOperator, id, queryParameters), " OR ", false);
                 }
                 query.Append(criteria);
                 query.Append(@"
@@ -207,21 +172,23 @@ namespace BulkManager.Providers.BulkManagerProviders
         private void AppendApprovedCriteria(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
         {
             var semanticFilter =
-                queryParams.Where(p => p.Alias.Equals("umbracoMemberApproved"))
+                queryParams.Where(p => p.Alias.Equals("isApproved"))
                     .GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
             if (semanticFilter != null)
             {
-                query.Append(SqlParser.ParseIntCriteria("#Members.UmbracoMemberApproved", semanticFilter.SelectedOperator, semanticFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters));
+                query.Append(string.Format(@" 
+            AND {0}", SqlParser.ParseIntCriteria("Members.Approved", semanticFilter.SelectedOperator, semanticFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
             }
         }
 
         private void AppendLockedCriteria(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
         {
             var semanticFilter =
-                queryParams.Where(p => p.Alias.Equals("umbracoMemberIsLockedOut")).GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
+                queryParams.Where(p => p.Alias.Equals("isLockedOut")).GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
             if (semanticFilter != null)
             {
-                query.Append(SqlParser.ParseIntCriteria("#Members.UmbracoMemberLockedOut", semanticFilter.SelectedOperator, semanticFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters));
+                query.Append(string.Format(@" 
+            AND {0}", SqlParser.ParseIntCriteria("Members.LockedOut", semanticFilter.SelectedOperator, semanticFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
             }
         }
 
@@ -236,7 +203,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                 if (!mtModel.Value.IncludeInQuery)
                     continue;
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("#Members.NodeId", mtModel.SelectedOperator, mtModel.Value.NumberSearch.ToInt(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.NodeId", mtModel.SelectedOperator, mtModel.Value.NumberSearch.ToInt(), queryParameters)));
 
             }
         }            
@@ -249,9 +216,10 @@ namespace BulkManager.Providers.BulkManagerProviders
                 queryParams.GetSelectedItems<CreateDateFilterModel>();
             foreach (var item in createDateFilterProperties)
             {
-                query.Append(SqlParser.ParseDateCriteria("#Members.CreateDate", item.SelectedOperator,
+                query.Append(string.Format(@" 
+            AND {0}", SqlParser.ParseDateCriteria("Members.CreateDate", item.SelectedOperator,
                     item.Value.DateValue,
-                    queryParameters));
+                    queryParameters)));
             }
         }
         private void AppendCreatedByFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query,
@@ -262,8 +230,9 @@ namespace BulkManager.Providers.BulkManagerProviders
                 queryParams.GetSelectedItems<CreatedByFilterModel>();
             foreach (var item in createdByFilterProperties)
             {
-                query.Append(SqlParser.ParseIntCriteria("#Members.CreatorId", item.SelectedOperator, item.Value.SelectedItem.ToInt(),
-                    queryParameters));
+                query.Append(string.Format(@" 
+            AND {0}", SqlParser.ParseIntCriteria("Members.CreatorId", item.SelectedOperator, item.Value.SelectedItem.ToInt(),
+                    queryParameters)));
             }
         }     
 
@@ -314,12 +283,14 @@ namespace BulkManager.Providers.BulkManagerProviders
             var columns = new List<ColumnInfo>
             {
                 new ColumnInfo{Alias = "umbracoMemberId", Name = "Umb Id", DBType = DBType.DataInt, Selected = false, IsPrimaryKey = true},                    
-                new ColumnInfo{Alias = "umbracoMemberFriendlyName", Name = "Friendly name", PropertyTypeAlias = "memberName", DBType = DBType.DataNvarchar, Selected = false, IsPrimaryKey = false},
+                new ColumnInfo{Alias = "umbracoMemberFriendlyName", Name = "Friendly name", PropertyTypeAlias = "__BulkManager.MemberName", DBType = DBType.DataNvarchar, Selected = false, IsPrimaryKey = false},
                 new ColumnInfo{Alias = "umbracoMemberUsername", Name = "Username (loginName)", PropertyTypeAlias = "username", DBType = DBType.DataNvarchar, Selected = true, DisplayType = "Textstring"},
-                new ColumnInfo{Alias = "umbracoMemberFriendlyEmail", Name = "Friendly email (email)", PropertyTypeAlias = "email", DBType = DBType.DataNvarchar,Selected = true},
+                new ColumnInfo{Alias = "umbracoMemberFriendlyEmail", Name = "Friendly email (email)", PropertyTypeAlias = "__BulkManager.EmailAddress", DBType = DBType.DataNvarchar,Selected = true},
                 new ColumnInfo{Alias = "umbracoMemberFriendlypassword", Name = "Friendly password (password)", PropertyTypeAlias = "password", DBType = DBType.DataNvarchar,Selected = true},
                 new ColumnInfo{Alias = "umbracoMemberCreateDate", Name = "Create Date", PropertyTypeAlias = "createDate", DBType = DBType.DataDate, Selected = false},
-                new ColumnInfo{Alias = "umbracoMemberMemberTypeAlias", Name = "Member Type Alias (memberTypeAlias)", PropertyTypeAlias = "memberTypeAlias", DBType = DBType.DataNvarchar, Selected = false}
+                new ColumnInfo{Alias = "umbracoMemberMemberTypeAlias", Name = "Member Type Alias (memberTypeAlias)", PropertyTypeAlias = "memberTypeAlias", DBType = DBType.DataNvarchar, Selected = false},
+                new ColumnInfo{Alias = "umbracoMemberCreator", Name = "Creator", PropertyTypeAlias = "__BulkManager.UserName", DBType = DBType.DataInt, Selected = false},
+                new ColumnInfo{Alias = "umbracoMemberKey", Name = "Udi", PropertyTypeAlias = "__BulkManager.MemberUdi", DBType = DBType.DataNvarchar, Selected = false}
             };
             columns.AddRange(GenerateFullDynamicTypesList().OrderBy(p => p.Name));
 
@@ -334,12 +305,11 @@ namespace BulkManager.Providers.BulkManagerProviders
             var query = @"SELECT DISTINCT 
 cmsPropertyType.Name,
 cmsPropertyType.Alias,
-cmsDataType.ControlId, 
-cmsDataType.DbType
+cmsDataType.propertyEditorAlias AS controlId, 
+cmsDataType.dbType AS DbType
 FROM cmsContentType
 INNER JOIN cmsMemberType ON cmsMemberType.NodeId = cmsContentType.nodeId
 INNER JOIN cmsPropertyType ON cmsPropertyType.contentTypeId = cmsContentType.nodeId
-INNER JOIN cmsPropertyTypeGroup ON cmsPropertyType.propertyTypeGroupId = cmsPropertyTypeGroup.id
 INNER JOIN cmsDataType ON cmsDataType.nodeId = cmsPropertyType.dataTypeId";
             using (var dr = SingleTon<DBProviderFactory>.Instance.GetData(query))
             {

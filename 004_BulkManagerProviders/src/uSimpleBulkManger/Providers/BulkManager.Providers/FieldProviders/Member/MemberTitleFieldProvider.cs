@@ -15,7 +15,7 @@ namespace BulkManager.Providers.FieldProviders.Member
 		{
 			if (fieldProviderOptions.RenderType == RenderType.ExcelSheet)
 				return value;
-			var url = VirtualPathUtility.ToAbsolute("/umbraco/member/member/edit/" + id);
+			var url = VirtualPathUtility.ToAbsolute("/umbraco/#/member/member/edit/" + id);
 			var text = string.Format("ID: {0}", id);
 			return JsonConvert.SerializeObject(new DisplayUrl
 			{

@@ -24,7 +24,7 @@ namespace BulkManager.Core.Repositories.Nodes
 
         public int MemberGroupCount(int memberGroupId)
         {
-            return ContextHelper.DataBase.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoNode WHERE nodeObjectType='366E63B9-880F-4E13-A61C-98069B029728' AND id=@0", new object[] { memberGroupId });
+            return ContextHelper.DataBase.ExecuteScalar<int>("SELECT COUNT(*) FROM cmsMember2MemberGroup WHERE MemberGroup=@0", new object[] { memberGroupId });
         }
 
         public string GetPathByNodeId(int nodeId)
