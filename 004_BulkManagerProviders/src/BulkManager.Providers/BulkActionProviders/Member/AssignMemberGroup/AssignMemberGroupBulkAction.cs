@@ -52,7 +52,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
 
                     if(DeleteOldGroupsFirst)
                     {
-                        String[] currentRoles = System.Web.Security.Roles.GetRolesForUser(node.Username);
+                        String[] currentRoles = ContextHelper.Services.MemberService.GetAllRoles(node.Username).ToArray();
 
                         ContextHelper.Services.MemberService.DissociateRoles(new int[]
                         {

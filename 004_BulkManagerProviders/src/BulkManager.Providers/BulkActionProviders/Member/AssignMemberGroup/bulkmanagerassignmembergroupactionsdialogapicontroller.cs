@@ -31,7 +31,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
     {
         public override AssignMemberGroupDialogModel Validate(AssignMemberGroupDialogModel model)
         {
-            if (!model.Groups.ListItems.IsAny<ListItem>())
+            if (!model.Groups.SelectedItems.IsAny<ListItem>())
             {
                 model.ValidationMessages.Add(TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_groupnotselected"));
             }

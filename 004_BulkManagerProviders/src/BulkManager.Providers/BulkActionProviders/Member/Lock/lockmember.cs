@@ -43,7 +43,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Lock
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberLock_successlog"), node.Name);
-                    var property = node.Properties["isLockedOut"];
+                    var property = node.Properties[Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias];
                     if (property != null)
                     {
                         property.Value = 1;

@@ -43,7 +43,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnApprove
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnApprove_successlog"), node.Name);
-                    var property = node.Properties["isApproved"];
+                    var property = node.Properties[Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias];
                     if (property != null)
                     {
                         property.Value = 0;

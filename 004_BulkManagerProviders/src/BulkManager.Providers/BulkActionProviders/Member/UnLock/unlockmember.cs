@@ -41,8 +41,8 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnLock
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnlock_successlog"), node.Name);
-                    var property = node.Properties["isLockedOut"];
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnLock_successlog"), node.Name);
+                    var property = node.Properties[Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias];
                     if (property != null)
                     {
                         property.Value = 0;
