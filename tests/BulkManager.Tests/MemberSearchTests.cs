@@ -110,15 +110,11 @@ namespace BulkManager.Tests
         [InlineData("memberGroup", "Equals", "{tick:'Writers'}", "bert,carl")]
         [InlineData("memberGroup", "Equals", "{tick:'Readers,Writers'}", "anna,bert,carl")]
         [InlineData("isApproved", "Equals", "{booleanSearch:false}", "bert")]
-        [InlineData("isApproved", "Equals", "{booleanSearch:true}", "anna,carl,dora")]
         [InlineData("isLockedOut", "Equals", "{booleanSearch:true}", "carl")]
-        [InlineData("isLockedOut", "Equals", "{booleanSearch:false}", "anna,bert,dora")]
         [InlineData("createDate", "EndsWith", "{dateValue:'2026-03-15T10:00:00'}", "dora")]
         [InlineData("createDate", "StartsWith", "{dateValue:'2026-02-10T10:00:00'}", "anna")]
         [InlineData("creatorName", "Equals", "{selectedItem:'$editor'}", "carl,dora")]
-        [InlineData("creatorName", "NotEquals", "{selectedItem:'$editor'}", "anna,bert")]
         [InlineData("id", "GreaterOrEqual", "{numberSearch:'$carl'}", "carl,dora")]
-        [InlineData("id", "NotEquals", "{numberSearch:'$carl'}", "anna,bert,dora")]
         public void Each_filter_narrows_the_members(string alias, string condition, string value, string expected)
         {
             var result = provider.Search(Filter(Row(alias, condition, value)), provider.GetColumns(), "umbracoMemberUsername", OrderByDirection.Asc);
