@@ -29,7 +29,7 @@ namespace BulkManager.Tests
             var sortOrder = Database.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoNode WHERE parentID = @0", parentId);
             Database.Execute(
                 "INSERT INTO umbracoNode (trashed, parentID, nodeUser, level, path, sortOrder, uniqueID, text, nodeObjectType, createDate) VALUES (@0, @1, @2, @3, '', @4, @5, @6, @7, @8)",
-                trashed, parentId, userId, parentPath.Split(',').Length, sortOrder, key, name, objectType, createDate ?? Day);
+                trashed, parentId, userId, Database.ExecuteScalar<int>("SELECT level FROM umbracoNode WHERE id = @0", parentId) + 1, sortOrder, key, name, objectType, createDate ?? Day);
             var id = Database.ExecuteScalar<int>("SELECT id FROM umbracoNode WHERE uniqueID = @0", key);
             Database.Execute("UPDATE umbracoNode SET path = @0 WHERE id = @1", parentPath + "," + id, id);
             return id;

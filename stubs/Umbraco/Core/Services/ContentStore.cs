@@ -21,7 +21,7 @@ namespace Umbraco.Core.Services
             var trashed = parentId == RecycleBinContent || parentId == RecycleBinMedia || database.ExecuteScalar<bool>("SELECT trashed FROM umbracoNode WHERE id = @0", parentId);
             database.Execute(
                 "INSERT INTO umbracoNode (trashed, parentID, nodeUser, level, path, sortOrder, uniqueID, text, nodeObjectType, createDate) VALUES (@0, @1, @2, @3, '', @4, @5, @6, @7, @8)",
-                trashed, parentId, userId, parentPath.Split(',').Length, sortOrder, Key(key), name, nodeObjectType, createDate);
+                trashed, parentId, userId, database.ExecuteScalar<int>("SELECT level FROM umbracoNode WHERE id = @0", parentId) + 1, sortOrder, Key(key), name, nodeObjectType, createDate);
             var id = database.ExecuteScalar<int>("SELECT id FROM umbracoNode WHERE uniqueID = @0", Key(key));
             database.Execute("UPDATE umbracoNode SET path = @0 WHERE id = @1", parentPath + "," + id, id);
             return id;
@@ -35,7 +35,7 @@ namespace Umbraco.Core.Services
             var trashed = parentId == RecycleBinContent || parentId == RecycleBinMedia || database.ExecuteScalar<bool>("SELECT trashed FROM umbracoNode WHERE id = @0", parentId);
             var sortOrder = database.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoNode WHERE parentID = @0 AND id <> @1", parentId, id);
             var newPath = parentPath + "," + id;
-            var levelShift = newPath.Split(',').Length - oldPath.Split(',').Length;
+            var levelShift = database.ExecuteScalar<int>("SELECT level FROM umbracoNode WHERE id = @0", parentId) + 1 - database.ExecuteScalar<int>("SELECT level FROM umbracoNode WHERE id = @0", id);
             database.Execute("UPDATE umbracoNode SET parentID = @0, sortOrder = @1 WHERE id = @2", parentId, sortOrder, id);
             foreach (var node in database.Fetch<NodeRow>("SELECT id AS Id, path AS Path, level AS Level FROM umbracoNode WHERE id = @0 OR path LIKE @1", id, oldPath + ",%"))
             {
