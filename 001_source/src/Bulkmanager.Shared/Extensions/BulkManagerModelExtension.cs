@@ -79,8 +79,8 @@ namespace Bulkmanager.Extensions
                 if (rowModel == null)
                     continue;
 
-                var model = new BulkManager.Extensions.Model.Filter.BulkmanagerFilterItemVm { Alias = rowModel.ProviderAlias, Value = filterItem.Value, Name = rowModel.Name, Type = rowModel.Type, Operators = rowModel.Operators };
-                if (model.Operators.DropDownItems.Any())
+                var model = new BulkManager.Extensions.Model.Filter.BulkmanagerFilterItemVm { Alias = rowModel.ProviderAlias, Value = filterItem.Value, Name = rowModel.Name, Type = rowModel.Type, Operators = new BulkManager.Extensions.Model.DropDownSelectorModel { DropDownItems = rowModel.Operators.DropDownItems, SelectedItem = filterItem.Operators?.SelectedItem } };
+                if (model.Operators.DropDownItems.Any() && !model.Operators.DropDownItems.Any(o => o.Name == model.Operators.SelectedItem))
                 {
                     model.Operators.SelectedItem = model.Operators.DropDownItems.First().Name;
                 }

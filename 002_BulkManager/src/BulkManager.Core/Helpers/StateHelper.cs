@@ -35,17 +35,17 @@ namespace BulkManager.Core.Helpers
             var settings = SerializeBase64(JsonConvert.SerializeObject(stateOptions));
 
             var query = Exists(stateOptions)
-                            ? "Update BulkManagerState Set BindDataOnLoad = @bindDataOnLoad, UserId = @userId, State = @state WHERE Id = @id"
+                            ? "Update BulkManagerState Set Name = @name, BindDataOnLoad = @bindDataOnLoad, UserId = @userId, State = @state WHERE Id = @id"
                             : "INSERT INTO BulkManagerState(Id, Name, ProviderId, BindDataOnLoad, UserId, State) VALUES(@id, @name, @providerId, @bindDataOnLoad, @userId, @state)";
 
             var parameters = new List<DbParameter>
                                  {
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("Id", stateOptions.Id),
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("Name", stateOptions.Name),
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("ProviderId", stateOptions.ProviderId),
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("BindDataOnLoad", stateOptions.BindDataOnLoad),
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("UserId", stateOptions.UserId),
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("State", settings)
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", stateOptions.Id),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@name", stateOptions.Name),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@providerId", stateOptions.ProviderId),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@bindDataOnLoad", stateOptions.BindDataOnLoad),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@userId", stateOptions.UserId),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@state", settings)
                                  };
 
             SingleTon<DBProviderFactory>.Instance.ExecuteNonQuery(query, parameters);
@@ -88,7 +88,7 @@ namespace BulkManager.Core.Helpers
 
             var parameters = new List<DbParameter>
                                  {
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("Id", id)
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", id)
                                  };
             SingleTon<DBProviderFactory>.Instance.ExecuteNonQuery(query, parameters);
         }
@@ -125,9 +125,9 @@ namespace BulkManager.Core.Helpers
             var parameters = new List<DbParameter>
                                  {
                                      SingleTon<DBProviderFactory>.Instance.CreateParameter(
-                                         "ProviderId", 
+                                         "@providerId", 
                                          providerId),
-                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("UserId", userId),
+                                     SingleTon<DBProviderFactory>.Instance.CreateParameter("@userId", userId),
                                  };
 
             using (IDataReader reader = SingleTon<DBProviderFactory>.Instance.GetData(query, parameters))
@@ -184,7 +184,7 @@ namespace BulkManager.Core.Helpers
             binaryFormatter.Serialize(memoryStream, o);
             var length = memoryStream.Length;
             var buffer = memoryStream.GetBuffer();
-            return buffer.Length + ":" + Convert.ToBase64String(buffer, 0, buffer.Length, System.Base64FormattingOptions.None);
+            return length + ":" + Convert.ToBase64String(buffer, 0, (int)length, System.Base64FormattingOptions.None);
         }
 
         /// <summary>
