@@ -23,7 +23,7 @@ namespace BulkManager.Host
     /// </summary>
     public static class Program
     {
-        private const string Usage = "usage: BulkManager.Host.exe [-data DIR] [-root DIR] GET|POST <area/controller/action?query> [@file.json | json | -file PATH [-form name=value]...]";
+        private const string Usage = "usage: BulkManager.Host.exe [-data DIR] [-root DIR] [-out FILE] GET|POST <area/controller/action?query> [@file.json | json | -file PATH [-form name=value]...] [-then \"GET|POST <path with {0}>\"]";
 
         public static int Main(string[] args)
         {
@@ -31,6 +31,8 @@ namespace BulkManager.Host
             var dataDirectory = TakeOption(arguments, "-data") ?? Directory.GetCurrentDirectory();
             var root = TakeOption(arguments, "-root");
             var file = TakeOption(arguments, "-file");
+            var output = TakeOption(arguments, "-out");
+            var then = TakeOption(arguments, "-then");
             var form = new System.Collections.Generic.List<string>();
             for (var field = TakeOption(arguments, "-form"); field != null; field = TakeOption(arguments, "-form"))
             {
@@ -51,11 +53,38 @@ namespace BulkManager.Host
             }
 
             var content = file != null ? Multipart(file, form) : body != null ? Json(body) : null;
-            using (var response = Send(arguments[0], arguments[1], content).Result)
+            using (var stream = output != null ? File.Create(output) : null)
+            {
+                var answer = Print(Send(arguments[0], arguments[1], content, stream).Result, stream);
+                if (answer != null && then != null)
+                {
+                    // a second request in the same run (same cache), e.g. an export's download by the id that the first answered
+                    var request = then.Split(new[] { ' ' }, 2);
+                    answer = Print(Send(request[0], request[1].Replace("{0}", Uri.EscapeDataString(answer)), null, stream).Result, stream);
+                }
+
+                return answer != null ? 0 : 1;
+            }
+        }
+
+        /// <summary>
+        /// Prints the status and the JSON body, and the size, type and name of what the action wrote to the Response (saved in output);
+        /// returns the body, or null for a failure.
+        /// </summary>
+        private static string Print(HttpResponseMessage response, Stream output)
+        {
+            using (response)
             {
                 Console.WriteLine("HTTP {0} {1}", (int)response.StatusCode, response.ReasonPhrase);
-                Console.WriteLine(Format(response.Content != null ? response.Content.ReadAsStringAsync().Result : string.Empty));
-                return response.IsSuccessStatusCode ? 0 : 1;
+                var written = ((HttpContext)response.RequestMessage.Properties[typeof(HttpContext).FullName]).Response;
+                if (output != null && output.Length > 0)
+                {
+                    Console.WriteLine("Response: {0}, Content-Type: {1}, Content-Disposition: {2}", output.Length, written.ContentType, written.Headers["Content-Disposition"]);
+                }
+
+                var body = response.Content != null ? response.Content.ReadAsStringAsync().Result : string.Empty;
+                Console.WriteLine(Format(body));
+                return response.IsSuccessStatusCode ? body : null;
             }
         }
 
@@ -105,7 +134,8 @@ namespace BulkManager.Host
                 var request = new HttpRequestMessage(new HttpMethod(method.ToUpperInvariant()), "http://localhost/umbraco/backoffice/" + path.TrimStart('/'));
                 request.Content = content;
                 var body = content != null ? await content.ReadAsByteArrayAsync() : new byte[0];
-                request.Properties[typeof(HttpContext).FullName] = new HttpContext(new HostWorkerRequest(request, body, output ?? Stream.Null));
+                // as in ASP.NET, the request has its application instance (CompleteRequest)
+                request.Properties[typeof(HttpContext).FullName] = new HttpContext(new HostWorkerRequest(request, body, output ?? Stream.Null)) { ApplicationInstance = new HttpApplication() };
 
                 var response = await client.SendAsync(request);
                 if (response.Content != null)

@@ -31,7 +31,15 @@ namespace DTG.Spreadsheet
                     foreach (var cell in worksheet.Cells.All)
                     {
                         var target = sheet.Cell(cell.Row + 1, cell.Column + 1);
-                        target.Value = cell.Value is DBNull ? null : cell.Value;
+                        if (cell.Value is string)
+                        {
+                            // a text stays text (ClosedXML's Value would read "007", "TRUE" or a date out of it)
+                            target.SetValue((string)cell.Value);
+                        }
+                        else
+                        {
+                            target.Value = cell.Value is DBNull ? null : cell.Value;
+                        }
                         if (!string.IsNullOrEmpty(cell.Style.StringFormat))
                         {
                             // .NET's AM/PM designator is Excel's AM/PM

@@ -121,7 +121,7 @@ namespace BulkManager.Core.Helpers
 
             var columns = Columns.ToArray();
 
-            BuildRow(columns, string.Empty, sb);
+            BuildRow(columns, StringIndicator, sb);
 
             _text.Insert(0, sb);
 

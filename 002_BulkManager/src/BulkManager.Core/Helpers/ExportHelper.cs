@@ -36,7 +36,7 @@ namespace BulkManager.Core.Helpers
         /// </param>
         public void Export(DataTable dt, string exportType, System.Collections.Generic.IEnumerable<ColumnInfo> columns)
         {
-            if (exportType.Equals("EXCEL"))
+            if (exportType.Equals("EXCEL", StringComparison.OrdinalIgnoreCase))
             {
                 ExportToExcel(dt, columns);
             }
@@ -133,7 +133,7 @@ namespace BulkManager.Core.Helpers
             // GET Workbook data as a Byte Array
             byte[] bytes = wb.WriteXLSX().ToArray();
 
-            WriteResponseBytes(bytes, "application/vnd.ms-excel", "xlsx");
+            WriteResponseBytes(bytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", "xlsx");
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace BulkManager.Core.Helpers
             }
 
             HttpContext.Current.Response.Flush();
-            HttpContext.Current.Response.End();
+            HttpContext.Current.ApplicationInstance.CompleteRequest();
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace BulkManager.Core.Helpers
             HttpContext.Current.Response.AddHeader("Content-Disposition", string.Format("attachment; filename=BulkManagerData.{0}", fileExtension));
             HttpContext.Current.Response.BinaryWrite(content);
             HttpContext.Current.Response.Flush();
-            HttpContext.Current.Response.End();
+            HttpContext.Current.ApplicationInstance.CompleteRequest();
         }
 
         #endregion Methods

@@ -269,7 +269,7 @@ namespace Bulkmanager.Controller
 
             var result = SingleTon<BulkManagerRepository>.Instance.Search(model.ProviderId, model.Filter.FilterItems.ToFilterItems(), model.Columns, model.OrderByProperty, model.OrderByDirection);
 
-            CachingHelper.RemoveFromCache(string.Format("bulkmanager-{0}", id));
+            CachingHelper.RemoveFromCache(string.Format("memberexport-{0}", id));
 
             SingleTon<ExportHelper>.Instance.Export(result.CopyToDataTable(model.Columns, BulkManager.Extensions.Providers.FieldProvider.RenderType.Export), model.ExportFormat.SelectedItem, model.Columns);
         }
