@@ -42,8 +42,7 @@ namespace Umbraco.Core.Services
         public IContent GetById(int id)
         {
             var row = Database.Fetch<DocumentRow>(
-                @"SELECT n.id AS Id, n.uniqueID AS [Key], n.parentID AS ParentId, n.level AS Level, n.path AS Path, n.sortOrder AS SortOrder,
-                         n.nodeUser AS CreatorId, n.createDate AS CreateDate, n.trashed AS Trashed, c.contentType AS ContentTypeId,
+                "SELECT " + NodeStore.Columns + @",
                          d.versionId AS Version, d.text AS Name, d.published AS Published, d.updateDate AS UpdateDate, d.templateId AS TemplateId
                   FROM umbracoNode n INNER JOIN cmsContent c ON c.nodeId = n.id INNER JOIN cmsDocument d ON d.nodeId = n.id AND d.newest = 1
                   WHERE n.id = @0 AND n.nodeObjectType = @1", id, Constants.ObjectTypes.Document).FirstOrDefault();
@@ -54,11 +53,10 @@ namespace Umbraco.Core.Services
 
             var content = new Content(new ContentTypeService(Database).GetContentType(row.ContentTypeId))
             {
-                Id = row.Id, Key = row.Key, Name = row.Name, ParentId = row.ParentId, Level = row.Level, Path = row.Path, SortOrder = row.SortOrder,
-                CreatorId = row.CreatorId, CreateDate = row.CreateDate, UpdateDate = row.UpdateDate, Trashed = row.Trashed,
                 Published = row.Published, Version = row.Version,
                 Template = row.TemplateId.HasValue ? new FileService(Database).GetTemplates().FirstOrDefault(t => t.Id == row.TemplateId.Value) : null
             };
+            NodeStore.Fill(content, row);
             PropertyStore.Load(Database, content, row.Version);
             return content;
         }
@@ -272,20 +270,8 @@ namespace Umbraco.Core.Services
             ((Content)content).Trashed = row.Trashed;
         }
 
-        private class DocumentRow
+        private class DocumentRow : NodeRow
         {
-            public int Id { get; set; }
-            public Guid Key { get; set; }
-            public string Name { get; set; }
-            public int ParentId { get; set; }
-            public int Level { get; set; }
-            public string Path { get; set; }
-            public int SortOrder { get; set; }
-            public int CreatorId { get; set; }
-            public DateTime CreateDate { get; set; }
-            public DateTime UpdateDate { get; set; }
-            public bool Trashed { get; set; }
-            public int ContentTypeId { get; set; }
             public Guid Version { get; set; }
             public bool Published { get; set; }
             public int? TemplateId { get; set; }

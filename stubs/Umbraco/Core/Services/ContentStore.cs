@@ -56,12 +56,41 @@ namespace Umbraco.Core.Services
             return id.ToString().ToUpperInvariant();
         }
 
-        private class NodeRow
+        /// <summary>The node columns of a document, media item or member (umbracoNode n joined with cmsContent c), as NodeRow reads them.</summary>
+        public const string Columns = @"n.id AS Id, n.uniqueID AS [Key], n.parentID AS ParentId, n.level AS Level, n.path AS Path, n.sortOrder AS SortOrder,
+                         n.nodeUser AS CreatorId, n.createDate AS CreateDate, n.trashed AS Trashed, c.contentType AS ContentTypeId";
+
+        /// <summary>Copies the node columns of the row onto the item.</summary>
+        public static void Fill(ContentBase item, NodeRow row)
         {
-            public int Id { get; set; }
-            public string Path { get; set; }
-            public int Level { get; set; }
+            item.Id = row.Id;
+            item.Key = row.Key;
+            item.Name = row.Name;
+            item.ParentId = row.ParentId;
+            item.Level = row.Level;
+            item.Path = row.Path;
+            item.SortOrder = row.SortOrder;
+            item.CreatorId = row.CreatorId;
+            item.CreateDate = row.CreateDate;
+            item.UpdateDate = row.UpdateDate;
+            item.Trashed = row.Trashed;
         }
+    }
+
+    internal class NodeRow
+    {
+        public int Id { get; set; }
+        public Guid Key { get; set; }
+        public string Name { get; set; }
+        public int ParentId { get; set; }
+        public int Level { get; set; }
+        public string Path { get; set; }
+        public int SortOrder { get; set; }
+        public int CreatorId { get; set; }
+        public DateTime CreateDate { get; set; }
+        public DateTime UpdateDate { get; set; }
+        public bool Trashed { get; set; }
+        public int ContentTypeId { get; set; }
     }
 
     internal static class PropertyStore

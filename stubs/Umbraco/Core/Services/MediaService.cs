@@ -28,16 +28,12 @@ namespace Umbraco.Core.Services
         public IMedia GetById(int id)
         {
             var row = Database.Fetch<MediaRow>(
-                @"SELECT n.id AS Id, n.uniqueID AS [Key], n.text AS Name, n.parentID AS ParentId, n.level AS Level, n.path AS Path, n.sortOrder AS SortOrder,
-                         n.nodeUser AS CreatorId, n.createDate AS CreateDate, n.trashed AS Trashed, c.contentType AS ContentTypeId, v.VersionId AS Version, v.VersionDate AS UpdateDate
+                "SELECT " + NodeStore.Columns + @", n.text AS Name, v.VersionId AS Version, v.VersionDate AS UpdateDate
                   FROM umbracoNode n INNER JOIN cmsContent c ON c.nodeId = n.id INNER JOIN cmsContentVersion v ON v.ContentId = n.id
                   WHERE n.id = @0 AND n.nodeObjectType = @1 ORDER BY v.id DESC", id, Constants.ObjectTypes.Media).FirstOrDefault();
             if (row == null) return null;
-            var media = new Media(new ContentTypeService(Database).GetAllMediaTypes(row.ContentTypeId).Single())
-            {
-                Id = row.Id, Key = row.Key, Name = row.Name, ParentId = row.ParentId, Level = row.Level, Path = row.Path, SortOrder = row.SortOrder,
-                CreatorId = row.CreatorId, CreateDate = row.CreateDate, UpdateDate = row.UpdateDate, Trashed = row.Trashed, Version = row.Version
-            };
+            var media = new Media(new ContentTypeService(Database).GetAllMediaTypes(row.ContentTypeId).Single()) { Version = row.Version };
+            NodeStore.Fill(media, row);
             PropertyStore.Load(Database, media, media.Version);
             return media;
         }
@@ -114,20 +110,8 @@ namespace Umbraco.Core.Services
             PropertyStore.Save(Database, item, item.Version);
         }
 
-        private class MediaRow
+        private class MediaRow : NodeRow
         {
-            public int Id { get; set; }
-            public Guid Key { get; set; }
-            public string Name { get; set; }
-            public int ParentId { get; set; }
-            public int Level { get; set; }
-            public string Path { get; set; }
-            public int SortOrder { get; set; }
-            public int CreatorId { get; set; }
-            public DateTime CreateDate { get; set; }
-            public DateTime UpdateDate { get; set; }
-            public bool Trashed { get; set; }
-            public int ContentTypeId { get; set; }
             public Guid Version { get; set; }
         }
     }

@@ -28,17 +28,13 @@ namespace Umbraco.Core.Services
         public IMember GetById(int id)
         {
             var row = Database.Fetch<MemberRow>(
-                @"SELECT n.id AS Id, n.uniqueID AS [Key], n.text AS Name, n.parentID AS ParentId, n.level AS Level, n.path AS Path, n.sortOrder AS SortOrder,
-                         n.nodeUser AS CreatorId, n.createDate AS CreateDate, c.contentType AS ContentTypeId, m.LoginName AS Username, m.Email AS Email, m.Password AS Password
+                "SELECT " + NodeStore.Columns + @", n.text AS Name, n.createDate AS UpdateDate, m.LoginName AS Username, m.Email AS Email, m.Password AS Password
                   FROM umbracoNode n INNER JOIN cmsContent c ON c.nodeId = n.id INNER JOIN cmsMember m ON m.nodeId = n.id
                   WHERE n.id = @0 AND n.nodeObjectType = @1", id, Constants.ObjectTypes.Member).FirstOrDefault();
             if (row == null) return null;
             var type = ContentTypeLoader.Load<MemberType>(Database, Constants.ObjectTypes.MemberType, new[] { row.ContentTypeId }).Single();
-            var member = new Member(type)
-            {
-                Id = row.Id, Key = row.Key, Name = row.Name, ParentId = row.ParentId, Level = row.Level, Path = row.Path, SortOrder = row.SortOrder,
-                CreatorId = row.CreatorId, CreateDate = row.CreateDate, UpdateDate = row.CreateDate, Username = row.Username, Email = row.Email, RawPasswordValue = row.Password
-            };
+            var member = new Member(type) { Username = row.Username, Email = row.Email, RawPasswordValue = row.Password };
+            NodeStore.Fill(member, row);
             var version = NewestVersion(id);
             if (version.HasValue) PropertyStore.Load(Database, member, version.Value);
             return member;
@@ -111,18 +107,8 @@ namespace Umbraco.Core.Services
                 .Select(v => (Guid?)v).FirstOrDefault();
         }
 
-        private class MemberRow
+        private class MemberRow : NodeRow
         {
-            public int Id { get; set; }
-            public Guid Key { get; set; }
-            public string Name { get; set; }
-            public int ParentId { get; set; }
-            public int Level { get; set; }
-            public string Path { get; set; }
-            public int SortOrder { get; set; }
-            public int CreatorId { get; set; }
-            public DateTime CreateDate { get; set; }
-            public int ContentTypeId { get; set; }
             public string Username { get; set; }
             public string Email { get; set; }
             public string Password { get; set; }
