@@ -155,15 +155,7 @@ namespace Umbraco.Core.Services
         /// <summary>Removes the document and its descendants with their versions, values and relations.</summary>
         public void Delete(IContent content, int userId)
         {
-            foreach (var id in NodeStore.WithDescendants(Database, content.Id))
-            {
-                Database.Execute("DELETE FROM cmsPropertyData WHERE contentNodeId = @0", id);
-                Database.Execute("DELETE FROM cmsDocument WHERE nodeId = @0", id);
-                Database.Execute("DELETE FROM cmsContentVersion WHERE ContentId = @0", id);
-                Database.Execute("DELETE FROM cmsContent WHERE nodeId = @0", id);
-                Database.Execute("DELETE FROM umbracoRelation WHERE parentId = @0 OR childId = @0", id);
-                Database.Execute("DELETE FROM umbracoNode WHERE id = @0", id);
-            }
+            NodeStore.Delete(Database, content.Id, "cmsDocument");
         }
 
         /// <summary>The document's versions, newest first.</summary>

@@ -51,6 +51,23 @@ namespace Umbraco.Core.Services
                 .OrderByDescending(n => n.Level).Select(n => n.Id).ToList();
         }
 
+        /// <summary>
+        /// Removes the node and its descendants with their rows in the kind's own table (cmsDocument, cmsMedia, cmsMember),
+        /// their versions, values and relations.
+        /// </summary>
+        public static void Delete(UmbracoDatabase database, int id, string kindTable)
+        {
+            foreach (var node in WithDescendants(database, id))
+            {
+                database.Execute("DELETE FROM cmsPropertyData WHERE contentNodeId = @0", node);
+                database.Execute(string.Format("DELETE FROM {0} WHERE nodeId = @0", kindTable), node);
+                database.Execute("DELETE FROM cmsContentVersion WHERE ContentId = @0", node);
+                database.Execute("DELETE FROM cmsContent WHERE nodeId = @0", node);
+                database.Execute("DELETE FROM umbracoRelation WHERE parentId = @0 OR childId = @0", node);
+                database.Execute("DELETE FROM umbracoNode WHERE id = @0", node);
+            }
+        }
+
         public static string Key(Guid id)
         {
             return id.ToString().ToUpperInvariant();

@@ -64,15 +64,7 @@ namespace Umbraco.Core.Services
         /// <summary>Deletes the item and its descendants permanently, with their versions, values and relations.</summary>
         public void Delete(IMedia media, int userId)
         {
-            foreach (var id in NodeStore.WithDescendants(Database, media.Id))
-            {
-                Database.Execute("DELETE FROM cmsPropertyData WHERE contentNodeId = @0", id);
-                Database.Execute("DELETE FROM cmsMedia WHERE nodeId = @0", id);
-                Database.Execute("DELETE FROM cmsContentVersion WHERE ContentId = @0", id);
-                Database.Execute("DELETE FROM cmsContent WHERE nodeId = @0", id);
-                Database.Execute("DELETE FROM umbracoRelation WHERE parentId = @0 OR childId = @0", id);
-                Database.Execute("DELETE FROM umbracoNode WHERE id = @0", id);
-            }
+            NodeStore.Delete(Database, media.Id, "cmsMedia");
         }
 
         /// <summary>A new, not yet saved, media item of the type.</summary>

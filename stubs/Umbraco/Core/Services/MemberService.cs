@@ -56,13 +56,8 @@ namespace Umbraco.Core.Services
 
         public void Delete(IMember membershipUser)
         {
-            var id = membershipUser.Id;
-            Database.Execute("DELETE FROM cmsMember2MemberGroup WHERE Member = @0", id);
-            Database.Execute("DELETE FROM cmsPropertyData WHERE contentNodeId = @0", id);
-            Database.Execute("DELETE FROM cmsContentVersion WHERE ContentId = @0", id);
-            Database.Execute("DELETE FROM cmsMember WHERE nodeId = @0", id);
-            Database.Execute("DELETE FROM cmsContent WHERE nodeId = @0", id);
-            Database.Execute("DELETE FROM umbracoNode WHERE id = @0", id);
+            Database.Execute("DELETE FROM cmsMember2MemberGroup WHERE Member = @0", membershipUser.Id);
+            NodeStore.Delete(Database, membershipUser.Id, "cmsMember");
         }
 
         /// <summary>Puts the members in the member groups of these names (groups that do not exist are skipped).</summary>
