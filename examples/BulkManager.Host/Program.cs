@@ -104,7 +104,18 @@ namespace BulkManager.Host
 
             // Umbraco loads the plug-ins of its bin folder before it starts them
             AppDomain.CurrentDomain.Load("BulkManager");
-            return new UmbracoApplicationBase().Start(int.Parse(ConfigurationManager.AppSettings["umbracoUserId"] ?? "0"));
+
+            // Umbraco starts in ASP.NET's application start, with an HttpContext of the site (Server.MapPath on its root)
+            var previous = HttpContext.Current;
+            HttpContext.Current = new HttpContext(new SimpleWorkerRequest(string.Empty, string.Empty, TextWriter.Null));
+            try
+            {
+                return new UmbracoApplicationBase().Start(int.Parse(ConfigurationManager.AppSettings["umbracoUserId"] ?? "0"));
+            }
+            finally
+            {
+                HttpContext.Current = previous;
+            }
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using BulkManager.Host;
 using Xunit;
 
 namespace BulkManager.Tests
@@ -23,6 +26,27 @@ namespace BulkManager.Tests
 
             Assert.Equal(new[] { "2.0.0" }, site.Database.Fetch<string>("SELECT version FROM umbracoMigration WHERE name = 'BulkManager'").ToArray());
             Assert.Equal(1, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM BulkManagerState"));
+        }
+
+        [Fact]
+        public void The_first_start_raises_the_ClientDependency_version_and_empties_its_cache()
+        {
+            var root = Path.Combine(site.Folder, "site");
+            var cache = Directory.CreateDirectory(Path.Combine(root, "App_Data", "TEMP", "ClientDependency")).FullName;
+            var config = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Config")).FullName, "ClientDependency.config");
+            File.WriteAllText(config, "<clientDependency version=\"41\" />");
+            File.WriteAllText(Path.Combine(cache, "cached.js"), string.Empty);
+            try
+            {
+                Program.Boot(Directory.CreateDirectory(Path.Combine(site.Folder, "new")).FullName, root);
+
+                Assert.Equal("42", XDocument.Load(config).Root.Attribute("version").Value);
+                Assert.Empty(Directory.GetFiles(cache));
+            }
+            finally
+            {
+                site.Start();
+            }
         }
 
         [Fact]
