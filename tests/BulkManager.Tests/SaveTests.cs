@@ -74,6 +74,25 @@ namespace BulkManager.Tests
         }
 
         [Fact]
+        public void A_search_saved_only_for_me_is_listed_for_its_user_alone_and_reopens_ticked()
+        {
+            var mine = Page("Mine", "Contains:stringPredicate:{\"text\":\"team\"}");
+            mine.ThisUser = true;
+            var shared = Page("Shared", "Contains:stringPredicate:{\"text\":\"team\"}");
+            foreach (var state in new[] { mine.ToStateModel(), shared.ToStateModel() })
+            {
+                state.UserId = 5; // saved by the second user
+                StateHelper.PersistState(state);
+            }
+
+            Assert.Contains(StateHelper.GetStateItems(Provider, 5), s => s.Id == mine.Id);
+            Assert.DoesNotContain(StateHelper.GetStateItems(Provider, 0), s => s.Id == mine.Id);
+            Assert.Contains(StateHelper.GetStateItems(Provider, 5), s => s.Id == shared.Id);
+            Assert.Contains(StateHelper.GetStateItems(Provider, 0), s => s.Id == shared.Id);
+            Assert.True((bool)site.Get(Api + "Initialize?id=" + Provider + "__" + mine.Id)["ThisUser"]);
+        }
+
+        [Fact]
         public void Two_rows_of_one_option_reopen_with_their_own_operators()
         {
             var model = Page("Two texts", "Contains:stringPredicate:{\"text\":\"team\"}", "NotEquals:stringPredicate:{\"text\":\"Old team\"}");

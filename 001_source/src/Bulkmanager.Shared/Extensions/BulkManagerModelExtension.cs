@@ -25,6 +25,7 @@ namespace Bulkmanager.Extensions
                 Columns = model.Columns,
                 Filter = model.Filter,
                 ProviderId = model.ProviderId,
+                ThisUser = model.ThisUser,
                 UserId = ContextHelper.UmbracoContext.Security.GetUserId()
             };
         }
@@ -48,6 +49,7 @@ namespace Bulkmanager.Extensions
             model.Id = state.Id;
             model.ShowDataDirectly = state.BindDataOnLoad;
             model.SaveAs = state.Name;
+            model.ThisUser = state.ThisUser;
             model.Columns = MergeColumns(model.Columns, state.Columns);
             model.Filter = MergeFilter(model.Filter, state.Filter);
 

@@ -143,7 +143,11 @@ namespace BulkManager.Core.Helpers
                     state.BindDataOnLoad = reader.GetBoolean("BindDataOnLoad");
                     state.UserId = reader.GetInt("UserId");
 
-                    states.Add(state);
+                    // a search saved "only for me" is listed for the user who saved it alone
+                    if (!state.ThisUser || state.UserId == userId)
+                    {
+                        states.Add(state);
+                    }
                 }
             }
 

@@ -28,6 +28,7 @@ namespace BulkManager.Core.Models
         public string ProviderId { get; set; }
         public bool BindDataOnLoad { get; set; }
         public int UserId { get; set; }
+        public bool ThisUser { get; set; }
         public BulkManagerFilter Filter { get; set; }
         public List<ColumnInfo> Columns { get; set; }
     }
