@@ -56,6 +56,17 @@ namespace BulkManager.Tests
             Assert.Equal("About us,Home,News", Names(Search("NodeName", OrderByDirection.Asc).Take(3)));
         }
 
+        [Fact]
+        public void A_textarea_column_is_searched_as_text()
+        {
+            var columns = new BulkManagerContentProvider().GetColumns();
+            columns.Single(c => c.Alias == "intro").Selected = true;
+
+            var result = SingleTon<BulkManagerRepository>.Instance.Search(Provider, new[] { Row("id", "Equals", "{'numberSearch':#Home}") }.ToList().ToFilterItems(), columns, "NodeName", OrderByDirection.Asc);
+
+            Assert.Equal("Everything we cook", result.CopyToDataTable(columns).Rows.Cast<DataRow>().Single()["intro"]);
+        }
+
         [Theory]
         [InlineData("stringPredicate", "Contains", "{'text':''}", NotInBin)]
         [InlineData("stringPredicate", "Contains", "{'text':'team'}", "Old team,Our team")]

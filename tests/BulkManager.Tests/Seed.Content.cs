@@ -8,18 +8,19 @@ namespace BulkManager.Tests
     {
         /// <summary>
         /// Ten documents of two types: Home (published) with News (and its articles: published, pending, unpublished) and
-        /// About us (with two articles), a second site (unpublished) and an article in the recycle bin.
+        /// About us (with two articles), a second site (unpublished) and an article in the recycle bin. Home has an intro (textarea, Ntext).
         /// </summary>
         public ContentData Content()
         {
             var data = new ContentData { Eve = User("Eve Editor", "eve"), Will = User("Will Writer", "will") };
             var text = DataType("Umbraco.Textbox", "Nvarchar");
             var flag = DataType("Umbraco.TrueFalse", "Integer");
-            data.HomeType = ContentType(Constants.ObjectTypes.DocumentType, "home", "Home Page", Tuple.Create("siteTitle", "Site title", text));
+            data.HomeType = ContentType(Constants.ObjectTypes.DocumentType, "home", "Home Page", Tuple.Create("siteTitle", "Site title", text),
+                Tuple.Create("intro", "Intro", DataType("Umbraco.TextboxMultiple", "Ntext")));
             data.ArticleType = ContentType(Constants.ObjectTypes.DocumentType, "article", "Article", Tuple.Create("headline", "Headline", text), Tuple.Create("featured", "Featured", flag));
             data.ArticleTemplate = Template("Article", "Article template", data.ArticleType);
 
-            data.Home = Document(data.HomeType, -1, "Home", userId: data.Eve, values: Values("siteTitle", "Our site"));
+            data.Home = Document(data.HomeType, -1, "Home", userId: data.Eve, values: Values("siteTitle", "Our site", "intro", "<p>Everything we cook</p>"));
             data.News = Article(data, data.Home, "News", DocumentState.Published, data.Eve, 2, "All the news", 0);
             Article(data, data.News, "Sunny weekend", DocumentState.Published, data.Will, 5, "Sun all weekend", 1);
             Article(data, data.News, "Rainy week", DocumentState.Pending, data.Will, 6, "Rain again", 0);
