@@ -37,6 +37,27 @@ namespace BulkManager.Tests
         }
 
         [Fact]
+        public void Copying_a_folder_copies_its_items_under_the_copy_and_leaves_the_originals()
+        {
+            var gallery = site.Ids[NewMedia("Gallery")];
+            var records = NewMedia("Records", site.Ids["Folder"], null);
+            var sunset = seed.Media(site.Ids["Image"], records, "sunset.png", "/media/sunset.png");
+            var minutes = seed.Media(site.Ids["Folder"], records, "Minutes");
+            var originals = new[] { records, sunset, minutes, seed.Media(site.Ids["Image"], minutes, "minutes.png", "/media/minutes.png") };
+
+            var model = site.Post(Route("Copy", "Initialize"), new[] { records.ToString() });
+            model["Location"]["id"] = gallery;
+            model["RelateToOriginal"] = true;
+            Assert.True((bool)Execute("Copy", model)["finished"]);
+
+            var copy = site.Database.ExecuteScalar<string>("SELECT path FROM umbracoNode WHERE parentID = @0", gallery);
+            Assert.Equal(new[] { "Records:2:", "sunset.png:3:/media/sunset.png", "Minutes:3:", "minutes.png:4:/media/minutes.png" }, site.Database.Fetch<string>(
+                "SELECT n.text || ':' || n.level || ':' || COALESCE(m.mediaPath, '') FROM umbracoNode n INNER JOIN cmsMedia m ON m.nodeId = n.id WHERE n.path = @0 OR n.path LIKE @1 ORDER BY n.id", copy, copy + ",%"));
+            Assert.Equal(4, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoRelation WHERE parentId IN (@0, @1, @2, @3)", originals[0], originals[1], originals[2], originals[3]));
+            Assert.Equal(new[] { sunset, minutes }, site.Database.Fetch<int>("SELECT id FROM umbracoNode WHERE parentID = @0 ORDER BY id", records));
+        }
+
+        [Fact]
         public void Move_needs_a_target_and_moves_the_items_with_their_path_and_level()
         {
             var target = NewMedia("Archive");

@@ -1,6 +1,7 @@
 // Stand-in for Umbraco 7's IMediaService: media in umbracoNode, cmsContent, cmsContentVersion, cmsMedia
 // and cmsPropertyData.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Umbraco.Core.Models;
 using Umbraco.Core.Persistence;
@@ -11,6 +12,7 @@ namespace Umbraco.Core.Services
     {
         IMedia GetById(int id);
         IMedia GetById(Guid key);
+        IEnumerable<IMedia> GetChildren(int id);
         void Move(IMedia media, int parentId, int userId);
         void MoveToRecycleBin(IMedia media, int userId);
         void Delete(IMedia media, int userId);
@@ -42,6 +44,12 @@ namespace Umbraco.Core.Services
         {
             var id = Database.ExecuteScalar<int>("SELECT id FROM umbracoNode WHERE uniqueID = @0 AND nodeObjectType = @1", NodeStore.Key(key), Constants.ObjectTypes.Media);
             return id == 0 ? null : GetById(id);
+        }
+
+        public IEnumerable<IMedia> GetChildren(int id)
+        {
+            return Database.Fetch<int>("SELECT id FROM umbracoNode WHERE parentID = @0 AND nodeObjectType = @1 ORDER BY sortOrder", id, Constants.ObjectTypes.Media)
+                .Select(GetById).ToList();
         }
 
         /// <summary>Moves the item under the parent (the root, the recycle bin or a media item not trashed); its descendants follow.</summary>

@@ -1,6 +1,7 @@
 namespace BulkManager.Core.Extensions.UmbracoExtensions
 {
     using System;
+    using System.Linq;
 
     using global::BulkManager.Extensions.Helpers;
 
@@ -14,11 +15,12 @@ namespace BulkManager.Core.Extensions.UmbracoExtensions
         public const string RelateMediaOnCopyAlias = "relateMediaOnCopy";
 
         /// <summary>
-        /// Copies the media item with its property values under the parent (Umbraco 7's MediaService has no copy).
+        /// Copies the media item with its property values under the parent, its children under the copy (Umbraco 7's MediaService has no copy).
         /// </summary>
         public static IMedia Copy(this IMedia media, int parentId, int userId, bool relateToOriginal)
         {
             var mediaService = ContextHelper.Services.MediaService;
+            var children = mediaService.GetChildren(media.Id).ToList();
             var copy = mediaService.CreateMedia(media.Name, parentId, media.ContentType.Alias, userId);
             foreach (var property in media.Properties)
             {
@@ -31,6 +33,11 @@ namespace BulkManager.Core.Extensions.UmbracoExtensions
             {
                 var relationType = global::BulkManager.Core.Helpers.UmbracoHelpers.RelationTypeHelper.EnsuredGetRelationType(RelateMediaOnCopyAlias);
                 ContextHelper.Services.RelationService.Relate(media.Id, copy.Id, relationType);
+            }
+
+            foreach (var child in children)
+            {
+                child.Copy(copy.Id, userId, relateToOriginal);
             }
 
             return copy;
