@@ -10,8 +10,9 @@ namespace SqlServer.Sqlite
     public sealed class SqlServerFactory : DbProviderFactory
     {
         public static readonly SqlServerFactory Instance = new SqlServerFactory();
+        private static readonly DbProviderFactory Sqlite = DbProviderFactories.GetFactory("Mono.Data.Sqlite");
 
-        public override DbConnection CreateConnection() => new SqlServerConnection(DbProviderFactories.GetFactory("Mono.Data.Sqlite").CreateConnection());
+        public override DbConnection CreateConnection() => new SqlServerConnection(Sqlite.CreateConnection());
     }
 
     internal sealed class SqlServerConnection : DbConnection

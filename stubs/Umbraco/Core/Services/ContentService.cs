@@ -63,8 +63,7 @@ namespace Umbraco.Core.Services
 
         public IEnumerable<IContent> GetChildren(int id)
         {
-            return Database.Fetch<int>("SELECT id FROM umbracoNode WHERE parentID = @0 AND nodeObjectType = @1 ORDER BY sortOrder", id, Constants.ObjectTypes.Document)
-                .Select(GetById).ToList();
+            return NodeStore.ChildIds(Database, id, Constants.ObjectTypes.Document).Select(GetById).ToList();
         }
 
         public bool HasChildren(int id)

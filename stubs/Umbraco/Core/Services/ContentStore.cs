@@ -43,6 +43,12 @@ namespace Umbraco.Core.Services
             }
         }
 
+        /// <summary>The ids of the node's children of the kind, in their sort order.</summary>
+        public static List<int> ChildIds(UmbracoDatabase database, int id, string nodeObjectType)
+        {
+            return database.Fetch<int>("SELECT id FROM umbracoNode WHERE parentID = @0 AND nodeObjectType = @1 ORDER BY sortOrder", id, nodeObjectType);
+        }
+
         /// <summary>The node and its descendants, deepest first.</summary>
         public static List<int> WithDescendants(UmbracoDatabase database, int id)
         {

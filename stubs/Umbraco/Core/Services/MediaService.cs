@@ -48,8 +48,7 @@ namespace Umbraco.Core.Services
 
         public IEnumerable<IMedia> GetChildren(int id)
         {
-            return Database.Fetch<int>("SELECT id FROM umbracoNode WHERE parentID = @0 AND nodeObjectType = @1 ORDER BY sortOrder", id, Constants.ObjectTypes.Media)
-                .Select(GetById).ToList();
+            return NodeStore.ChildIds(Database, id, Constants.ObjectTypes.Media).Select(GetById).ToList();
         }
 
         /// <summary>Moves the item under the parent (the root, the recycle bin or a media item not trashed); its descendants follow.</summary>
