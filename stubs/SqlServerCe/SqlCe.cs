@@ -23,6 +23,11 @@ namespace System.Data.SqlServerCe
         {
             Connection.Open();
         }
+
+        public void Dispose()
+        {
+            Connection.Dispose();
+        }
     }
 
     public class SqlCeCommand

@@ -106,7 +106,7 @@ namespace BulkManager.Core.Helpers
                     HttpRuntime.Cache.Insert(
                         cacheIdentifier, 
                         itemToCache, 
-                        new CacheDependency(fileNameToWatch), 
+                        new CacheDependency(isFullPath ? fileNameToWatch : IOHelper.MapPath(fileNameToWatch)), 
                         System.DateTime.Now.AddMinutes(60), 
                         System.TimeSpan.Zero);
                 }
@@ -166,11 +166,14 @@ namespace BulkManager.Core.Helpers
 
         public static void ClearCache()
         {
-            foreach (string key in CacheKeys)
+            lock (syncLock)
             {
-                RemoveFromCache(key);
+                foreach (string key in CacheKeys)
+                {
+                    RemoveFromCache(key);
+                }
+                SetKeys(new List<string>());
             }
-            SetKeys(new List<string>());
         }
         #endregion Methods
 

@@ -98,7 +98,7 @@ namespace BulkManager.Core.Helpers
             {
                 if (parameter != null && parameter.GetType() == typeof(string))
                 {
-                    sb.AppendFormat("{0}{1}{2}{1}", currentParameterIndex, stringIndicator, parameter.ToString().Replace("\"", "\"\""));
+                    sb.AppendFormat("{0}{1}{2}{1}", currentParameterIndex, stringIndicator, parameter.ToString().Replace(stringIndicator, stringIndicator + stringIndicator));
                 }
                 else
                 {
@@ -123,9 +123,9 @@ namespace BulkManager.Core.Helpers
 
             BuildRow(columns, StringIndicator, sb);
 
-            _text.Insert(0, sb);
+            sb.Append(_text);
 
-            return _text.ToString();
+            return sb.ToString();
         }
 
         #endregion

@@ -172,7 +172,7 @@ namespace BulkManager.Core.Helpers
             }
             catch (Exception)
             {
-                return url;
+                return string.Empty;
             }
         }
 

@@ -58,6 +58,7 @@ namespace BulkManager.Core.Helpers.TypeHelpers
                 return
                     TypeResolver.GetAssignablesFromType<T>(Path.Combine(IOHelper.MapPath("/", false), "BulkManager/Bin"), "BulkManager.*.dll")
                                 .Select(x => Type.GetType(x))
+                                .Where(x => x != null)
                                 .ToList()
                                 .FindAll(IsMatchingType(typeof(T), onlyConcreteClasses));
             }

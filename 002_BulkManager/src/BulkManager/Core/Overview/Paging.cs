@@ -21,7 +21,7 @@ namespace BulkManager.Core.Overview
             this._resultsPerPage = resultsPerPage;
 
             this._totalpages = (int)Math.Ceiling((double)this._totalcount / (double)resultsPerPage);
-            this._currentPage = (currentPage < _totalpages) ? currentPage : _totalpages - 1;
+            this._currentPage = (currentPage < _totalpages) ? currentPage : Math.Max(_totalpages - 1, 0);
 
             this._startIndex = this._resultsPerPage * this._currentPage;
             this._endIndex = CalcEndIndex();

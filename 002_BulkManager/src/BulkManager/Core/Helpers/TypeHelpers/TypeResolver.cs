@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using BulkManager.Core.BaseTypes;
+using BulkManager.Extensions.Helpers;
 using umbraco;
 using Umbraco.Core;
 
@@ -62,8 +63,10 @@ namespace BulkManager.Core.Helpers.TypeHelpers
                                                                     typeof(TypeResolver).FullName);
                 return typeResolver.GetTypes(typeof(T), files);
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                LogHelper.LogError<TypeResolver>("Could not scan the assemblies for types", ex);
+            }
             finally
             {
                 if ((int)GlobalSettings.ApplicationTrustLevel > 400)

@@ -4,14 +4,18 @@ namespace BulkManager.Core.BaseTypes
         where T : new()
     {
         private static T instance;
+        private static readonly object instanceLock = new object();
         protected SingleTon() { }
         public static T Instance
         {
             get
             {
-                if (SingleTon<T>.instance == null)
-                    SingleTon<T>.instance = new T();
-                return SingleTon<T>.instance;
+                lock (instanceLock)
+                {
+                    if (SingleTon<T>.instance == null)
+                        SingleTon<T>.instance = new T();
+                    return SingleTon<T>.instance;
+                }
             }
         }
     }

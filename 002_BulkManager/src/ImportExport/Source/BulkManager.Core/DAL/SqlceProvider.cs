@@ -22,15 +22,23 @@ namespace BulkManager.Core.DAL
 
             SqlCeCommand command = new SqlCeCommand(sql, conn) { CommandTimeout = 18000 };
 
-            if (parameters != null)
+            try
             {
-                foreach (DbParameter parameter in parameters)
+                if (parameters != null)
                 {
-                    command.Parameters.AddWithValue(parameter.Name, parameter.Value ?? System.DBNull.Value);
+                    foreach (DbParameter parameter in parameters)
+                    {
+                        command.Parameters.AddWithValue(parameter.Name, parameter.Value ?? System.DBNull.Value);
+                    }
                 }
-            }
 
-            return command.ExecuteReader(CommandBehavior.CloseConnection);
+                return command.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                conn.Dispose();
+                throw;
+            }
         }
 
         public void ExecuteNonQuery(string sql, IEnumerable<DbParameter> parameters)

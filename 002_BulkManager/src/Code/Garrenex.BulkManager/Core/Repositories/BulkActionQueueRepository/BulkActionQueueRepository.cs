@@ -48,7 +48,11 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
 
         private void StartAction(string id)
         {
-            var item = this.Queue[id];
+            BulkActionItem item;
+            lock (syncObject)
+            {
+                item = this.Queue[id];
+            }
             item.Provider.Execute(item.Selected, item, item.UserId);
             item.Finished = true;
             item.StatusMessage = TranslationHelper.Localize("bulkManager.finished");
@@ -57,7 +61,13 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
         public BulkActionStatus GetProgress(string id)
         {
             BulkActionItem item;
-            if (!this.Queue.TryGetValue(id, out item))
+            bool queued;
+            lock (syncObject)
+            {
+                queued = this.Queue.TryGetValue(id, out item);
+            }
+
+            if (!queued)
             {
                 // no longer in the queue (canceled, or started before a restart): nothing runs under this id
                 item = new BulkActionItem(id, null, null, 0) { Finished = true, StatusMessage = TranslationHelper.Localize("bulkManager.finished") };
@@ -69,7 +79,13 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
         public void Error(string id, string message)
         {
             BulkActionItem action;
-            if (this.Queue.TryGetValue(id, out action))
+            bool queued;
+            lock (syncObject)
+            {
+                queued = this.Queue.TryGetValue(id, out action);
+            }
+
+            if (queued)
             {
                 action.StatusMessage = message;
                 action.Finished = true;

@@ -46,15 +46,16 @@ namespace BulkManager.Core.Repositories.BulkActions
         {
             lock (_availableProvidersLocker)
             {
-                _availableProviders = new List<Type>();
+                var availableProviders = new List<Type>();
                 IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<BulkActionProvider>(false);
                 foreach (Type type in typeList)
                 {
                     if (type != typeof(BulkActionProvider))
                     {
-                        _availableProviders.Add(type);
+                        availableProviders.Add(type);
                     }
                 }
+                _availableProviders = availableProviders;
             }
         }
 

@@ -38,15 +38,16 @@ namespace BulkManager.Core.Repositories.BulkManager
         {
             lock (_availableProvidersLocker)
             {
-                _availableProviders = new List<Type>();
+                var availableProviders = new List<Type>();
                 IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<BulkManagerProvider>(false);
                 foreach (Type type in typeList)
                 {
                     if (type != typeof (BulkManagerProvider))
                     {
-                        _availableProviders.Add(type);
+                        availableProviders.Add(type);
                     }
                 }
+                _availableProviders = availableProviders;
             }
         }
 

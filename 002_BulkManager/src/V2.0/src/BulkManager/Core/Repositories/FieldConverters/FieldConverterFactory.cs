@@ -45,7 +45,7 @@ namespace BulkManager.Core.Repositories.FieldConverters
         {
             lock (_fieldConverterLocker)
             {
-                _fieldConverters = new List<FieldConverterInfo>();
+                var fieldConverters = new List<FieldConverterInfo>();
 
                 IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<IFieldConverter>(false).ToList();
 
@@ -68,10 +68,11 @@ namespace BulkManager.Core.Repositories.FieldConverters
                             info.SetTargetAlias(attribute.TargetPropertyEditorAlias);
                             info.Priority = (int)attribute.Priority;
 
-                            _fieldConverters.Add(info);
+                            fieldConverters.Add(info);
                         }
                     }
                 }
+                _fieldConverters = fieldConverters;
             }
         }
 
@@ -91,7 +92,7 @@ namespace BulkManager.Core.Repositories.FieldConverters
 
         public object Parse(object value, PropertyInfo sourcePropertyInfo, PropertyInfo targetPropertyInfo, FieldConverterOptions fieldConverterOptions)
         {
-            foreach (var fieldConverterFactoryInfo in GetAvailableFieldConverters().Where(o => o.SourcePropertyEditorAlias.InvariantContains(sourcePropertyInfo.PropertyEditorAlias)).OrderBy(o => o.Priority))
+            foreach (var fieldConverterFactoryInfo in GetAvailableFieldConverters().Where(o => o.SourcePropertyEditorAlias.InvariantEquals(sourcePropertyInfo.PropertyEditorAlias)).OrderBy(o => o.Priority))
             {
                 if (value != DBNull.Value)
                 {

@@ -45,7 +45,7 @@ namespace BulkManager.Core.Repositories.FieldProviders
         {
             lock (_fieldProviderLocker)
             {
-                _fieldProviders = new List<FieldProviderInfo>();
+                var fieldProviders = new List<FieldProviderInfo>();
 
                 IEnumerable<Type> typeList = TypeFinder.FindClassesOfType<IFieldProvider>(false).ToList();
 
@@ -67,10 +67,11 @@ namespace BulkManager.Core.Repositories.FieldProviders
                             @object.SetPropertyEditorAlias(attribute.PropertyEditorAlias);
                             @object.Priority = (int)attribute.Priority;
 
-                            _fieldProviders.Add(@object);
+                            fieldProviders.Add(@object);
                         }
                     }
                 }
+                _fieldProviders = fieldProviders;
             }
         }
 

@@ -49,8 +49,8 @@ namespace BulkManager.Core.Repositories.Nodes
 
         public string GetPublishStateDescription(int nodeId)
         {
-            if (ContextHelper.DataBase.ExecuteScalar<bool>("SELECT Newest AS [Published] FROM cmsContentVersion WHERE NodeId=@0 AND Newest='TRUE'", new object[] { nodeId })) { return TranslationHelper.Localize("progress/published"); }
-            if (!ContextHelper.DataBase.ExecuteScalar<bool>("SELECT [Published] FROM umbracoNode WHERE id=@0", new object[] { nodeId })) { return TranslationHelper.Localize("progress/unpublished"); }
+            if (ContextHelper.DataBase.ExecuteScalar<bool>("SELECT published FROM cmsDocument WHERE nodeId=@0 AND newest=1", new object[] { nodeId })) { return TranslationHelper.Localize("progress/published"); }
+            if (!ContextHelper.DataBase.ExecuteScalar<bool>("SELECT COUNT(*) FROM cmsDocument WHERE nodeId=@0 AND published=1", new object[] { nodeId })) { return TranslationHelper.Localize("progress/unpublished"); }
             return TranslationHelper.Localize("progress/hasPendingChanges");
         }
     }
