@@ -135,7 +135,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             if (pickerFilter != null)
             {
                 var dictionaryUniqueId =
-                    ContextHelper.Services.LocalizationService.GetDictionaryItemById(pickerFilter.Value.Id.GetValueOrDefault()).Key
+                    ContextHelper.Services.LocalizationService.GetDictionaryItemById(pickerFilter.Value.Id.GetValueOrDefault())?.Key
                         .ToString();
 
                 queryfilter.Append(Constants.WhereQueryStart);

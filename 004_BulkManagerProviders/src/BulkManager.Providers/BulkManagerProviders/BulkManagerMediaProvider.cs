@@ -68,12 +68,12 @@ namespace BulkManager.Providers.BulkManagerProviders
                                 SELECT n.id as Id, n.nodeObjectType as objectType, cct.alias as MediaType, n.text as Text, c.contentType as contentType, n.createDate as CreateDate,
                                 n.nodeUser as nodeUser, n.uniqueID as nodeKey, n.parentID as parentID, n.level as level, n.path as path, n.trashed as trashed
                             {0}
-                                FROM umbracoNode n", columnsSb);
+                                FROM {{databasePrefix}}umbracoNode n", columnsSb);
             sb.Append(@"
-                                INNER JOIN cmsContent c ON n.id = c.nodeId");
+                                INNER JOIN {databasePrefix}cmsContent c ON n.id = c.nodeId");
             sb.Append(@"
-                                INNER JOIN cmsContentType cct ON cct.nodeId = c.contentType
-                                INNER JOIN cmsContentVersion v ON v.ContentId = n.id");
+                                INNER JOIN {databasePrefix}cmsContentType cct ON cct.nodeId = c.contentType
+                                INNER JOIN {databasePrefix}cmsContentVersion v ON v.ContentId = n.id");
             sb.Append(appendWhereSb);
             sb.Append(@"
 WHERE v.id IN");

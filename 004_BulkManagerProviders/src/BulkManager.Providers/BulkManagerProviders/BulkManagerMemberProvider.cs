@@ -157,11 +157,11 @@ namespace BulkManager.Providers.BulkManagerProviders
                 .GetSelectedItems<ContentTypeFilterModel>().SingleOrDefault();
             if (memberGroupFilter != null)
             {
-                query.Append(@" 
-            AND Members.NodeId IN (SELECT Member FROM cmsMember2MemberGroup WHERE ");
+                query.Append(string.Format(@" 
+            AND Members.NodeId {0} (SELECT Member FROM cmsMember2MemberGroup WHERE ", memberGroupFilter.SelectedOperator == FilterOperators.Not ? "NOT IN" : "IN"));
                 foreach (var id in memberGroupFilter.Value.SelectedIds)
                 {
-                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("MemberGroup", memberGroupFilter.SelectedOperator, id, queryParameters), " OR ", false);
+                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("MemberGroup", FilterOperators.Equals, id, queryParameters), " OR ", false);
                 }
                 query.Append(criteria);
                 query.Append(@"

@@ -118,11 +118,10 @@ namespace BulkManager.Providers.Extensions
             NameValue firstOperator = option.Operators.DropDownItems != null
                 ? option.Operators.DropDownItems.FirstOrDefault()
                 : null;
-            if (firstOperator == null)
+            if (firstOperator != null)
             {
-                return currentFilter;
+                row.Operators.SelectedItem = firstOperator.Name;
             }
-            row.Operators.SelectedItem = firstOperator.Name;
             row.Type = option.Type;
             row.Value = option.DefaultValue;
             return currentFilter;

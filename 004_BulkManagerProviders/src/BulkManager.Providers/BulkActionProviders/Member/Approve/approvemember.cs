@@ -46,6 +46,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Approve
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    if (node == null) continue;
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberApprove_successlog"), node.Name);
                     var property = node.Properties[Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias];
                     if (property != null)
@@ -56,7 +57,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Approve
                 }
                 catch (InvalidOperationException op)
                 {
-                    
+                    LogHelper.LogError<ApproveMemberBulkAction>(string.Format("Could not approve member {0}", v), op);
                 }
             }
         }

@@ -48,6 +48,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    if (node == null) continue;
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_successlog"), node.Name);
 
                     if(DeleteOldGroupsFirst)
@@ -67,7 +68,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
                 }
                 catch (InvalidOperationException op)
                 {
-                    
+                    LogHelper.LogError<AssignMemberGroupBulkAction>(string.Format("Could not assign the groups of member {0}", v), op);
                 }
             }
         }

@@ -42,12 +42,13 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Delete
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    if (node == null) continue;
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionDelete_successlog"), node.Name);
                     ContextHelper.Services.MemberService.Delete(node);
                 }
                 catch (InvalidOperationException op)
                 {
-                    
+                    LogHelper.LogError<DeleteMemberBulkAction>(string.Format("Could not delete member {0}", v), op);
                 }
             }
         }

@@ -42,6 +42,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Lock
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    if (node == null) continue;
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberLock_successlog"), node.Name);
                     var property = node.Properties[Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias];
                     if (property != null)
@@ -52,7 +53,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Lock
                 }
                 catch (InvalidOperationException op)
                 {
-                    
+                    LogHelper.LogError<LockMemberBulkAction>(string.Format("Could not lock member {0}", v), op);
                 }
             }
         }

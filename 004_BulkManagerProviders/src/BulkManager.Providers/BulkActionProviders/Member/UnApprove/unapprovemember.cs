@@ -42,6 +42,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnApprove
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    if (node == null) continue;
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnApprove_successlog"), node.Name);
                     var property = node.Properties[Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias];
                     if (property != null)
@@ -52,7 +53,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnApprove
                 }
                 catch (InvalidOperationException op)
                 {
-                    
+                    LogHelper.LogError<UnApproveMemberBulkAction>(string.Format("Could not unapprove member {0}", v), op);
                 }
             }
         }

@@ -41,6 +41,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnLock
                 try
                 {
                     var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
+                    if (node == null) continue;
                     item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnLock_successlog"), node.Name);
                     var property = node.Properties[Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias];
                     if (property != null)
@@ -51,7 +52,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnLock
                 }
                 catch (InvalidOperationException op)
                 {
-
+                    LogHelper.LogError<UnLockMemberBulkAction>(string.Format("Could not unlock member {0}", v), op);
                 }
             }
         }

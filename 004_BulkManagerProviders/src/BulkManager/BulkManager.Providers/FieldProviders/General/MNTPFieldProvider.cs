@@ -70,7 +70,7 @@ namespace BulkManager.Providers.FieldProviders.General
             var xml = new XmlDocument();
             xml.LoadXml(value);
 
-            return xml.SelectNodes("//MultiNodePicker/MultiNodePicker").Cast<XmlElement>().Select(o => o.InnerText.ToInt()).ToList();
+            return xml.SelectNodes("//MultiNodePicker/nodeId").Cast<XmlElement>().Select(o => o.InnerText.ToInt()).ToList();
         }
     }
 }

@@ -70,8 +70,8 @@ namespace BulkManager.Providers.BulkActionProviders.Content.DeleteContent
         /// </param>
         private void DeleteRecursively(IContent content, BulkActionItem bulkItem, int userId)
         {
-            //if page has childs, delete them also
-            if (ContextHelper.Services.ContentService.HasChildren(content.Id))
+            //if page has childs, delete them also (the recycle bin takes the page with its children)
+            if (PermanentDelete && ContextHelper.Services.ContentService.HasChildren(content.Id))
             {
                 foreach (var child in ContextHelper.Services.ContentService.GetChildren(content.Id))
                 {

@@ -37,7 +37,10 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.DeleteDictionary
                 try
                 {
                     var xmlNode = ContextHelper.Services.LocalizationService.GetDictionaryItemById(s.ToInt());
-                    this.DeleteWithChildren(xmlNode, item, userId);
+                    if (xmlNode != null) // gone with a selected parent
+                    {
+                        this.DeleteWithChildren(xmlNode, item, userId);
+                    }
                 }
                 catch (InvalidOperationException)
                 {

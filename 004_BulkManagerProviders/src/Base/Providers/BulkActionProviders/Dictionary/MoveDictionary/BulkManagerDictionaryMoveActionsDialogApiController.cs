@@ -17,8 +17,23 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.MoveDictionary
         {
         }
 
+        public override MoveDictionaryDialogModel Validate(MoveDictionaryDialogModel model)
+        {
+            if ((model.Location.Id ?? 0) < 1)
+            {
+                model.ValidationMessages.Add(TranslationHelper.Localize("bulkManagerMoveSelectTargetValidationText"));
+            }
+
+            return model;
+        }
+
         public override MoveDictionaryDialogModel Execute(MoveDictionaryDialogModel model)
         {
+            if (Validate(model).IsInValid)
+            {
+                return model;
+            }
+
             model.UpdateUI = true;
             var moveAction = new MoveDictionaryBulkAction() { TargetId = model.Location.Id ?? 0 };
             SingleTon<BulkActionQueueRepository>.Instance.Start(model.Id, moveAction, model.SelectedItems, this.Security.GetUserId());

@@ -43,8 +43,9 @@ namespace BulkManager.Providers.BulkActionProviders.Media.DeleteMedia
                         ContextHelper.Services.MediaService.MoveToRecycleBin(xmlNode, userId);
                     }
                 }
-                catch (InvalidOperationException)
+                catch (InvalidOperationException ex)
                 {
+                    LogHelper.LogError<DeleteMediaBulkAction>(string.Format("Could not delete media {0}", s), ex);
                 }
             }
         }

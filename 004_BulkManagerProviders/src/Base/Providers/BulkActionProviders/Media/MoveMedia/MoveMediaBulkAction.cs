@@ -37,8 +37,9 @@ namespace BulkManager.Providers.BulkActionProviders.Media.MoveMedia
                         ContextHelper.Services.MediaService.Move(xmlNode, this.TargetId, userId);
                     }
                 }
-                catch (InvalidOperationException)
+                catch (InvalidOperationException ex)
                 {
+                    LogHelper.LogError<MoveMediaBulkAction>(string.Format("Could not move media {0}", s), ex);
                 }
             }
         }

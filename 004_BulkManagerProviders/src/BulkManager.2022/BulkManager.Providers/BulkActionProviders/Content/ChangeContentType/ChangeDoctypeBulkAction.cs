@@ -21,7 +21,8 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 					var document = ContextHelper.Services.ContentService.GetById(s.ToInt());
 					ConvertDocument(document, Mapping, TargetDocTypeAlias, TemplateAlias, userId);
                     item.StatusMessage = string.Format(TranslationHelper.Localize("bulkManager_ActionStatus_ChangeDoctype"), TranslationHelper.Localize("bulkManager_ChangeDoctypeDialog_Name"), document.Name);
-                } catch (InvalidOperationException) {
+                } catch (InvalidOperationException ex) {
+					LogHelper.LogError<ChangeDoctypeBulkAction>(string.Format("Could not change the document type of {0}", s), ex);
 				}
 			}
 		}
