@@ -40,8 +40,8 @@ namespace BulkManager.UI.Attributes
 
         public override void OnActionExecuted(HttpActionExecutedContext actionExecutedContext)
         {
-            PageModel pageModel;
-            actionExecutedContext.Response.TryGetContentValue(out pageModel);
+            PageModel pageModel = null;
+            actionExecutedContext.Response?.TryGetContentValue(out pageModel);
             if (pageModel != null && ProductLicense.Instance.IsValid())
             {
                 pageModel.IsPostBack = true;

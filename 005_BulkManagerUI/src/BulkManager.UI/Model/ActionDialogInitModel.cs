@@ -11,7 +11,7 @@ namespace BulkManager.UI.Model
         /// <value>
         /// The Selected Items.
         /// </value>
-        [JsonProperty("selectedItems ")]
+        [JsonProperty("selectedItems")]
         public List<string> SelectedItems { get; set; }
     }
 }

@@ -11,12 +11,12 @@ namespace BulkManager.UI.TypeExtensions
             var colcounter = 1;
             if (fields.ListItems.Count > 0)
             {
-                var colmgrens = fields.ListItems.Count / colums;
+                var colmgrens = (fields.ListItems.Count + colums - 1) / colums;
                 foreach (var listItem in fields.ListItems)
                 {
                     listItem.Column = colcounter;
                     i++;
-                    if (i > colmgrens)
+                    if (i >= colmgrens)
                     {
                         i = 0;
                         colcounter++;

@@ -40,6 +40,7 @@ namespace BulkManager.UI.TypeExtensions
         {
             model.NotificationStatus.Header = header;
             model.NotificationStatus.Description = TranslationHelper.Localize("bulkManagerSave/notificationSaved");
+            model.NotificationStatus.IsError = false;
         }
 
         /// <summary>

@@ -266,6 +266,11 @@ namespace Bulkmanager.Controller
         {
             id = JsonConvert.DeserializeObject<string>(id);
             ExportModel model = CachingHelper.GetFromCache<ExportModel>(string.Format("memberexport-{0}", id));
+            if (model == null)
+            {
+                // asked for again, or expired
+                throw new HttpResponseException(System.Net.HttpStatusCode.NotFound);
+            }
 
             var result = SingleTon<BulkManagerRepository>.Instance.Search(model.ProviderId, model.Filter.FilterItems.ToFilterItems(), model.Columns, model.OrderByProperty, model.OrderByDirection);
 

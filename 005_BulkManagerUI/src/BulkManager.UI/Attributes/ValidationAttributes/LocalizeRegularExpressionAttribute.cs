@@ -17,7 +17,7 @@ namespace BulkManager.UI.Attributes.ValidationAttributes
 
         public IEnumerable<ModelClientValidationRule> GetClientValidationRules(ModelMetadata metadata, ControllerContext context)
         {
-            yield return new ModelClientValidationRule { ErrorMessage = ErrorMessage, ValidationType = "regularexpression" };
+            yield return new ModelClientValidationRegexRule(ErrorMessage, Pattern);
         }
 
         
