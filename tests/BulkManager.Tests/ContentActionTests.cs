@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using BulkManager.Providers.BulkActionProviders.Content.ChangeContentType;
 using Newtonsoft.Json.Linq;
 using Umbraco.Core;
@@ -106,7 +107,8 @@ namespace BulkManager.Tests
 
             Run("BulkManagerContentDeleteActionsDialogApi", new[] { first, second }, new { PermanentDelete = permanent });
 
-            Assert.Equal(permanent ? 0 : 3, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoNode WHERE id IN (@0) AND parentID = -20 AND trashed = 1 AND path LIKE '-1,-20,%'", ids));
+            Assert.Equal(permanent ? 0 : 2, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoNode WHERE id IN (@0) AND parentID = -20 AND trashed = 1 AND path LIKE '-1,-20,%'", ids));
+            Assert.Equal(permanent ? 0 : 1, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM umbracoNode WHERE id = @0 AND parentID = @1 AND trashed = 1", child, first));
             Assert.Equal(permanent ? 0 : 4, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM cmsDocument WHERE nodeId IN (@0)", ids));
             Assert.Equal(0, site.Database.ExecuteScalar<int>("SELECT COUNT(*) FROM cmsDocument WHERE nodeId IN (@0) AND published = 1", ids));
             if (permanent)
@@ -225,6 +227,14 @@ namespace BulkManager.Tests
             var dialog = new ChangeDoctypeDialogModel();
             Assert.True(dialog.RenderField("documentType"));
             Assert.False(dialog.RenderField("templates"));
+        }
+
+        [Fact]
+        public void A_dialog_action_that_fails_answers_its_own_error()
+        {
+            var error = site.Post("bulkmanager/BulkManagerContentChangeDocTypeActionsDialogApi/Initialize", new[] { "999999" }, HttpStatusCode.InternalServerError);
+
+            Assert.Equal("System.NullReferenceException", (string)error["ExceptionType"]);
         }
 
         private int Doc(int parentId, string name, DocumentState state = DocumentState.Published)

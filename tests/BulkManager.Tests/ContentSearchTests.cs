@@ -6,9 +6,11 @@ using System.Text.RegularExpressions;
 using BulkManager.Core.BaseTypes;
 using BulkManager.Core.Extensions;
 using BulkManager.Core.Repositories.BulkManager;
+using BulkManager.Core.Repositories.FieldProviders;
 using BulkManager.Extensions.Model;
 using BulkManager.Extensions.Model.Filter;
 using BulkManager.Extensions.Providers.BulkManager;
+using BulkManager.Extensions.Providers.FieldProvider;
 using BulkManager.Providers.BulkManagerProviders;
 using BulkManager.Providers.Extensions;
 using BulkManager.UI.Model.Overview;
@@ -113,6 +115,7 @@ namespace BulkManager.Tests
         [InlineData("Umbraco.TrueFalse", 1, "Yes")]
         [InlineData("Umbraco.TextboxMultiple", "<p>Rain\r\nagain</p>", "Rain again")]
         [InlineData("Umbraco.ContentPickerAlias", "#Home,#News", "Home</a>, <a")]
+        [InlineData("Umbraco.MultiNodeTreePicker", "<MultiNodePicker type=\"content\"><nodeId>#News</nodeId></MultiNodePicker>", "News</a>")]
         [InlineData("__BulkManager.NodeName", "Home", "\"title\":\"#Home: /\"")]
         public void Cells_are_rendered_by_the_field_provider_of_their_editor(string editor, object value, string expected)
         {
@@ -129,6 +132,17 @@ namespace BulkManager.Tests
             var cell = (string)source.Rows.Cast<DataRow>().CopyToDataTable(columns).Rows[0]["cell"];
 
             Assert.Contains(Ids(expected), cell);
+        }
+
+        [Theory]
+        [InlineData("Home", "Published")]
+        [InlineData("Rainy week", "Has pending changes")]
+        [InlineData("Storm warning", "Unpublished")]
+        public void The_publish_state_cell_tells_the_state_of_the_newest_version(string name, string expected)
+        {
+            var id = site.Database.ExecuteScalar<int>("SELECT id FROM umbracoNode WHERE text = @0", name);
+
+            Assert.Equal(expected, FieldProviderFactory.Parse(string.Empty, id, "__BulkManager.PublishState", RenderType.Page));
         }
 
         [Fact]

@@ -170,6 +170,28 @@ namespace BulkManager.Tests
             Assert.Equal(new[] { "Kept" }, site.Database.Fetch<string>("SELECT value FROM cmsLanguageText WHERE value IN ('Deleted', 'Deleted child', 'Deleted grandchild', 'Kept')"));
         }
 
+        [Fact]
+        public void Move_without_a_location_moves_nothing()
+        {
+            var item = seed.DictionaryItem("MoveNowhere");
+
+            RunDialog("BulkManagerDictionaryMoveActionsDialogApi", new JObject { ["location"] = new JObject() }, item);
+
+            Assert.Null(site.Database.ExecuteScalar<string>("SELECT parent FROM cmsDictionary WHERE pk = @0", item));
+        }
+
+        [Fact]
+        public void Delete_of_a_parent_and_its_child_goes_on_to_the_next_item()
+        {
+            var parent = seed.DictionaryItem("DropParent");
+            var child = seed.DictionaryItem("DropParent.Child", parent);
+            var next = seed.DictionaryItem("DropNext");
+
+            RunDialog("BulkManagerDictionaryDeleteActionsDialogApi", new JObject(), parent, child, next);
+
+            Assert.Empty(site.Database.Fetch<string>("SELECT [key] FROM cmsDictionary WHERE [key] LIKE 'DropParent%' OR [key] = 'DropNext'"));
+        }
+
         private JToken RunDialog(string controller, JObject options, params int[] selected)
         {
             var path = "bulkmanager/" + controller + "/";

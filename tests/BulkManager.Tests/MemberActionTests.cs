@@ -48,6 +48,21 @@ namespace BulkManager.Tests
             Assert.Equal(new[] { approved ? 1 : 0, lockedOut ? 1 : 0 }, Flags(members[other]));
         }
 
+        [Theory]
+        [InlineData("BulkManagerMemberApproveActionsDialogApi", false, true)]
+        [InlineData("BulkManagerMemberUnApproveActionsDialogApi", true, false)]
+        [InlineData("BulkManagerMemberLockActionsDialogApi", false, true)]
+        [InlineData("BulkManagerMemberUnLockActionsDialogApi", true, false)]
+        public void Flag_actions_go_on_past_a_member_deleted_since_it_was_selected(string controller, bool before, bool after)
+        {
+            var lockAction = controller.Contains("Lock");
+            var member = Member("next", approved: before || lockAction, lockedOut: lockAction && before);
+
+            Run(controller, new[] { 999999, member });
+
+            Assert.Equal(after ? 1 : 0, Flags(Search()[member])[lockAction ? 1 : 0]);
+        }
+
         [Fact]
         public void Delete_removes_the_selected_members()
         {

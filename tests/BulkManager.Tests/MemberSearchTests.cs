@@ -109,6 +109,7 @@ namespace BulkManager.Tests
         [InlineData("memberTypeAlias", "NotEquals", "{tick:'Premium'}", "anna,bert")]
         [InlineData("memberGroup", "Equals", "{tick:'Writers'}", "bert,carl")]
         [InlineData("memberGroup", "Equals", "{tick:'Readers,Writers'}", "anna,bert,carl")]
+        [InlineData("memberGroup", "NotEquals", "{tick:'Writers'}", "anna,dora")]
         [InlineData("isApproved", "Equals", "{booleanSearch:false}", "bert")]
         [InlineData("isLockedOut", "Equals", "{booleanSearch:true}", "carl")]
         [InlineData("createDate", "EndsWith", "{dateValue:'2026-03-15T10:00:00'}", "dora")]
