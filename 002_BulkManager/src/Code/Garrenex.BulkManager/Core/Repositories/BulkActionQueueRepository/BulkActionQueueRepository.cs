@@ -61,13 +61,7 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
         public BulkActionStatus GetProgress(string id)
         {
             BulkActionItem item;
-            bool queued;
-            lock (syncObject)
-            {
-                queued = this.Queue.TryGetValue(id, out item);
-            }
-
-            if (!queued)
+            if (!TryGetQueued(id, out item))
             {
                 // no longer in the queue (canceled, or started before a restart): nothing runs under this id
                 item = new BulkActionItem(id, null, null, 0) { Finished = true, StatusMessage = TranslationHelper.Localize("bulkManager.finished") };
@@ -79,16 +73,18 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
         public void Error(string id, string message)
         {
             BulkActionItem action;
-            bool queued;
-            lock (syncObject)
-            {
-                queued = this.Queue.TryGetValue(id, out action);
-            }
-
-            if (queued)
+            if (TryGetQueued(id, out action))
             {
                 action.StatusMessage = message;
                 action.Finished = true;
+            }
+        }
+
+        private bool TryGetQueued(string id, out BulkActionItem item)
+        {
+            lock (syncObject)
+            {
+                return this.Queue.TryGetValue(id, out item);
             }
         }
 
