@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using Bulkmanager.Model.Dashboard;
+using BulkManager.Core;
 using BulkManager.UI.Attributes;
 using Umbraco.Web.Mvc;
 using Umbraco.Web.WebApi;
@@ -20,8 +21,8 @@ namespace Bulkmanager.Controller {
 	  var uniqueFileName = System.Guid.NewGuid().ToString();
 
 	  //Create folder
-      var tempRootPath = HttpContext.Current.Server.MapPath("~/app_data/temp/bulkmanager/");
-      var folderPath = HttpContext.Current.Server.MapPath($"{"~/app_data/temp/bulkmanager/"}{model.TempFolder}/");
+      var tempRootPath = HttpContext.Current.Server.MapPath(Constants.FileLocations.BulkManagerTempFolder);
+      var folderPath = HttpContext.Current.Server.MapPath($"{Constants.FileLocations.BulkManagerTempFolder}{model.TempFolder}/");
 	  if (!IsInsideFolder(folderPath, tempRootPath)) {
 		return Request.CreateResponse(HttpStatusCode.BadRequest);
 	  }

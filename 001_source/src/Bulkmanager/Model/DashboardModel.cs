@@ -38,13 +38,13 @@ namespace Bulkmanager.Model
 
             public string GetFileOnDisk()
             {
-                var baseFolder = Path.GetFullPath(BulkManager.Core.Helpers.IOHelper.MapPath("~/app_data/temp/bulkmanager/"));
+                var baseFolder = Path.GetFullPath(BulkManager.Core.Helpers.IOHelper.MapPath(BulkManager.Core.Constants.FileLocations.BulkManagerTempFolder));
                 if (!baseFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {
                     baseFolder += Path.DirectorySeparatorChar;
                 }
 
-                var filePath = Path.GetFullPath(BulkManager.Core.Helpers.IOHelper.MapPath(string.Format("{0}{1}/{2}", "~/app_data/temp/bulkmanager/", TempFolder, UniqueFileName)));
+                var filePath = Path.GetFullPath(BulkManager.Core.Helpers.IOHelper.MapPath(string.Format("{0}{1}/{2}", BulkManager.Core.Constants.FileLocations.BulkManagerTempFolder, TempFolder, UniqueFileName)));
                 if (!filePath.StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new InvalidOperationException("The file is not located in the upload folder");
