@@ -37,9 +37,9 @@ namespace Bulkmanager.Controller
         [HttpGet]
         public BulkManagerModel Initialize(string id)
         {
-            var arr = id.Split(new[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
-            var providerId = arr[0];
-            var stateId = arr.Length > 1 ? arr[1].ToGuid() : Guid.Empty;
+            var idParts = id.Split(new[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
+            var providerId = idParts[0];
+            var stateId = idParts.Length > 1 ? idParts[1].ToGuid() : Guid.Empty;
 
             var returnModel = new BulkManagerModel(providerId)
             {
@@ -253,7 +253,7 @@ namespace Bulkmanager.Controller
         }
 
         [HttpPost]
-        public string Export(Bulkmanager.Model.ExportModel model)
+        public string Export(ExportModel model)
         {
             var groupId = Guid.NewGuid().ToString();
             CachingHelper.AddToCache(model, string.Format("memberexport-{0}", groupId));

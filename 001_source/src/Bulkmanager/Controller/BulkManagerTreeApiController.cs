@@ -44,10 +44,10 @@ namespace Bulkmanager.Controller
 
             //Get all BulkManagerProviders
             var providers = repo.GetAll().OrderBy(provider => provider.SortOrder).ToList();
-            foreach (var ps in providers)
+            foreach (var provider in providers)
             {
-                var hasMenu = HasSavedNodes(ps);
-                nodes.Add(CreateTreeNode($"bulkmanagerprovider-{ps.Id}", "bulkmanager", queryStrings, ps.Name, ps.Icon, RouteHelper.RenderAngularRoute("manage", ps.Id), false, hasMenu));
+                var hasChildren = HasSavedNodes(provider);
+                nodes.Add(CreateTreeNode($"bulkmanagerprovider-{provider.Id}", "bulkmanager", queryStrings, provider.Name, provider.Icon, RouteHelper.RenderAngularRoute("manage", provider.Id), false, hasChildren));
             }
 
             return nodes;
@@ -58,9 +58,9 @@ namespace Bulkmanager.Controller
             var userId = Security.CurrentUser.Id;
             return StateHelper.GetStateItems(provider.Id, userId).Any();
         }
-        private TreeNodeCollection GetSavedNodes(string treeAlias, FormDataCollection queryStrings)
+        private TreeNodeCollection GetSavedNodes(string id, FormDataCollection queryStrings)
         {
-            var providerId = treeAlias.Split('-')[1];
+            var providerId = id.Split('-')[1];
 
             //Find provider by id:
             var repo = SingleTon<BulkManagerRepository>.Instance;
