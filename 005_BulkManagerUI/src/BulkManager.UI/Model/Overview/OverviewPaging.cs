@@ -8,7 +8,7 @@ namespace BulkManager.UI.Model.Overview
     {
         public OverviewPaging()
         {
-            RecordsPerPage = 100;
+            RecordsPerPage = Core.Constants.Paging.DefaultRecordsPerPage;
             CurrentPage = 1;
         }
 
