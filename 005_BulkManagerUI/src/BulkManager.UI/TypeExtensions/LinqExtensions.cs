@@ -36,8 +36,7 @@ namespace BulkManager.UI.TypeExtensions
         {
             var paramExpr = Expression.Parameter(type);
             var expr = Expression.PropertyOrField(paramExpr, pi.Name);
-            var expression = Expression.Lambda(expr, paramExpr);
-            return expression;
+            return Expression.Lambda(expr, paramExpr);
         }
 
         /// <summary>
