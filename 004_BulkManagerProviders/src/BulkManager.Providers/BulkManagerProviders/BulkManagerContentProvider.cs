@@ -230,7 +230,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                         queryString.Append(SearchStatements.QueryOrSeparator);
                         queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodeIdColumnName,
                                     SearchStatements.EqualsOperator,
-                                    (int)filter.Value.Id.GetValueOrDefault(0),
+                                    filter.Value.Id.GetValueOrDefault(0),
                                     parameters));
                     }
                     queryString.Append(SearchStatements.CloseParanthese);
@@ -242,13 +242,13 @@ namespace BulkManager.Providers.BulkManagerProviders
                     {
                         queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodePathToIDFilterModelColumnName,
                                     SearchStatements.EqualsOperator,
-                                    (int)filter.Value.Id.GetValueOrDefault(0),
+                                    filter.Value.Id.GetValueOrDefault(0),
                                     parameters));
                         queryString.Append(SearchStatements.QueryOrSeparator);
                     }
                     queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodeParentIdFilterModelColumnName,
                                 SearchStatements.EqualsOperator,
-                                (int)filter.Value.Id.GetValueOrDefault(0),
+                                filter.Value.Id.GetValueOrDefault(0),
                                 parameters));
                     queryString.Append(SearchStatements.CloseParanthese);
 
