@@ -22,9 +22,7 @@ namespace BulkManager.Providers.Helpers
 				var url = VirtualPathUtility.ToAbsolute("/umbraco/content/content/edit/" + idValue);
 				var icon = string.Format("<i class=\"icon {0}\"></i>", url);
 				var link = string.Format(@"<a href=""/umbraco#/content/content/edit/{0}"" class=""btn-link"" data-toggle=""tooltip"" target=""_blank"" title=""{1}"">", idValue, HttpUtility.HtmlEncode(umbraco.library.NiceUrl(idValue)));
-				var text = string.Format(@"{0}{2}</a>", link, icon, HttpUtility.HtmlEncode(nodeName));
-
-				return text;
+				return string.Format(@"{0}{2}</a>", link, icon, HttpUtility.HtmlEncode(nodeName));
 			}
 
 			return string.Empty;

@@ -14,8 +14,7 @@ namespace BulkManager.Providers.FieldProviders.Content
             string text = value.AsString();
             if (!string.IsNullOrWhiteSpace(text) && fieldProviderOptions.RenderType != RenderType.RawValue)
             {
-                text = WordBreakAfterChars(umbraco.library.StripHtml(RemoveCRLF(text)), 200, "[..]");
-                return text;
+                return WordBreakAfterChars(umbraco.library.StripHtml(RemoveCRLF(text)), 200, "[..]");
             }
             return value;
         }

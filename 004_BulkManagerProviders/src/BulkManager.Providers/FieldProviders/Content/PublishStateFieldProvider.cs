@@ -9,8 +9,7 @@ namespace BulkManager.Providers.FieldProviders.Content
     {
         public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
         {
-            value = SingleTon<NodeRepository>.Instance.GetPublishStateDescription(id);
-            return value;
+            return SingleTon<NodeRepository>.Instance.GetPublishStateDescription(id);
         }
     }
 }

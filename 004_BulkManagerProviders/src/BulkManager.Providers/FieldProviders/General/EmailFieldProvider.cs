@@ -14,8 +14,7 @@ namespace BulkManager.Providers.FieldProviders.General
                 return value;
             }
             string encoded = HttpUtility.HtmlEncode(Convert.ToString(value));
-            value = string.Format("<a href='mailto:{0}'>{0}</a>", encoded);
-            return value;
+            return string.Format("<a href='mailto:{0}'>{0}</a>", encoded);
         }
     }
 }

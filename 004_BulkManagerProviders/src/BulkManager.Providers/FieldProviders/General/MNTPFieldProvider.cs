@@ -55,9 +55,7 @@ namespace BulkManager.Providers.FieldProviders.General
                 }
             }
 
-            value = sb.ToString();
-
-            return value;
+            return sb.ToString();
         }
 
         public List<int> GetNodeIdsFromString(string value)

@@ -11,9 +11,7 @@ namespace BulkManager.Providers.FieldProviders.Member
 	{
 		public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
 		{
-			value = SingleTon<NodeRepository>.Instance.MemberGroupCount(id);
-
-			return value;
+			return SingleTon<NodeRepository>.Instance.MemberGroupCount(id);
 		}
 	}
 }
