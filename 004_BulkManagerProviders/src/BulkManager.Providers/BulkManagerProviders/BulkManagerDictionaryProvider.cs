@@ -54,7 +54,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             var queryParameters = new List<DbParameter>();
 
             var selectColumns = new StringBuilder();
-            var rightJoins = new StringBuilder();
+            var leftJoins = new StringBuilder();
             var umbracoQueryCriteria = new StringBuilder();
 
             // Get list of Languages
@@ -66,7 +66,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             }
 
             // Setup the query
-            SetupQuery(languages, selectColumns, rightJoins);
+            SetupQuery(languages, selectColumns, leftJoins);
 
             // Add the query filters
             this.AddSearchOnIdentifier(umbracoQueryCriteria);
@@ -76,18 +76,18 @@ namespace BulkManager.Providers.BulkManagerProviders
 
 
             // Setup the sql query
-            sqlQuery.AppendFormat(Constants.MainQuery, selectColumns, rightJoins, umbracoQueryCriteria);
+            sqlQuery.AppendFormat(Constants.MainQuery, selectColumns, leftJoins, umbracoQueryCriteria);
             AppendOrderBy(sqlQuery, orderByColumn, orderByDirection);
 
             return SingleTon<SearchRepository>.Instance.Search(sqlQuery, queryParameters, columns);
         }
 
-        private static void SetupQuery(IEnumerable<Umbraco.Core.Models.ILanguage> languages, StringBuilder selectColumns, StringBuilder rightJoins)
+        private static void SetupQuery(IEnumerable<Umbraco.Core.Models.ILanguage> languages, StringBuilder selectColumns, StringBuilder leftJoins)
         {
             foreach (var language in languages)
             {
                 selectColumns.AppendFormat(Constants.SelectQueryTranslation, language.Id, language.IsoCode);
-                rightJoins.AppendFormat(Constants.FromQueryRightJoin, language.Id);
+                leftJoins.AppendFormat(Constants.FromQueryLeftJoin, language.Id);
             }
         }
 

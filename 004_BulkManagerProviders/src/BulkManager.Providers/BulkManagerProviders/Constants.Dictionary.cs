@@ -13,7 +13,7 @@ namespace BulkManager.Providers.BulkManagerProviders
         public const string SelectQueryTranslation = ", [lang{0}].[value] AS [{1}]";
 
         // {0} language id; every key is kept, with or without a translation
-        public const string FromQueryRightJoin = " LEFT JOIN cmsLanguageText AS [lang{0}] ON [lang{0}].UniqueId = cmsDictionary.id AND [lang{0}].languageId = {0}";
+        public const string FromQueryLeftJoin = " LEFT JOIN cmsLanguageText AS [lang{0}] ON [lang{0}].UniqueId = cmsDictionary.id AND [lang{0}].languageId = {0}";
 
         public const string WhereQueryIdentifier = " WHERE 1 = 1";
         public const string WhereQueryStart = " AND (";
