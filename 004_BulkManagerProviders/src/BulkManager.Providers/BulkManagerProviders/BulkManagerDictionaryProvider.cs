@@ -160,13 +160,13 @@ namespace BulkManager.Providers.BulkManagerProviders
         {
             var filters = queryFilters.Where(x => x.Alias.Equals(Constants.FilterProviders.AliasId)).GetSelectedItems<NumericFilterModel>();
 
-            foreach (var pickerFilter in filters)
+            foreach (var idFilter in filters)
             {
-                if (pickerFilter.Value.IncludeInQuery)
+                if (idFilter.Value.IncludeInQuery)
                 {
                     queryfilter.Append(string.Format(Constants.WhereQueryAnd,
                         SqlParser.ParseIntCriteria(Constants.DictionaryKeyId,
-                        pickerFilter.SelectedOperator, pickerFilter.Value.NumberSearch, parameters)));
+                        idFilter.SelectedOperator, idFilter.Value.NumberSearch, parameters)));
                 }
 
             }
