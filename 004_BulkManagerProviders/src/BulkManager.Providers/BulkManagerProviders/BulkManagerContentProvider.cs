@@ -283,24 +283,24 @@ namespace BulkManager.Providers.BulkManagerProviders
 
         private void AppendCreateDateQuery(IEnumerable<BulkManagerFilterItem> bulkManagerFilterItems, StringBuilder queryString, List<DbParameter> parameters)
         {
-            foreach (var issuedSelected in bulkManagerFilterItems.GetSelectedItems<CreateDateFilterModel>())
+            foreach (var createDateSelected in bulkManagerFilterItems.GetSelectedItems<CreateDateFilterModel>())
             {
                 queryString.Append(string.Format(SearchStatements.QueryFormat,
                                         SqlParser.ParseDateCriteria(SearchStatements.NodeCreateDateFilterModelColumnName,
-                                        issuedSelected.SelectedOperator,
-                                        issuedSelected.Value.DateValue,
+                                        createDateSelected.SelectedOperator,
+                                        createDateSelected.Value.DateValue,
                                         parameters)));
             }
         }
 
         private void AppendUpdateDateQuery(IEnumerable<BulkManagerFilterItem> bulkManagerFilterItems, StringBuilder queryString, List<DbParameter> parameters)
         {
-            foreach (var issuedSelected in bulkManagerFilterItems.GetSelectedItems<UpdateDateFilterModel>())
+            foreach (var updateDateSelected in bulkManagerFilterItems.GetSelectedItems<UpdateDateFilterModel>())
             {
                 queryString.Append(string.Format(SearchStatements.QueryFormat,
                                         SqlParser.ParseDateCriteria(SearchStatements.NodeUpdateDatefilterModelColumnName,
-                                        issuedSelected.SelectedOperator,
-                                        issuedSelected.Value.DateValue,
+                                        updateDateSelected.SelectedOperator,
+                                        updateDateSelected.Value.DateValue,
                                         parameters)));
             }
         }
