@@ -61,8 +61,8 @@ namespace BulkManager.Providers.BulkManagerProviders
         private void AppendSelectedColumns(StringBuilder sb, List<ColumnInfo> columns, List<DbParameter> parameters)
         {
             var columnsSb = new StringBuilder();
-            var appendWhereSb = new StringBuilder();
-            AppendLocateMediaIds(columnsSb, appendWhereSb, columns, parameters);
+            var joinsSb = new StringBuilder();
+            AppendPropertyColumns(columnsSb, joinsSb, columns, parameters);
             sb.AppendFormat(@"WITH mediaItems AS
                             (
                                 SELECT n.id as Id, n.nodeObjectType as objectType, cct.alias as MediaType, n.text as Text, c.contentType as contentType, n.createDate as CreateDate,
@@ -74,14 +74,14 @@ namespace BulkManager.Providers.BulkManagerProviders
             sb.Append(@"
                                 INNER JOIN {databasePrefix}cmsContentType cct ON cct.nodeId = c.contentType
                                 INNER JOIN {databasePrefix}cmsContentVersion v ON v.ContentId = n.id");
-            sb.Append(appendWhereSb);
+            sb.Append(joinsSb);
             sb.Append(@"
 WHERE v.id IN");
             sb.Append(@"(SELECT MAX(cv.id) FROM {databasePrefix}cmsContentVersion cv GROUP BY cv.ContentId))
 SELECT * FROM mediaItems");
         }
 
-        private void AppendLocateMediaIds(StringBuilder columnsSb, StringBuilder appendWhereSb, List<ColumnInfo> columns,
+        private void AppendPropertyColumns(StringBuilder columnsSb, StringBuilder joinsSb, List<ColumnInfo> columns,
             List<DbParameter> parameters)
         {
             foreach (var column in columns.Where(x => x.DynamicType && x.Selected))
@@ -100,13 +100,13 @@ SELECT * FROM mediaItems");
                     columnsSb.AppendFormat(@", preND_{0}.{1} AS {0}", column.Alias, column.DBType);
                 }
 
-                appendWhereSb.AppendFormat(@"
+                joinsSb.AppendFormat(@"
                                 LEFT JOIN {{databasePrefix}}cmsPropertyData preND_{0} ON n.id = preND_{0}.contentNodeId AND v.VersionId = preND_{0}.versionId AND {1}", column.Alias,
-                    AppendLocateMediaIdsSubQuery(column.Alias, parameters));
+                    GetPropertyTypeCriteria(column.Alias, parameters));
             }
         }
 
-        private StringBuilder AppendLocateMediaIdsSubQuery(string alias, List<DbParameter> parameters)
+        private StringBuilder GetPropertyTypeCriteria(string alias, List<DbParameter> parameters)
         {
             var sub = new StringBuilder();
             var parmName = parameters.EnsureUniqueDBParameterName();
@@ -265,16 +265,16 @@ SELECT * FROM mediaItems");
         {
             foreach (var item in items.GetSelectedItems<ContentTypeFilterModel>())
             {
-                StringBuilder sqlParser = new StringBuilder();
+                StringBuilder typeCriteria = new StringBuilder();
                 sb.Append(" AND (");
 
                 foreach (int id in item.Value.SelectedIds)
                 {
                     // of one of the types, or of none of them
-                    sqlParser.AppendWithPrefix(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.contentType", item.SelectedOperator, id, parameters)), item.SelectedOperator == Operator.DisplayName.Notequal ? " AND " : " OR ", false);
+                    typeCriteria.AppendWithPrefix(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.contentType", item.SelectedOperator, id, parameters)), item.SelectedOperator == Operator.DisplayName.Notequal ? " AND " : " OR ", false);
                 }
 
-                sb.Append(sqlParser);
+                sb.Append(typeCriteria);
                 sb.Append(")");
             }
         }
