@@ -56,9 +56,9 @@ namespace BulkManager.Providers.BulkManagerProviders
 
             // Generate the columns we want to pull back
             var columnNames = new StringBuilder();
-            var dynamicNtextQuery = new StringBuilder();
+            var dynamicJoins = new StringBuilder();
 
-            GenerateDynamicNtextQuery(columnNames, dynamicNtextQuery, columns);
+            GenerateDynamicColumns(columnNames, dynamicJoins, columns);
 
             sb.AppendFormat(@"SELECT Members.NodeId AS umbracoMemberId{0},", columnNames);
 
@@ -82,7 +82,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                           LEFT JOIN cmsPropertyData AS lockedOut ON lockedOut.contentNodeId = umbracoNode.id AND lockedOut.propertytypeid = lockedOutType.id) AS Members",
                 Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias, Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias);
 
-            sb.Append(dynamicNtextQuery);
+            sb.Append(dynamicJoins);
         }
 
         private void AppendTextSearchFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> parameters)
@@ -171,24 +171,24 @@ namespace BulkManager.Providers.BulkManagerProviders
 
         private void AppendApprovedCriteria(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
         {
-            var semanticFilter =
+            var approvedFilter =
                 queryParams.Where(p => p.Alias.Equals("isApproved"))
                     .GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
-            if (semanticFilter != null)
+            if (approvedFilter != null)
             {
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("Members.Approved", semanticFilter.SelectedOperator, semanticFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.Approved", approvedFilter.SelectedOperator, approvedFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
             }
         }
 
         private void AppendLockedCriteria(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
         {
-            var semanticFilter =
+            var lockedOutFilter =
                 queryParams.Where(p => p.Alias.Equals("isLockedOut")).GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
-            if (semanticFilter != null)
+            if (lockedOutFilter != null)
             {
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("Members.LockedOut", semanticFilter.SelectedOperator, semanticFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.LockedOut", lockedOutFilter.SelectedOperator, lockedOutFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
             }
         }
 
@@ -198,12 +198,12 @@ namespace BulkManager.Providers.BulkManagerProviders
             // Append Id filter
             var nodeIdNumericProperties = queryParams.Where(p => p.Alias.Equals("id"))
                 .GetSelectedItems<NumericFilterModel>();
-            foreach (var mtModel in nodeIdNumericProperties)
+            foreach (var idFilter in nodeIdNumericProperties)
             {
-                if (!mtModel.Value.IncludeInQuery)
+                if (!idFilter.Value.IncludeInQuery)
                     continue;
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("Members.NodeId", mtModel.SelectedOperator, mtModel.Value.NumberSearch.ToInt(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.NodeId", idFilter.SelectedOperator, idFilter.Value.NumberSearch.ToInt(), queryParameters)));
 
             }
         }            
@@ -236,7 +236,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             }
         }     
 
-        private void GenerateDynamicNtextQuery(StringBuilder columnNames, StringBuilder joins, List<ColumnInfo> columns)
+        private void GenerateDynamicColumns(StringBuilder columnNames, StringBuilder joins, List<ColumnInfo> columns)
         {
             foreach (var column in columns.Where(c => c.DynamicType && c.Selected))
             {
