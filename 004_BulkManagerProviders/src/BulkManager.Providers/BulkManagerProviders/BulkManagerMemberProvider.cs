@@ -28,27 +28,27 @@ namespace BulkManager.Providers.BulkManagerProviders
         {
             
         }
-        public override DataTable Search(List<BulkManagerFilterItem> queryParameters, List<ColumnInfo> columns, string orderByColumn,
+        public override DataTable Search(List<BulkManagerFilterItem> queryFilters, List<ColumnInfo> columns, string orderByColumn,
             OrderByDirection orderByDirection)
         {
             var query = new StringBuilder();
-            var queryParams = new List<DbParameter>();
+            var parameters = new List<DbParameter>();
 
             AppendColumnList(query, columns);
             AppendBaseWhereClause(query);
-            AppendTextSearchFilter(queryParameters, query, queryParams);
-            AppendMemberNameFilter(queryParameters, query, queryParams);
-            AppendMemberTypeFilter(queryParameters, query, queryParams);
-            AppendMemberGroupFilter(queryParameters, query, queryParams);
-            AppendApprovedCriteria(queryParameters, query, queryParams);
-            AppendLockedCriteria(queryParameters, query, queryParams);
-            AppendCreatedDateFilter(queryParameters, query, queryParams);
-            AppendCreatedByFilter(queryParameters, query, queryParams);
-            AppendIdFilter(queryParameters, query, queryParams);
+            AppendTextSearchFilter(queryFilters, query, parameters);
+            AppendMemberNameFilter(queryFilters, query, parameters);
+            AppendMemberTypeFilter(queryFilters, query, parameters);
+            AppendMemberGroupFilter(queryFilters, query, parameters);
+            AppendApprovedCriteria(queryFilters, query, parameters);
+            AppendLockedCriteria(queryFilters, query, parameters);
+            AppendCreatedDateFilter(queryFilters, query, parameters);
+            AppendCreatedByFilter(queryFilters, query, parameters);
+            AppendIdFilter(queryFilters, query, parameters);
             query.AppendLine();
             AppendOrderBy(query, orderByColumn, orderByDirection);
 
-            return SingleTon<SearchRepository>.Instance.Search(query, queryParams, columns);
+            return SingleTon<SearchRepository>.Instance.Search(query, parameters, columns);
         }
 
         private void AppendColumnList(StringBuilder sb, List<ColumnInfo> columns)
@@ -85,10 +85,10 @@ namespace BulkManager.Providers.BulkManagerProviders
             sb.Append(dynamicJoins);
         }
 
-        private void AppendTextSearchFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> parameters)
+        private void AppendTextSearchFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, List<DbParameter> parameters)
         {
             // Search text: name, login or e-mail
-            foreach (var item in queryParams.GetSelectedItems<TextFilterModel>().Where(item => item.Value.SearchText))
+            foreach (var item in filters.GetSelectedItems<TextFilterModel>().Where(item => item.Value.SearchText))
             {
                 query.Append(string.Format(@" 
             AND {0}", ParseTextCriteria(item.SelectedOperator, item.Value.Text, parameters, "Members.MemberNodeName", "Members.LoginName", "Members.Email")));
@@ -106,10 +106,10 @@ namespace BulkManager.Providers.BulkManagerProviders
             WHERE Members.NodeObjectType = '{0}'", global::Umbraco.Core.Constants.ObjectTypes.Member);
         }
 
-        private void AppendMemberNameFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> parameters)
+        private void AppendMemberNameFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, List<DbParameter> parameters)
         {
             // Append Member Name filter: name or login
-            foreach (var item in queryParams.GetSelectedItems<TextFilterModel>().Where(item => !item.Value.SearchText))
+            foreach (var item in filters.GetSelectedItems<TextFilterModel>().Where(item => !item.Value.SearchText))
             {
                 query.Append(string.Format(@" 
             AND {0}", ParseTextCriteria(item.SelectedOperator, item.Value.Text, parameters, "Members.MemberNodeName", "Members.LoginName")));
@@ -129,10 +129,10 @@ namespace BulkManager.Providers.BulkManagerProviders
             return condition == FilterOperators.Not ? " AND " : " OR ";
         }
 
-        private void AppendMemberTypeFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
+        private void AppendMemberTypeFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, List<DbParameter> parameters)
         {
             var criteria = new StringBuilder();
-            var memberTypeFilter = queryParams.Where(p =>
+            var memberTypeFilter = filters.Where(p =>
                 p.Alias.Equals("memberTypeAlias"))
                 .GetSelectedItems<ContentTypeFilterModel>().SingleOrDefault();
             if (memberTypeFilter != null)
@@ -141,7 +141,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             AND (");
                 foreach (var id in memberTypeFilter.Value.SelectedIds)
                 {
-                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("Members.MemberTypeId", memberTypeFilter.SelectedOperator, id, queryParameters), OrSeparator(memberTypeFilter.SelectedOperator), false);
+                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("Members.MemberTypeId", memberTypeFilter.SelectedOperator, id, parameters), OrSeparator(memberTypeFilter.SelectedOperator), false);
                 }
                 query.Append(criteria);
                 query.Append(@"
@@ -149,10 +149,10 @@ namespace BulkManager.Providers.BulkManagerProviders
             }
         }
 
-        private void AppendMemberGroupFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
+        private void AppendMemberGroupFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, List<DbParameter> parameters)
         {
             var criteria = new StringBuilder();
-            var memberGroupFilter = queryParams.Where(p =>
+            var memberGroupFilter = filters.Where(p =>
                 p.Alias.Equals("memberGroup"))
                 .GetSelectedItems<ContentTypeFilterModel>().SingleOrDefault();
             if (memberGroupFilter != null)
@@ -161,7 +161,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             AND Members.NodeId {0} (SELECT Member FROM cmsMember2MemberGroup WHERE ", memberGroupFilter.SelectedOperator == FilterOperators.Not ? "NOT IN" : "IN"));
                 foreach (var id in memberGroupFilter.Value.SelectedIds)
                 {
-                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("MemberGroup", FilterOperators.Equals, id, queryParameters), " OR ", false);
+                    criteria.AppendWithPrefix(SqlParser.ParseIntCriteria("MemberGroup", FilterOperators.Equals, id, parameters), " OR ", false);
                 }
                 query.Append(criteria);
                 query.Append(@"
@@ -169,70 +169,70 @@ namespace BulkManager.Providers.BulkManagerProviders
             }
         }
 
-        private void AppendApprovedCriteria(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
+        private void AppendApprovedCriteria(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, List<DbParameter> parameters)
         {
             var approvedFilter =
-                queryParams.Where(p => p.Alias.Equals("isApproved"))
+                filters.Where(p => p.Alias.Equals("isApproved"))
                     .GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
             if (approvedFilter != null)
             {
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("Members.Approved", approvedFilter.SelectedOperator, approvedFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.Approved", approvedFilter.SelectedOperator, approvedFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), parameters)));
             }
         }
 
-        private void AppendLockedCriteria(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, List<DbParameter> queryParameters)
+        private void AppendLockedCriteria(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, List<DbParameter> parameters)
         {
             var lockedOutFilter =
-                queryParams.Where(p => p.Alias.Equals("isLockedOut")).GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
+                filters.Where(p => p.Alias.Equals("isLockedOut")).GetSelectedItems<BooleanFilterModel>().SingleOrDefault();
             if (lockedOutFilter != null)
             {
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("Members.LockedOut", lockedOutFilter.SelectedOperator, lockedOutFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.LockedOut", lockedOutFilter.SelectedOperator, lockedOutFilter.Value.BooleanSearch.ToUmbracoBooleanValue(), parameters)));
             }
         }
 
-        private void AppendIdFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query, 
-            List<DbParameter> queryParameters)
+        private void AppendIdFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query, 
+            List<DbParameter> parameters)
         {
             // Append Id filter
-            var nodeIdNumericProperties = queryParams.Where(p => p.Alias.Equals("id"))
+            var nodeIdNumericProperties = filters.Where(p => p.Alias.Equals("id"))
                 .GetSelectedItems<NumericFilterModel>();
             foreach (var idFilter in nodeIdNumericProperties)
             {
                 if (!idFilter.Value.IncludeInQuery)
                     continue;
                 query.Append(string.Format(@" 
-            AND {0}", SqlParser.ParseIntCriteria("Members.NodeId", idFilter.SelectedOperator, idFilter.Value.NumberSearch.ToInt(), queryParameters)));
+            AND {0}", SqlParser.ParseIntCriteria("Members.NodeId", idFilter.SelectedOperator, idFilter.Value.NumberSearch.ToInt(), parameters)));
 
             }
         }            
-        private void AppendCreatedDateFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query,
-            List<DbParameter> queryParameters)
+        private void AppendCreatedDateFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query,
+            List<DbParameter> parameters)
         {
             // append created date filter
 
             var createDateFilterProperties =
-                queryParams.GetSelectedItems<CreateDateFilterModel>();
+                filters.GetSelectedItems<CreateDateFilterModel>();
             foreach (var item in createDateFilterProperties)
             {
                 query.Append(string.Format(@" 
             AND {0}", SqlParser.ParseDateCriteria("Members.CreateDate", item.SelectedOperator,
                     item.Value.DateValue,
-                    queryParameters)));
+                    parameters)));
             }
         }
-        private void AppendCreatedByFilter(IEnumerable<BulkManagerFilterItem> queryParams, StringBuilder query,
-            List<DbParameter> queryParameters)
+        private void AppendCreatedByFilter(IEnumerable<BulkManagerFilterItem> filters, StringBuilder query,
+            List<DbParameter> parameters)
         {
             // Created by filter
             var createdByFilterProperties =
-                queryParams.GetSelectedItems<CreatedByFilterModel>();
+                filters.GetSelectedItems<CreatedByFilterModel>();
             foreach (var item in createdByFilterProperties)
             {
                 query.Append(string.Format(@" 
             AND {0}", SqlParser.ParseIntCriteria("Members.CreatorId", item.SelectedOperator, item.Value.SelectedItem.ToInt(),
-                    queryParameters)));
+                    parameters)));
             }
         }     
 
