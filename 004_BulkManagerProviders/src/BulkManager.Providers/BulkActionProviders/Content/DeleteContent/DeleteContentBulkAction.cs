@@ -88,15 +88,15 @@ namespace BulkManager.Providers.BulkActionProviders.Content.DeleteContent
         /// <param name="content">
         /// The content.
         /// </param>
-        /// <param name="bulkActionBulkActionItem">
+        /// <param name="bulkItem">
         /// The bulk operation.
         /// </param>
         /// <param name="userId">
         /// The userId.
         /// </param>
-        private void Delete(IContent content, BulkActionItem bulkActionBulkActionItem, int userId)
+        private void Delete(IContent content, BulkActionItem bulkItem, int userId)
         {
-            bulkActionBulkActionItem.StatusMessage = string.Format(Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerStatus_deleting"), content.Name);
+            bulkItem.StatusMessage = string.Format(Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerStatus_deleting"), content.Name);
             // unpublish current node
             ContextHelper.Services.ContentService.UnPublish(content, userId);
 
