@@ -28,10 +28,10 @@ namespace BulkManager.Providers.BulkActionProviders.Content.UnpublishContent
             {
                 try
                 {
-                    var xmlNode = ContextHelper.Services.ContentService.GetById(s.ToInt());
+                    var content = ContextHelper.Services.ContentService.GetById(s.ToInt());
 
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerUnPublishWord"), xmlNode.Name);
-                    ContextHelper.Services.ContentService.UnPublish(xmlNode, userId);
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerUnPublishWord"), content.Name);
+                    ContextHelper.Services.ContentService.UnPublish(content, userId);
                 }
                 catch (InvalidOperationException)
                 {

@@ -36,10 +36,10 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.DeleteDictionary
             {
                 try
                 {
-                    var xmlNode = ContextHelper.Services.LocalizationService.GetDictionaryItemById(s.ToInt());
-                    if (xmlNode != null) // gone with a selected parent
+                    var dictionaryItem = ContextHelper.Services.LocalizationService.GetDictionaryItemById(s.ToInt());
+                    if (dictionaryItem != null) // gone with a selected parent
                     {
-                        this.DeleteWithChildren(xmlNode, item, userId);
+                        this.DeleteWithChildren(dictionaryItem, item, userId);
                     }
                 }
                 catch (InvalidOperationException)

@@ -26,9 +26,9 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.MoveDictionary
                     int id = obj.ToInt(); 
                     if (id != this.TargetId)
                     {
-                        var xmlNode = ContextHelper.Services.LocalizationService.GetDictionaryItemById(id);
-                        xmlNode.Move(dictionaryItem.Key);
-                        item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), xmlNode.ItemKey);
+                        var itemToMove = ContextHelper.Services.LocalizationService.GetDictionaryItemById(id);
+                        itemToMove.Move(dictionaryItem.Key);
+                        item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), itemToMove.ItemKey);
                     }
                 }
                 catch (InvalidOperationException)

@@ -30,9 +30,9 @@ namespace BulkManager.Providers.BulkActionProviders.Media.CopyMedia
                     {
                         if (SingleTon<NodeRepository>.Instance.NodeExists(obj.ToInt()))
                         {
-                            Umbraco.Core.Models.IMedia xmlMedia = ContextHelper.Services.MediaService.GetById(obj.ToInt());
-                            item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerCopyWord"), xmlMedia.Name);
-                            xmlMedia.Copy(TargetId, userId, RelateToOriginal);
+                            Umbraco.Core.Models.IMedia media = ContextHelper.Services.MediaService.GetById(obj.ToInt());
+                            item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerCopyWord"), media.Name);
+                            media.Copy(TargetId, userId, RelateToOriginal);
                         }
                     }
                     catch (InvalidOperationException)

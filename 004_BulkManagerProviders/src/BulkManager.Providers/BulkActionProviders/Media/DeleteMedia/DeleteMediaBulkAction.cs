@@ -31,16 +31,16 @@ namespace BulkManager.Providers.BulkActionProviders.Media.DeleteMedia
             {
                 try
                 {
-                    var xmlNode = ContextHelper.Services.MediaService.GetById(s.ToInt());
+                    var media = ContextHelper.Services.MediaService.GetById(s.ToInt());
 
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerDeleteWord"), xmlNode.Name);
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerDeleteWord"), media.Name);
                     if (this.PermanentDelete)
                     {
-                        ContextHelper.Services.MediaService.Delete(xmlNode, userId);
+                        ContextHelper.Services.MediaService.Delete(media, userId);
                     }
                     else
                     {
-                        ContextHelper.Services.MediaService.MoveToRecycleBin(xmlNode, userId);
+                        ContextHelper.Services.MediaService.MoveToRecycleBin(media, userId);
                     }
                 }
                 catch (InvalidOperationException ex)

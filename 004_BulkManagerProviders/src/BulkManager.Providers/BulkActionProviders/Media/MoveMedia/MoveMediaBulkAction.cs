@@ -31,10 +31,10 @@ namespace BulkManager.Providers.BulkActionProviders.Media.MoveMedia
                 {
                     if (this.TargetId != s.ToInt())
                     {
-                        var xmlNode = ContextHelper.Services.MediaService.GetById(s.ToInt());
+                        var media = ContextHelper.Services.MediaService.GetById(s.ToInt());
 
-                        item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), xmlNode.Name);
-                        ContextHelper.Services.MediaService.Move(xmlNode, this.TargetId, userId);
+                        item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), media.Name);
+                        ContextHelper.Services.MediaService.Move(media, this.TargetId, userId);
                     }
                 }
                 catch (InvalidOperationException ex)
