@@ -38,8 +38,8 @@ namespace BulkManager.Providers.BulkActionProviders.Media.CopyMedia
         public override CopyMediaDialogModel Execute(CopyMediaDialogModel model)
         {
             model.UpdateUI = true;
-            var message = new CopyMediaBulkAction { TargetId = model.Location.Id ?? 0, RelateToOriginal = model.RelateToOriginal, NrOfCopies = model.NrOfCopies };
-            SingleTon<BulkActionQueueRepository>.Instance.Start(model.Id, message, model.SelectedItems, this.Security.GetUserId());
+            var copyAction = new CopyMediaBulkAction { TargetId = model.Location.Id ?? 0, RelateToOriginal = model.RelateToOriginal, NrOfCopies = model.NrOfCopies };
+            SingleTon<BulkActionQueueRepository>.Instance.Start(model.Id, copyAction, model.SelectedItems, this.Security.GetUserId());
             return model;
         }
 

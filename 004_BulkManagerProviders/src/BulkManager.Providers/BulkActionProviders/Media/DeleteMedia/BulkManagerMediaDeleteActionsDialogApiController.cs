@@ -20,8 +20,8 @@ namespace BulkManager.Providers.BulkActionProviders.Media.DeleteMedia
         public override DeleteMediaDialogModel Execute(DeleteMediaDialogModel model)
         {
             model.UpdateUI = true;
-            var message = new DeleteMediaBulkAction() { PermanentDelete = model.PermanentDelete };
-            SingleTon<BulkActionQueueRepository>.Instance.Start(model.Id, message, model.SelectedItems, this.Security.GetUserId());
+            var deleteAction = new DeleteMediaBulkAction() { PermanentDelete = model.PermanentDelete };
+            SingleTon<BulkActionQueueRepository>.Instance.Start(model.Id, deleteAction, model.SelectedItems, this.Security.GetUserId());
             return model;
         }
 
