@@ -48,13 +48,13 @@ namespace BulkManager.Providers.BulkManagerFilterOptionProviders.Members
         {
             var memberGroup = new ContentTypeFilterModel();
 
-            foreach (var member in ContextHelper.Services.MemberGroupService.GetAll().OrderBy(o => o.Name))
+            foreach (var group in ContextHelper.Services.MemberGroupService.GetAll().OrderBy(o => o.Name))
             {
                 memberGroup.ListItems.Add(
                     new UI.Model.Fields.ListItem
                         {
-                            Name = member.Id.ToString(), 
-                            Value = member.Name
+                            Name = group.Id.ToString(), 
+                            Value = group.Name
                         });
             }
 
