@@ -124,7 +124,7 @@ SELECT * FROM mediaItems");
 
         private void AppendNumericFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
         {
-            foreach (var item in items.Where(i => i.Alias.Equals("id")).GetSelectedItems<NumericFilterModel>())
+            foreach (var item in items.Where(i => i.Alias.Equals(Constants.FilterProviders.AliasId)).GetSelectedItems<NumericFilterModel>())
             {
                 if (!item.Value.IncludeInQuery)
                 {
@@ -137,7 +137,7 @@ SELECT * FROM mediaItems");
 
         private void AppendLevelFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
         {
-            foreach (var item in items.Where(i => i.Alias.Equals("level")).GetSelectedItems<NumericFilterModel>())
+            foreach (var item in items.Where(i => i.Alias.Equals(Constants.FilterProviders.AliasLevel)).GetSelectedItems<NumericFilterModel>())
             {
                 if (!item.Value.IncludeInQuery)
                 {

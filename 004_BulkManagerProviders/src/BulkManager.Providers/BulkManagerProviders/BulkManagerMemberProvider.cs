@@ -196,7 +196,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             List<DbParameter> parameters)
         {
             // Append Id filter
-            var nodeIdNumericProperties = filters.Where(p => p.Alias.Equals("id"))
+            var nodeIdNumericProperties = filters.Where(p => p.Alias.Equals(Constants.FilterProviders.AliasId))
                 .GetSelectedItems<NumericFilterModel>();
             foreach (var idFilter in nodeIdNumericProperties)
             {
