@@ -101,7 +101,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                 {
                     queryColumns.AppendFormat(SearchStatements.SelectColumns, column.Alias, column.DBType, column.Alias);
                 }
-                joinColumns.AppendFormat(SearchStatements.JoinColumns, column.Alias, GetPropertypeAlias(column.Alias));
+                joinColumns.AppendFormat(SearchStatements.JoinColumns, column.Alias, GetPropertyTypeCriteria(column.Alias));
             }
         }
 
@@ -110,7 +110,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             return alias != null && Regex.IsMatch(alias, "^[A-Za-z0-9_]+$");
         }
 
-        private StringBuilder GetPropertypeAlias(string propertyAlias)
+        private StringBuilder GetPropertyTypeCriteria(string propertyAlias)
         {
             var sb = new StringBuilder();
             var parameter = SingleTon<DBProviderFactory>.Instance.CreateParameter("@PropertyAlias", propertyAlias);
