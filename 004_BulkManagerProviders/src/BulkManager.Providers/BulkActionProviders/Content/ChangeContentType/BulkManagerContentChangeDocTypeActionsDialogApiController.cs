@@ -32,11 +32,11 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
         public override ChangeDoctypeDialogModel Update(ChangeDoctypeDialogModel model) {
             if (model.TargetDocumentTypeAlias != model.TargetDoctype.SelectedItem) {
                 model.TargetDocumentTypeAlias = model.TargetDoctype.SelectedItem;
-                var targetProperties = DocumentTypeRepository.Instance.GetAllPropertiesForSelectedDocuments(model.SelectedItems.ToCsv(), model.TargetDocumentTypeAlias);
+                var sourceProperties = DocumentTypeRepository.Instance.GetAllPropertiesForSelectedDocuments(model.SelectedItems.ToCsv(), model.TargetDocumentTypeAlias);
                 var selectedTargetContentType = ContextHelper.Services.ContentTypeService.GetContentType(model.TargetDocumentTypeAlias);
                 model.Templates.AddOptionsAndSelectFirst(selectedTargetContentType.AllowedTemplates.Select(o => o.Alias));
                 model.FieldMapping = new FieldMapping();
-                foreach (var f in targetProperties) {
+                foreach (var f in sourceProperties) {
 
 
 					var option = new DropDownSelectorModel();
@@ -88,10 +88,10 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 
 		private List<PropertyMapping> CreatePropertyMappings(ChangeDoctypeDialogModel o) {
 			var result = new List<PropertyMapping>();
-			var targetProperties = DocumentTypeRepository.Instance.GetAllPropertiesForSelectedDocuments(o.SelectedItems.ToCsv(), o.TargetDocumentTypeAlias);
+			var sourceProperties = DocumentTypeRepository.Instance.GetAllPropertiesForSelectedDocuments(o.SelectedItems.ToCsv(), o.TargetDocumentTypeAlias);
 			foreach (var item in o.FieldMapping.Items) {
 				if (!String.IsNullOrWhiteSpace(item.TargetField.SelectedItem)) {
-					var sourceProperty = targetProperties.SingleOrDefault(m => m.Alias == item.SourcePropertyAlias);
+					var sourceProperty = sourceProperties.SingleOrDefault(m => m.Alias == item.SourcePropertyAlias);
 					if (sourceProperty != null) {
 						var selectedTargetProp = sourceProperty.AllowedTargetProperties.SingleOrDefault(m => m.Alias == item.TargetField.SelectedItem);
 						result.Add(new PropertyMapping(sourceProperty, selectedTargetProp));
