@@ -101,7 +101,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                 {
                     queryColumns.AppendFormat(SearchStatements.SelectColumns, column.Alias, column.DBType, column.Alias);
                 }
-                joinColumns.AppendFormat(SearchStatements.JoinColumns, column.Alias, GetPropertypeAlias(column.Alias));
+                joinColumns.AppendFormat(SearchStatements.JoinColumns, column.Alias, GetPropertyTypeCriteria(column.Alias));
             }
         }
 
@@ -110,7 +110,7 @@ namespace BulkManager.Providers.BulkManagerProviders
             return alias != null && Regex.IsMatch(alias, "^[A-Za-z0-9_]+$");
         }
 
-        private StringBuilder GetPropertypeAlias(string propertyAlias)
+        private StringBuilder GetPropertyTypeCriteria(string propertyAlias)
         {
             var sb = new StringBuilder();
             var parameter = SingleTon<DBProviderFactory>.Instance.CreateParameter("@PropertyAlias", propertyAlias);
@@ -230,7 +230,7 @@ namespace BulkManager.Providers.BulkManagerProviders
                         queryString.Append(SearchStatements.QueryOrSeparator);
                         queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodeIdColumnName,
                                     SearchStatements.EqualsOperator,
-                                    (int)filter.Value.Id.GetValueOrDefault(0),
+                                    filter.Value.Id.GetValueOrDefault(0),
                                     parameters));
                     }
                     queryString.Append(SearchStatements.CloseParanthese);
@@ -242,13 +242,13 @@ namespace BulkManager.Providers.BulkManagerProviders
                     {
                         queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodePathToIDFilterModelColumnName,
                                     SearchStatements.EqualsOperator,
-                                    (int)filter.Value.Id.GetValueOrDefault(0),
+                                    filter.Value.Id.GetValueOrDefault(0),
                                     parameters));
                         queryString.Append(SearchStatements.QueryOrSeparator);
                     }
                     queryString.Append(SqlParser.ParseIntCriteria(SearchStatements.NodeParentIdFilterModelColumnName,
                                 SearchStatements.EqualsOperator,
-                                (int)filter.Value.Id.GetValueOrDefault(0),
+                                filter.Value.Id.GetValueOrDefault(0),
                                 parameters));
                     queryString.Append(SearchStatements.CloseParanthese);
 
@@ -283,24 +283,24 @@ namespace BulkManager.Providers.BulkManagerProviders
 
         private void AppendCreateDateQuery(IEnumerable<BulkManagerFilterItem> bulkManagerFilterItems, StringBuilder queryString, List<DbParameter> parameters)
         {
-            foreach (var issuedSelected in bulkManagerFilterItems.GetSelectedItems<CreateDateFilterModel>())
+            foreach (var createDateSelected in bulkManagerFilterItems.GetSelectedItems<CreateDateFilterModel>())
             {
                 queryString.Append(string.Format(SearchStatements.QueryFormat,
                                         SqlParser.ParseDateCriteria(SearchStatements.NodeCreateDateFilterModelColumnName,
-                                        issuedSelected.SelectedOperator,
-                                        issuedSelected.Value.DateValue,
+                                        createDateSelected.SelectedOperator,
+                                        createDateSelected.Value.DateValue,
                                         parameters)));
             }
         }
 
         private void AppendUpdateDateQuery(IEnumerable<BulkManagerFilterItem> bulkManagerFilterItems, StringBuilder queryString, List<DbParameter> parameters)
         {
-            foreach (var issuedSelected in bulkManagerFilterItems.GetSelectedItems<UpdateDateFilterModel>())
+            foreach (var updateDateSelected in bulkManagerFilterItems.GetSelectedItems<UpdateDateFilterModel>())
             {
                 queryString.Append(string.Format(SearchStatements.QueryFormat,
                                         SqlParser.ParseDateCriteria(SearchStatements.NodeUpdateDatefilterModelColumnName,
-                                        issuedSelected.SelectedOperator,
-                                        issuedSelected.Value.DateValue,
+                                        updateDateSelected.SelectedOperator,
+                                        updateDateSelected.Value.DateValue,
                                         parameters)));
             }
         }
