@@ -3,8 +3,6 @@ namespace BulkManager.Extensions.Providers.FieldProvider
     public enum RenderType
     {
         Page,
-        Export,
-        RawValue = Export,
-        ExcelSheet = Export
+        Export        
     }
 }

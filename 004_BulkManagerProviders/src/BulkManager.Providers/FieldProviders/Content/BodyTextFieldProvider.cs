@@ -12,7 +12,7 @@ namespace BulkManager.Providers.FieldProviders.Content
         public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
         {
             string text = value.AsString();
-            if (!string.IsNullOrWhiteSpace(text) && fieldProviderOptions.RenderType != RenderType.RawValue)
+            if (!string.IsNullOrWhiteSpace(text) && fieldProviderOptions.RenderType != RenderType.Export)
             {
                 text = WordBreakAfterChars(umbraco.library.StripHtml(RemoveCRLF(text)), 200, "[..]");
                 return text;

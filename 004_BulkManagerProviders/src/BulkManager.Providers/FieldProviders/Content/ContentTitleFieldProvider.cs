@@ -11,7 +11,7 @@ namespace BulkManager.Providers.FieldProviders.Content
     {
         public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
         {
-            if (fieldProviderOptions.RenderType == RenderType.RawValue)
+            if (fieldProviderOptions.RenderType == RenderType.Export)
             {
                 return value;
             }

@@ -11,7 +11,7 @@ namespace BulkManager.Providers.FieldProviders.Content
         public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
         {
             Udi udi = Udi.Create(Constants.UdiEntityType.Document, Guid.Parse(value.AsString()));
-            if (fieldProviderOptions.RenderType != RenderType.RawValue)
+            if (fieldProviderOptions.RenderType != RenderType.Export)
             {
                 return string.Format("<a href=\"{0}\">{1}</a>", udi, udi);
             }

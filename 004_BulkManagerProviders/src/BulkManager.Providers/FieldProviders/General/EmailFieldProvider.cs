@@ -9,7 +9,7 @@ namespace BulkManager.Providers.FieldProviders.General
     {
         public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
         {
-            if (fieldProviderOptions.RenderType == RenderType.RawValue)
+            if (fieldProviderOptions.RenderType == RenderType.Export)
             {
                 return value;
             }

@@ -18,7 +18,7 @@ namespace BulkManager.Providers.FieldProviders.General
                 {
                     fileName = JSONHelper.GetValue(fileName, "src");
                 }
-                if (fieldProviderOptions.RenderType == RenderType.RawValue)
+                if (fieldProviderOptions.RenderType == RenderType.Export)
                 {
                     value = fileName;
                 }

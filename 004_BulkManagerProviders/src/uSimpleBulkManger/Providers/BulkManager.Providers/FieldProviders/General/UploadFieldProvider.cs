@@ -17,7 +17,7 @@ namespace BulkManager.Providers.FieldProviders.General
             if (value.AsString().IsJSON())
                 value = value.AsString().GetValue("src");
 
-			if (fieldProviderOptions.RenderType == RenderType.ExcelSheet)
+			if (fieldProviderOptions.RenderType == RenderType.Export)
 				return value;
             
             if (!string.IsNullOrWhiteSpace(value.AsString()) && value.AsString().IsImage())

@@ -13,7 +13,7 @@ namespace BulkManager.Providers.FieldProviders.Media
 	{
 		public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
 		{
-			if (fieldProviderOptions.RenderType == RenderType.ExcelSheet)
+			if (fieldProviderOptions.RenderType == RenderType.Export)
 				return value;
 
 			var url = VirtualPathUtility.ToAbsolute("/umbraco/mediafolder/editMedia.aspx?id=" + id);

@@ -13,7 +13,7 @@ namespace BulkManager.Providers.FieldProviders.Member
 	{
 		public object Parse(object value, int id, FieldProviderOptions fieldProviderOptions)
 		{
-			if (fieldProviderOptions.RenderType == RenderType.ExcelSheet)
+			if (fieldProviderOptions.RenderType == RenderType.Export)
 				return value;
 			var url = VirtualPathUtility.ToAbsolute("/umbraco/#/member/member/edit/" + id);
 			var text = string.Format("ID: {0}", id);

@@ -16,7 +16,7 @@ namespace BulkManager.Providers.FieldProviders.Member
 		{
 			var memberUdi = Udi.Create(Constants.UdiEntityType.Member, Guid.Parse(value.AsString()));
 
-			if (fieldProviderOptions.RenderType != RenderType.ExcelSheet)
+			if (fieldProviderOptions.RenderType != RenderType.Export)
 			{
 				return string.Format("{{\"name\":\"{0}\",\"udi\":\"{1}\",\"icon\":\"icon-user\"}}", memberUdi, memberUdi);
 			}
