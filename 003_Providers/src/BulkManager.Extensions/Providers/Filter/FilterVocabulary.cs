@@ -10,9 +10,9 @@ namespace BulkManager.Extensions.Providers.Filter
         public const string Date = "date";
         public const string Bool = "boolean";
         public const string Checkbox = "checkboxlist";
-        public const string Picker = "dictionarypicker";
-        public const string Image = "mediapicker";
-        public const string Unknown = "dropdown";
+        public const string DictionaryPicker = "dictionarypicker";
+        public const string MediaPicker = "mediapicker";
+        public const string DropDown = "dropdown";
     }
 
     public static class MultipleFilterDataType

@@ -27,7 +27,7 @@ namespace BulkManager.Providers.BulkManagerFilterOptionProviders.Dictionary
 
         public override string Name => TranslationHelper.Localize("filterProvider.pickerPredValues.name");
 
-        public override string Type => Typing.Picker;
+        public override string Type => Typing.DictionaryPicker;
 
         public override int SortOrder => 20;
 

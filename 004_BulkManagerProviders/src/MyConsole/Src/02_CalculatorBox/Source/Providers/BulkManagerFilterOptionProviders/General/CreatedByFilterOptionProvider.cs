@@ -33,7 +33,7 @@ namespace BulkManager.Providers.BulkManagerFilterOptionProviders.General
 
         public override string Name => TranslationHelper.Localize("filterProvider.creatorName.name");
 
-        public override string Type => Typing.Unknown;
+        public override string Type => Typing.DropDown;
 
         public override int SortOrder => 80;
 

@@ -25,7 +25,7 @@ namespace BulkManager.Providers.BulkManagerFilterOptionProviders.Media
 
         public override string Name => TranslationHelper.Localize("filterProvider.pickerPredValues.name");
 
-        public override string Type => Typing.Image;
+        public override string Type => Typing.MediaPicker;
 
         public override int SortOrder => 20;
 
