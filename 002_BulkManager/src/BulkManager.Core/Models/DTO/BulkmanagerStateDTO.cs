@@ -10,7 +10,7 @@ namespace BulkManager.Core.Models.DTO
     {
         [Column("Id")]
         [PrimaryKeyColumn(AutoIncrement = false)]
-        public System.Guid NotFoundId { get; set; }
+        public System.Guid Id { get; set; }
 
         [Column("Name")]
         [Length(150)]
