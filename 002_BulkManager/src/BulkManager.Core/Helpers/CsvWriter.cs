@@ -70,18 +70,18 @@ namespace BulkManager.Core.Helpers
         /// <summary>
         /// The add.
         /// </summary>
-        /// <param name="parameters">
+        /// <param name="values">
         /// The values.
         /// </param>
-        public void Add(object[] parameters)
+        public void Add(object[] values)
         {
-            BuildRow(parameters, StringIndicator, _text);
+            BuildRow(values, StringIndicator, _text);
         }
 
         /// <summary>
         /// The build row.
         /// </summary>
-        /// <param name="parameters">
+        /// <param name="values">
         /// The values.
         /// </param>
         /// <param name="stringIndicator">
@@ -90,21 +90,21 @@ namespace BulkManager.Core.Helpers
         /// <param name="sb">
         /// The sb.
         /// </param>
-        private void BuildRow(object[] parameters, string stringIndicator, StringBuilder sb)
+        private void BuildRow(object[] values, string stringIndicator, StringBuilder sb)
         {
-            var currentParameterIndex = string.Empty;
+            var separator = string.Empty;
 
-            foreach (var parameter in parameters)
+            foreach (var value in values)
             {
-                if (parameter != null && parameter.GetType() == typeof(string))
+                if (value != null && value.GetType() == typeof(string))
                 {
-                    sb.AppendFormat("{0}{1}{2}{1}", currentParameterIndex, stringIndicator, parameter.ToString().Replace(stringIndicator, stringIndicator + stringIndicator));
+                    sb.AppendFormat("{0}{1}{2}{1}", separator, stringIndicator, value.ToString().Replace(stringIndicator, stringIndicator + stringIndicator));
                 }
                 else
                 {
-                    sb.AppendFormat("{0}{1}", currentParameterIndex, parameter);
+                    sb.AppendFormat("{0}{1}", separator, value);
                 }
-                currentParameterIndex = Delimitor;
+                separator = Delimitor;
             }
             sb.Append(System.Environment.NewLine);
         }

@@ -43,9 +43,9 @@ namespace BulkManager.Core.Helpers
         public static T DeserializeBase64<T>(string s)
             where T : class
         {
-            var num1 = s.IndexOf(':');
-            var num2 = Convert.ToInt32(s.Substring(0, num1));
-            var memoryStream = new MemoryStream(Convert.FromBase64String(s.Substring(num1 + 1)), 0, num2);
+            var separatorIndex = s.IndexOf(':');
+            var length = Convert.ToInt32(s.Substring(0, separatorIndex));
+            var memoryStream = new MemoryStream(Convert.FromBase64String(s.Substring(separatorIndex + 1)), 0, length);
             var binaryFormatter = new BinaryFormatter();
             return binaryFormatter.Deserialize(memoryStream) as T;
         }

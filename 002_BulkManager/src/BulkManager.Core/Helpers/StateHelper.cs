@@ -202,9 +202,9 @@ namespace BulkManager.Core.Helpers
         /// </returns>
         public static object DeserializeBase64(string s)
         {
-            var num1 = s.IndexOf(':');
-            var num2 = Convert.ToInt32(s.Substring(0, num1));
-            var memoryStream = new System.IO.MemoryStream(Convert.FromBase64String(s.Substring(num1 + 1)), 0, num2);
+            var separatorIndex = s.IndexOf(':');
+            var length = Convert.ToInt32(s.Substring(0, separatorIndex));
+            var memoryStream = new System.IO.MemoryStream(Convert.FromBase64String(s.Substring(separatorIndex + 1)), 0, length);
             var binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             binaryFormatter.Binder = new StringOnlyBinder();
             return binaryFormatter.Deserialize(memoryStream);

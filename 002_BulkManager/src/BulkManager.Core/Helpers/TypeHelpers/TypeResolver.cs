@@ -25,8 +25,8 @@ namespace BulkManager.Core.Helpers.TypeHelpers
         /// <param name="filePattern">The searchpattern</param>
         public static string[] GetAssignablesFromType<T>(string path, string filePattern)
         {
-            FileInfo[] n = Array.ConvertAll(Directory.GetFiles(path, filePattern), s => new FileInfo(s));
-            string[] files = Array.ConvertAll(n, f => f.FullName);
+            FileInfo[] fileInfos = Array.ConvertAll(Directory.GetFiles(path, filePattern), s => new FileInfo(s));
+            string[] files = Array.ConvertAll(fileInfos, f => f.FullName);
 
             return GetAssignablesFromType<T>(files);
         }

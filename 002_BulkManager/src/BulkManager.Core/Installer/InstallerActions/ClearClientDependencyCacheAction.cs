@@ -43,8 +43,8 @@ namespace BulkManager.Core.Installer.InstallerActions
         {
             try
             {
-                var directoryInfo = Directory.GetFiles(IOHelper.MapPath(@"/App_Data/TEMP/ClientDependency"));
-                foreach (var file in directoryInfo)
+                var files = Directory.GetFiles(IOHelper.MapPath(@"/App_Data/TEMP/ClientDependency"));
+                foreach (var file in files)
                 {
                     File.Delete(file);
                 }

@@ -8,7 +8,7 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
 {
     public class BulkActionQueueRepository : SingleTon<BulkActionQueueRepository>, IBulkActionQueue
     {
-        private readonly Dictionary<string, BulkActionItem> _bulkActionQueueRepository = new Dictionary<string, BulkActionItem>();
+        private readonly Dictionary<string, BulkActionItem> _queue = new Dictionary<string, BulkActionItem>();
         private readonly object syncObject = new object();
         public BulkActionQueueRepository()
         { }
@@ -88,6 +88,6 @@ namespace BulkManager.Core.Repositories.BulkActionQueue
             }
         }
 
-        Dictionary<string, BulkActionItem> Queue { get { return this._bulkActionQueueRepository; } }
+        Dictionary<string, BulkActionItem> Queue { get { return this._queue; } }
     }
 }

@@ -53,7 +53,7 @@ namespace BulkManager.Core.Repositories.FieldConverters
                 {
                     if (type != typeof(IFieldConverter))
                     {
-                        var mock = Activator.CreateInstance(type);
+                        var instance = Activator.CreateInstance(type);
                         object[] attributes = type.GetCustomAttributes(typeof(FieldConverterAttribute), true);
                         if (!attributes.AnyCustom())
                         {
@@ -63,7 +63,7 @@ namespace BulkManager.Core.Repositories.FieldConverters
                         foreach (var attribute in attributes.Select(o => o as FieldConverterAttribute))
                         {
                             FieldConverterInfo info = new FieldConverterInfo();
-                            info.SetProvider(mock as IFieldConverter);
+                            info.SetProvider(instance as IFieldConverter);
                             info.SetSourceAlias(attribute.SourcePropertyEditorAlias);
                             info.SetTargetAlias(attribute.TargetPropertyEditorAlias);
                             info.Priority = (int)attribute.Priority;
@@ -109,12 +109,12 @@ namespace BulkManager.Core.Repositories.FieldConverters
 
         public List<string> GetTargetPropertyAliassesFor(string sourcePropertyEditorAlias)
         {
-            List<String> providers = new List<String>() { sourcePropertyEditorAlias };
+            List<String> aliases = new List<String>() { sourcePropertyEditorAlias };
             foreach (FieldConverterInfo fieldConvertFactoryInfo in GetAvailableFieldConverters().Where(o => o.SourcePropertyEditorAlias.InvariantEquals(sourcePropertyEditorAlias)))
             {
-                providers.AddUniqueItem(fieldConvertFactoryInfo.TargetPropertyEditorAlias);
+                aliases.AddUniqueItem(fieldConvertFactoryInfo.TargetPropertyEditorAlias);
             }
-            return providers;
+            return aliases;
         }
         #endregion
     }

@@ -53,7 +53,7 @@ namespace BulkManager.Core.Repositories.FieldProviders
                 {
                     if (type != typeof(IFieldProvider))
                     {
-                        var mock = Activator.CreateInstance(type);
+                        var instance = Activator.CreateInstance(type);
                         object[] attributes = type.GetCustomAttributes(typeof(FieldProviderAttribute), true);
                         if (!attributes.AnyCustom())
                         {
@@ -62,12 +62,12 @@ namespace BulkManager.Core.Repositories.FieldProviders
 
                         foreach (var attribute in attributes.Select(o => o as FieldProviderAttribute))
                         {
-                            FieldProviderInfo @object = new FieldProviderInfo();
-                            @object.SetProvider(mock as IFieldProvider);
-                            @object.SetPropertyEditorAlias(attribute.PropertyEditorAlias);
-                            @object.Priority = (int)attribute.Priority;
+                            FieldProviderInfo info = new FieldProviderInfo();
+                            info.SetProvider(instance as IFieldProvider);
+                            info.SetPropertyEditorAlias(attribute.PropertyEditorAlias);
+                            info.Priority = (int)attribute.Priority;
 
-                            fieldProviders.Add(@object);
+                            fieldProviders.Add(info);
                         }
                     }
                 }
