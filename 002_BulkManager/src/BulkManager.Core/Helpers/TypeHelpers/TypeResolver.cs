@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Web;
 using BulkManager.Core.BaseTypes;
 using BulkManager.Extensions.Helpers;
 using umbraco;
@@ -39,7 +40,7 @@ namespace BulkManager.Core.Helpers.TypeHelpers
         public static string[] GetAssignablesFromType<T>(string[] files)
         {
             AppDomain appDomain = AppDomain.CurrentDomain;
-            if ((int)GlobalSettings.ApplicationTrustLevel > 400)
+            if (GlobalSettings.ApplicationTrustLevel > AspNetHostingPermissionLevel.Medium)
             {
                 AppDomainSetup appDomainSetup = new AppDomainSetup()
                 {
@@ -69,7 +70,7 @@ namespace BulkManager.Core.Helpers.TypeHelpers
             }
             finally
             {
-                if ((int)GlobalSettings.ApplicationTrustLevel > 400)
+                if (GlobalSettings.ApplicationTrustLevel > AspNetHostingPermissionLevel.Medium)
                 {
                     AppDomain.Unload(appDomain);
                 }

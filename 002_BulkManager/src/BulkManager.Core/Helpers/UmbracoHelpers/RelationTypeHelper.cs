@@ -25,7 +25,7 @@ namespace BulkManager.Core.Helpers.UmbracoHelpers
         {
             var id = Guid.NewGuid().ToString().ToUpperInvariant();
             string commandText = @"INSERT INTO umbracoRelationType (typeUniqueId, dual, parentObjectType, childObjectType, name, alias) VALUES(@0, 0, @1, @1, @2, @2)";
-            ContextHelper.DataBase.Execute(commandText, id, "B796F64C-1F99-4FFB-B886-4BF4BC011A9C", relationTypeAlias);
+            ContextHelper.DataBase.Execute(commandText, id, global::Umbraco.Core.Constants.ObjectTypes.Media, relationTypeAlias);
         }
     }
 }

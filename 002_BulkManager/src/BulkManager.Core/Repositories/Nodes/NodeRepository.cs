@@ -40,9 +40,9 @@ namespace BulkManager.Core.Repositories.Nodes
         public NodeTypeInfo GetNodeType(int nodeId)
         {
             string nodeType = ContextHelper.DataBase.ExecuteScalar<Guid?>("SELECT nodeObjectType FROM umbracoNode WHERE id=@0", new object[] { nodeId }).AsString();
-            if (nodeType.Equals("C66BA18E-EAF3-4CFF-8A22-41B16D66A972", StringComparison.InvariantCultureIgnoreCase)) { return NodeTypeInfo.Content; }
-            if (nodeType.Equals("B796F64C-1F99-4FFB-B886-4BF4BC011A9C", StringComparison.InvariantCultureIgnoreCase)) { return NodeTypeInfo.Media; }
-            if (nodeType.Equals("C66BA18E-EAF3-4CFF-8A22-41B16D66A972", StringComparison.InvariantCultureIgnoreCase)) { return NodeTypeInfo.Content; }
+            if (nodeType.Equals(global::Umbraco.Core.Constants.ObjectTypes.Document, StringComparison.InvariantCultureIgnoreCase)) { return NodeTypeInfo.Content; }
+            if (nodeType.Equals(global::Umbraco.Core.Constants.ObjectTypes.Media, StringComparison.InvariantCultureIgnoreCase)) { return NodeTypeInfo.Media; }
+            if (nodeType.Equals(global::Umbraco.Core.Constants.ObjectTypes.Document, StringComparison.InvariantCultureIgnoreCase)) { return NodeTypeInfo.Content; }
 
             return NodeTypeInfo.UnKnown;
         }
