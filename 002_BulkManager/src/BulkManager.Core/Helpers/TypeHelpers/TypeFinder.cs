@@ -107,10 +107,7 @@ namespace BulkManager.Core.Helpers.TypeHelpers
                     var matchedTypes =
                         typesToAdd.FindAll(IsMatchingType(assignTypeFrom, onlyConcreteClasses));
 
-                    Type[] items = new Type[matchedTypes.Count];
-                    matchedTypes.CopyTo(items);
-
-                    result.AddRange(items);
+                    result.AddRange(matchedTypes);
                 }
             }
 
