@@ -14,7 +14,7 @@ namespace BulkManager.Core.Helpers
     using DTG.Spreadsheet;
 
     /// <summary>
-    /// summary.
+    /// Writes a result table to the response as a CSV or Excel (xlsx) download.
     /// </summary>
     public class ExportHelper : SingleTon<ExportHelper>
     {
