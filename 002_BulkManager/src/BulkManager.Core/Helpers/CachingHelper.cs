@@ -153,14 +153,14 @@ namespace BulkManager.Core.Helpers
         /// <summary>
         /// The add key.
         /// </summary>
-        /// <param name="o">
-        /// The o.
+        /// <param name="key">
+        /// The key.
         /// </param>
-        private static void AddKey(string o)
+        private static void AddKey(string key)
         {
-            if (!CacheKeys.Contains(o))
+            if (!CacheKeys.Contains(key))
             {
-                CacheKeys.Add(o);
+                CacheKeys.Add(key);
             }
         }
 
@@ -193,14 +193,14 @@ namespace BulkManager.Core.Helpers
         /// <summary>
         /// The set keys.
         /// </summary>
-        /// <param name="o">
-        /// The o.
+        /// <param name="keys">
+        /// The keys.
         /// </param>
-        private static void SetKeys(List<string> o)
+        private static void SetKeys(List<string> keys)
         {
             lock (syncLock)
             {
-                cacheKeys = o;
+                cacheKeys = keys;
             }
         }
 

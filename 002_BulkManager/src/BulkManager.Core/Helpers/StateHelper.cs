@@ -157,17 +157,17 @@ namespace BulkManager.Core.Helpers
         /// <summary>
         /// The exists.
         /// </summary>
-        /// <param name="o">
-        /// The o.
+        /// <param name="state">
+        /// The state.
         /// </param>
         /// <returns>
         /// The <see cref="bool"/>.
         /// </returns>
-        private static bool Exists(StateModel o)
+        private static bool Exists(StateModel state)
         {
             var query = "SELECT COUNT(*) FROM BulkManagerState Where Id = @id";
 
-            var parameters = new List<DbParameter> { SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", o.Id) };
+            var parameters = new List<DbParameter> { SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", state.Id) };
 
             return SingleTon<DBProviderFactory>.Instance.ExecuteScalar<int>(query, parameters) > 0;
         }
