@@ -157,17 +157,17 @@ namespace BulkManager.Core.Helpers
         /// <summary>
         /// The exists.
         /// </summary>
-        /// <param name="o">
-        /// The o.
+        /// <param name="state">
+        /// The state.
         /// </param>
         /// <returns>
         /// The <see cref="bool"/>.
         /// </returns>
-        private static bool Exists(StateModel o)
+        private static bool Exists(StateModel state)
         {
             var query = "SELECT COUNT(*) FROM BulkManagerState Where Id = @id";
 
-            var parameters = new List<DbParameter> { SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", o.Id) };
+            var parameters = new List<DbParameter> { SingleTon<DBProviderFactory>.Instance.CreateParameter("@id", state.Id) };
 
             return SingleTon<DBProviderFactory>.Instance.ExecuteScalar<int>(query, parameters) > 0;
         }
@@ -202,9 +202,9 @@ namespace BulkManager.Core.Helpers
         /// </returns>
         public static object DeserializeBase64(string s)
         {
-            var num1 = s.IndexOf(':');
-            var num2 = Convert.ToInt32(s.Substring(0, num1));
-            var memoryStream = new System.IO.MemoryStream(Convert.FromBase64String(s.Substring(num1 + 1)), 0, num2);
+            var separatorIndex = s.IndexOf(':');
+            var length = Convert.ToInt32(s.Substring(0, separatorIndex));
+            var memoryStream = new System.IO.MemoryStream(Convert.FromBase64String(s.Substring(separatorIndex + 1)), 0, length);
             var binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             binaryFormatter.Binder = new StringOnlyBinder();
             return binaryFormatter.Deserialize(memoryStream);
