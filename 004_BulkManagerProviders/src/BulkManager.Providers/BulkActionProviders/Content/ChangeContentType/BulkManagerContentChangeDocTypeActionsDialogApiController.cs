@@ -36,23 +36,23 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
                 var selectedTargetContentType = ContextHelper.Services.ContentTypeService.GetContentType(model.TargetDocumentTypeAlias);
                 model.Templates.AddOptionsAndSelectFirst(selectedTargetContentType.AllowedTemplates.Select(o => o.Alias));
                 model.FieldMapping = new FieldMapping();
-                foreach (var f in sourceProperties) {
+                foreach (var sourceProperty in sourceProperties) {
 
 
 					var option = new DropDownSelectorModel();
 					option.DropDownItems.Add(new NameValue { Value = TranslationHelper.Localize("bulkManager_ChangeDoctypeDialog_DropdownIgnore") });
-					foreach (var item in f.AllowedTargetProperties) {
+					foreach (var item in sourceProperty.AllowedTargetProperties) {
 						option.DropDownItems.Add(new NameValue {
 							Name = item.Alias,	// the mapping
 							Value = item.Name,		// what is shown in lists / labels
 							Bag = new Dictionary<string, object> { { "Editor", item.PropertyEditorAlias } }
                         });
                     }
-					option.SelectedItem = option.DropDownItems.FirstOrDefault(a => a.Bag != null && Equals(a.Bag["Editor"], f.PropertyEditorAlias))?.Name;
+					option.SelectedItem = option.DropDownItems.FirstOrDefault(a => a.Bag != null && Equals(a.Bag["Editor"], sourceProperty.PropertyEditorAlias))?.Name;
 
                     model.FieldMapping.Items.Add(new FieldMappingItem {
-                        SourcePropertyAlias = f.Alias,
-                        SourcePropertyName = f.Name,
+                        SourcePropertyAlias = sourceProperty.Alias,
+                        SourcePropertyName = sourceProperty.Name,
                         TargetField = option
                     });
                 }
@@ -86,10 +86,10 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
             return model;
 		}
 
-		private List<PropertyMapping> CreatePropertyMappings(ChangeDoctypeDialogModel o) {
+		private List<PropertyMapping> CreatePropertyMappings(ChangeDoctypeDialogModel model) {
 			var result = new List<PropertyMapping>();
-			var sourceProperties = DocumentTypeRepository.Instance.GetAllPropertiesForSelectedDocuments(o.SelectedItems.ToCsv(), o.TargetDocumentTypeAlias);
-			foreach (var item in o.FieldMapping.Items) {
+			var sourceProperties = DocumentTypeRepository.Instance.GetAllPropertiesForSelectedDocuments(model.SelectedItems.ToCsv(), model.TargetDocumentTypeAlias);
+			foreach (var item in model.FieldMapping.Items) {
 				if (!String.IsNullOrWhiteSpace(item.TargetField.SelectedItem)) {
 					var sourceProperty = sourceProperties.SingleOrDefault(m => m.Alias == item.SourcePropertyAlias);
 					if (sourceProperty != null) {

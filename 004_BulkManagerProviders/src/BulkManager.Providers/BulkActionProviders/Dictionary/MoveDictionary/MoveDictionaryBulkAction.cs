@@ -18,16 +18,16 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.MoveDictionary
 
         public override void Execute(List<string> selected, BulkActionItem item, int userId)
         {
-            var dictionaryItem = ContextHelper.Services.LocalizationService.GetDictionaryItemById(this.TargetId);
-            foreach (string obj in selected)
+            var target = ContextHelper.Services.LocalizationService.GetDictionaryItemById(this.TargetId);
+            foreach (string selectedId in selected)
             {
                 try
                 {
-                    int id = obj.ToInt(); 
+                    int id = selectedId.ToInt(); 
                     if (id != this.TargetId)
                     {
                         var itemToMove = ContextHelper.Services.LocalizationService.GetDictionaryItemById(id);
-                        itemToMove.Move(dictionaryItem.Key);
+                        itemToMove.Move(target.Key);
                         item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), itemToMove.ItemKey);
                     }
                 }

@@ -20,17 +20,17 @@ namespace BulkManager.Providers.BulkActionProviders.Media.CopyMedia
 
         public override void Execute(List<string> selected, BulkActionItem item, int userId)
         {
-            int num = 0;
+            int copiesMade = 0;
             int nrOfCopies = NrOfCopies;
-            while (num < nrOfCopies)
+            while (copiesMade < nrOfCopies)
             {
-                foreach (string obj in selected)
+                foreach (string id in selected)
                 {
                     try
                     {
-                        if (SingleTon<NodeRepository>.Instance.NodeExists(obj.ToInt()))
+                        if (SingleTon<NodeRepository>.Instance.NodeExists(id.ToInt()))
                         {
-                            Umbraco.Core.Models.IMedia media = ContextHelper.Services.MediaService.GetById(obj.ToInt());
+                            Umbraco.Core.Models.IMedia media = ContextHelper.Services.MediaService.GetById(id.ToInt());
                             item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerCopyWord"), media.Name);
                             media.Copy(TargetId, userId, RelateToOriginal);
                         }
@@ -39,7 +39,7 @@ namespace BulkManager.Providers.BulkActionProviders.Media.CopyMedia
                     {
                     }
                 }
-                num++;
+                copiesMade++;
             }
         }
 

@@ -43,32 +43,32 @@ namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
 
         public override void Execute(List<string> selected, BulkActionItem item, int userId)
         {
-            foreach (var v in selected)
+            foreach (var id in selected)
             {
                 try
                 {
-                    var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
-                    if (node == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_successlog"), node.Name);
+                    var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
+                    if (member == null) continue;
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_successlog"), member.Name);
 
                     if(DeleteOldGroupsFirst)
                     {
-                        String[] currentRoles = ContextHelper.Services.MemberService.GetAllRoles(node.Username).ToArray();
+                        String[] currentRoles = ContextHelper.Services.MemberService.GetAllRoles(member.Username).ToArray();
 
                         ContextHelper.Services.MemberService.DissociateRoles(new int[]
                         {
-                            node.Id
+                            member.Id
                         }, currentRoles);
                     }
 
                     ContextHelper.Services.MemberService.AssignRoles(new int[]
                     {
-                        node.Id
+                        member.Id
                     }, this.GroupsToAssign.ToArray());
                 }
-                catch (InvalidOperationException op)
+                catch (InvalidOperationException ex)
                 {
-                    LogHelper.LogError<AssignMemberGroupBulkAction>(string.Format("Could not assign the groups of member {0}", v), op);
+                    LogHelper.LogError<AssignMemberGroupBulkAction>(string.Format("Could not assign the groups of member {0}", id), ex);
                 }
             }
         }

@@ -37,18 +37,18 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Delete
 
         public override void Execute(List<string> selected, BulkActionItem item, int userId)
         {
-            foreach (var v in selected)
+            foreach (var id in selected)
             {
                 try
                 {
-                    var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
-                    if (node == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionDelete_successlog"), node.Name);
-                    ContextHelper.Services.MemberService.Delete(node);
+                    var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
+                    if (member == null) continue;
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionDelete_successlog"), member.Name);
+                    ContextHelper.Services.MemberService.Delete(member);
                 }
-                catch (InvalidOperationException op)
+                catch (InvalidOperationException ex)
                 {
-                    LogHelper.LogError<DeleteMemberBulkAction>(string.Format("Could not delete member {0}", v), op);
+                    LogHelper.LogError<DeleteMemberBulkAction>(string.Format("Could not delete member {0}", id), ex);
                 }
             }
         }

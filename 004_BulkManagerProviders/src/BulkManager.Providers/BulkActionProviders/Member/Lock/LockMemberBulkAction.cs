@@ -37,23 +37,23 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Lock
 
         public override void Execute(List<string> selected, BulkActionItem item, int userId)
         {
-            foreach (var v in selected)
+            foreach (var id in selected)
             {
                 try
                 {
-                    var node = ContextHelper.Services.MemberService.GetById(v.ToInt());
-                    if (node == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberLock_successlog"), node.Name);
-                    var property = node.Properties[Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias];
+                    var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
+                    if (member == null) continue;
+                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberLock_successlog"), member.Name);
+                    var property = member.Properties[Core.Constants.Properties.MemberProperties.LockedOutPropertyAlias];
                     if (property != null)
                     {
                         property.Value = 1;
-                        ContextHelper.Services.MemberService.Save(node, true);
+                        ContextHelper.Services.MemberService.Save(member, true);
                     }
                 }
-                catch (InvalidOperationException op)
+                catch (InvalidOperationException ex)
                 {
-                    LogHelper.LogError<LockMemberBulkAction>(string.Format("Could not lock member {0}", v), op);
+                    LogHelper.LogError<LockMemberBulkAction>(string.Format("Could not lock member {0}", id), ex);
                 }
             }
         }
