@@ -119,7 +119,7 @@ SELECT * FROM mediaItems");
         public void AppendBaseWhereClause(StringBuilder sb, List<DbParameter> parameters)
         {
             sb.Append(@" WHERE ");
-            sb.Append(SqlParser.ParseTextCriteria("mediaItems.objectType", "Equals", "B796F64C-1F99-4FFB-B886-4BF4BC011A9C", parameters));
+            sb.Append(SqlParser.ParseTextCriteria("mediaItems.objectType", "Equals", global::Umbraco.Core.Constants.ObjectTypes.Media, parameters));
         }
 
         private void AppendNumericFilters(IEnumerable<BulkManagerFilterItem> items, StringBuilder sb, List<DbParameter> parameters)
@@ -240,7 +240,7 @@ SELECT * FROM mediaItems");
                 if (item.Value.IncludeGrandChildren)
                 {
                     sb.Append(" AND (");
-                    sb.Append(string.Format("{0}", SqlParser.ParseTextCriteria("mediaItems.path", "StartsWith", SingleTon<NodeRepository>.Instance.GetPathByNodeId(item.Value.Id.GetValueOrDefault()) + ",", parameters)));
+                    sb.Append(SqlParser.ParseTextCriteria("mediaItems.path", "StartsWith", SingleTon<NodeRepository>.Instance.GetPathByNodeId(item.Value.Id.GetValueOrDefault()) + ",", parameters));
                     if (item.Value.IncludeSelf)
                     {
                         sb.Append(string.Format(" OR {0}", SqlParser.ParseIntCriteria("mediaItems.Id", "Equals", item.Value.Id.GetValueOrDefault(), parameters)));
@@ -253,10 +253,10 @@ SELECT * FROM mediaItems");
                     sb.Append(" AND (");
                     if (item.Value.IncludeSelf)
                     {
-                        sb.Append(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.Id", "Equals", item.Value.Id.GetValueOrDefault(), parameters)));
+                        sb.Append(SqlParser.ParseIntCriteria("mediaItems.Id", "Equals", item.Value.Id.GetValueOrDefault(), parameters));
                         sb.Append(" OR ");
                     }
-                    sb.Append(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.parentID", "Equals", item.Value.Id.GetValueOrDefault(), parameters)));
+                    sb.Append(SqlParser.ParseIntCriteria("mediaItems.parentID", "Equals", item.Value.Id.GetValueOrDefault(), parameters));
                     sb.Append(")");
                 }
             }
@@ -271,7 +271,7 @@ SELECT * FROM mediaItems");
                 foreach (int id in item.Value.SelectedIds)
                 {
                     // of one of the types, or of none of them
-                    typeCriteria.AppendWithPrefix(string.Format("{0}", SqlParser.ParseIntCriteria("mediaItems.contentType", item.SelectedOperator, id, parameters)), item.SelectedOperator == Operator.DisplayName.Notequal ? " AND " : " OR ", false);
+                    typeCriteria.AppendWithPrefix(SqlParser.ParseIntCriteria("mediaItems.contentType", item.SelectedOperator, id, parameters), item.SelectedOperator == Operator.DisplayName.Notequal ? " AND " : " OR ", false);
                 }
 
                 sb.Append(typeCriteria);

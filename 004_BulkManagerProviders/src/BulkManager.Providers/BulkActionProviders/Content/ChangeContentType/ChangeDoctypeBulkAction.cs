@@ -32,8 +32,7 @@ namespace BulkManager.Providers.BulkActionProviders.Content.ChangeContentType {
 			bool publishedState = document.Published;
 			var newContentType = ContextHelper.Services.ContentTypeService.GetContentType(newDocumentTypeAlias);
             if (document.Template == null || document.Template.Alias != template) {
-                ITemplate t = ContextHelper.Services.FileService.GetTemplate(template);
-                document.Template = t;
+                document.Template = ContextHelper.Services.FileService.GetTemplate(template);
             }
 
             foreach (var item in mapping) {
