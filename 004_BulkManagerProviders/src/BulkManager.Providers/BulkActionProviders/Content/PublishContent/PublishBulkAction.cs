@@ -42,7 +42,7 @@ namespace BulkManager.Providers.BulkActionProviders.Content.PublishContent
 
         private void PublishItem(IContent content, BulkActionItem item, int userId)
         {
-            item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerPublishWord"), content.Name);
+            item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerPublishWord"), content.Name);
             ContextHelper.Services.ContentService.Publish(content, userId);
             if (PublishChildren)
             {

@@ -30,7 +30,7 @@ namespace BulkManager.Providers.BulkActionProviders.Content.UnpublishContent
                 {
                     var content = ContextHelper.Services.ContentService.GetById(s.ToInt());
 
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerUnPublishWord"), content.Name);
+                    item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerUnPublishWord"), content.Name);
                     ContextHelper.Services.ContentService.UnPublish(content, userId);
                 }
                 catch (InvalidOperationException)

@@ -58,7 +58,7 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.DeleteDictionary
         }
         private void DeleteItem(IDictionaryItem dictionaryItem, BulkActionItem item, int userId)
         {
-            item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerDeleteWord"), dictionaryItem.Key);
+            item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerDeleteWord"), dictionaryItem.Key);
             ContextHelper.Services.LocalizationService.Delete(dictionaryItem, userId);
         }
     }

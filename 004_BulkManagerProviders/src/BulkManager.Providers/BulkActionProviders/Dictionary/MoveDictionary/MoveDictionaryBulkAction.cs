@@ -28,7 +28,7 @@ namespace BulkManager.Providers.BulkActionProviders.Dictionary.MoveDictionary
                     {
                         var itemToMove = ContextHelper.Services.LocalizationService.GetDictionaryItemById(id);
                         itemToMove.Move(target.Key);
-                        item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), itemToMove.ItemKey);
+                        item.StatusMessage = string.Format(Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerMoveWord"), itemToMove.ItemKey);
                     }
                 }
                 catch (InvalidOperationException)

@@ -31,7 +31,7 @@ namespace BulkManager.Providers.BulkActionProviders.Media.CopyMedia
                         if (SingleTon<NodeRepository>.Instance.NodeExists(id.ToInt()))
                         {
                             Umbraco.Core.Models.IMedia media = ContextHelper.Services.MediaService.GetById(id.ToInt());
-                            item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerCopyWord"), media.Name);
+                            item.StatusMessage = string.Format(Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerCopyWord"), media.Name);
                             media.Copy(TargetId, userId, RelateToOriginal);
                         }
                     }

@@ -33,7 +33,7 @@ namespace BulkManager.Providers.BulkActionProviders.Media.DeleteMedia
                 {
                     var media = ContextHelper.Services.MediaService.GetById(s.ToInt());
 
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerDeleteWord"), media.Name);
+                    item.StatusMessage = string.Format(Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerDeleteWord"), media.Name);
                     if (this.PermanentDelete)
                     {
                         ContextHelper.Services.MediaService.Delete(media, userId);

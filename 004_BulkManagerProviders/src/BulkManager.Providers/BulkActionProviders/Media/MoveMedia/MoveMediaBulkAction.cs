@@ -33,7 +33,7 @@ namespace BulkManager.Providers.BulkActionProviders.Media.MoveMedia
                     {
                         var media = ContextHelper.Services.MediaService.GetById(s.ToInt());
 
-                        item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("bulkManagerMoveWord"), media.Name);
+                        item.StatusMessage = string.Format(Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("bulkManagerMoveWord"), media.Name);
                         ContextHelper.Services.MediaService.Move(media, this.TargetId, userId);
                     }
                 }

@@ -47,7 +47,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Approve
                 {
                     var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
                     if (member == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberApprove_successlog"), member.Name);
+                    item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("content/bulkManagerActionMemberApprove_successlog"), member.Name);
                     var property = member.Properties[Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias];
                     if (property != null)
                     {

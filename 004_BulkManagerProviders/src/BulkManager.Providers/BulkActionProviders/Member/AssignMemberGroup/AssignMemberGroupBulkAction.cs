@@ -49,7 +49,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.AssignMemberGroup
                 {
                     var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
                     if (member == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_successlog"), member.Name);
+                    item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("content/bulkManagerActionMemberAssignGroup_successlog"), member.Name);
 
                     if(DeleteOldGroupsFirst)
                     {

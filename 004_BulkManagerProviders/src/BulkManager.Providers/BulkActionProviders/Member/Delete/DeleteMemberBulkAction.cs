@@ -43,7 +43,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.Delete
                 {
                     var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
                     if (member == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionDelete_successlog"), member.Name);
+                    item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("content/bulkManagerActionDelete_successlog"), member.Name);
                     ContextHelper.Services.MemberService.Delete(member);
                 }
                 catch (InvalidOperationException ex)

@@ -43,7 +43,7 @@ namespace BulkManager.Providers.BulkActionProviders.Member.UnApprove
                 {
                     var member = ContextHelper.Services.MemberService.GetById(id.ToInt());
                     if (member == null) continue;
-                    item.StatusMessage = string.Format("{0}: {1}", TranslationHelper.Localize("content/bulkManagerActionMemberUnApprove_successlog"), member.Name);
+                    item.StatusMessage = string.Format(Core.Constants.Settings.StatusMessageTemplate, TranslationHelper.Localize("content/bulkManagerActionMemberUnApprove_successlog"), member.Name);
                     var property = member.Properties[Core.Constants.Properties.MemberProperties.ApprovedPropertyAlias];
                     if (property != null)
                     {
