@@ -33,7 +33,7 @@ namespace BulkManager.Extensions.Providers.BulkManager
 
         public abstract List<ColumnInfo> GetColumns();
         public abstract List<BulkManagerFilterOption> FilterOptions();
-        public abstract DataTable Search(List<BulkManagerFilterItem> queryParameters, List<ColumnInfo> columns, string orderByColumn, OrderByDirection orderByDirection);
+        public abstract DataTable Search(List<BulkManagerFilterItem> queryFilters, List<ColumnInfo> columns, string orderByColumn, OrderByDirection orderByDirection);
 
         protected BulkManagerProvider()
         {
