@@ -116,7 +116,7 @@ namespace BulkManager.Core.Helpers
 
                     if (val is string)
                     {
-                        setvalForToString(val, exelCell);
+                        SetValForString(val, exelCell);
                     }
                     else if (val is DateTime)
                     {
@@ -166,7 +166,7 @@ namespace BulkManager.Core.Helpers
         }
 
         /// <summary>
-        /// The setval for to string.
+        /// The set val for string.
         /// </summary>
         /// <param name="val">
         /// The val.
@@ -174,7 +174,7 @@ namespace BulkManager.Core.Helpers
         /// <param name="exelCell">
         /// The exel cell.
         /// </param>
-        private void setvalForToString(object val, ExcelCell exelCell)
+        private void SetValForString(object val, ExcelCell exelCell)
         {
             char zeroChar = '0';
 

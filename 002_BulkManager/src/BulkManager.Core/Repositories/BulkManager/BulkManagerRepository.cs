@@ -69,9 +69,9 @@ namespace BulkManager.Core.Repositories.BulkManager
             return GetProvidersFromTypes();
         }
 
-        public IEnumerable<DataRow> Search(string providerId, List<BulkManagerFilterItem> queryParameters, List<ColumnInfo> columns, string orderByColumn, OrderByDirection orderByDirection)
+        public IEnumerable<DataRow> Search(string providerId, List<BulkManagerFilterItem> queryFilters, List<ColumnInfo> columns, string orderByColumn, OrderByDirection orderByDirection)
         {
-            return Single(providerId).Search(queryParameters, columns, orderByColumn, orderByDirection).AsEnumerable();
+            return Single(providerId).Search(queryFilters, columns, orderByColumn, orderByDirection).AsEnumerable();
         }
     }
 
