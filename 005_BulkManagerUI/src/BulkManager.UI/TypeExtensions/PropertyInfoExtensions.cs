@@ -19,11 +19,11 @@ namespace BulkManager.UI.TypeExtensions
         {
             if (dynamicProperty != null)
             {
-                var str = JsonConvert.SerializeObject(dynamicProperty.Value);
+                var json = JsonConvert.SerializeObject(dynamicProperty.Value);
                 //Check if ValueConverter is present => Use it to correct the field
                 var value = converter == null
-                    ? JsonConvert.DeserializeObject(str, prop.PropertyType)
-                    : converter.FromUIValue(JsonConvert.DeserializeObject(str, typeof(object)));
+                    ? JsonConvert.DeserializeObject(json, prop.PropertyType)
+                    : converter.FromUIValue(JsonConvert.DeserializeObject(json, typeof(object)));
                 //Set the value
                 prop.SetValue(model, value, null);
             }

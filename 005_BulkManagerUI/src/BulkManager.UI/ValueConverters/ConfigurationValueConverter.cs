@@ -51,15 +51,15 @@ namespace BulkManager.UI.ValueConverters
             IFieldConfiguration config = new T();
             return config.GetConfig().SelectMany<KeyValuePair<string, object>, NameValue>(p =>
             {
-                var l = new List<NameValue>();
-                var d = p.Value as Dictionary<int, IDictionary<string, object>>;
-                if (d == null) return l;
-                l.AddRange(d.Select(c => new NameValue
+                var nameValues = new List<NameValue>();
+                var preValues = p.Value as Dictionary<int, IDictionary<string, object>>;
+                if (preValues == null) return nameValues;
+                nameValues.AddRange(preValues.Select(c => new NameValue
                 {
                     Name = c.Key.AsString(),
                     Value = c.Value["value"].AsString()
                 }));
-                return l;
+                return nameValues;
 
             }).ToList();
         }
